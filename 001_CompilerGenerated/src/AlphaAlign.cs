@@ -1,0 +1,17 @@
+using UnityEngine;
+
+[System.Serializable]
+public class AlphaAlign : MonoBehaviour {
+	public GUITexture TX;
+
+	public virtual void Update () {
+		// A GUITexture alpha of 0.25 gives a material alpha of 0.5.
+		float fFloat = 2*TX.color.a;
+		var c = renderer.material.color;
+		c.a = fFloat;
+		renderer.material.color = c;
+	}
+	
+	public virtual void Main () {
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+[System.Serializable]
+public class BeaconArtifactAnimate : MonoBehaviour {
+	/// <summary>
+	/// Speed is re-rolled every frame, between 0 and 200 degrees per second.
+	/// </summary>
+	public virtual void Update () {
+		((Transform)transform).Rotate(Vector3.right * Time.deltaTime * (200f * Random.value));
+	}
+	
+	public virtual void Main () {
+	}
+}

@@ -1,0 +1,124 @@
+using System;
+using System.Collections;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+[Serializable]
+public class GetAvailableSeasons : MonoBehaviour
+{
+  private string GetSeasonsUrl;
+
+  private string GetCompletionUrl;
+
+  private string secretKey;
+
+  public string stringValuesDebug;
+
+  public string[] seasonsSeedsDebug;
+
+  public string[] seasonCompletionDebug;
+
+  [NonSerialized]
+  public static string[] seasonsSeeds;
+
+  [NonSerialized]
+  public static string[] seasonCompletion;
+
+  public bool finishedUpdatingSeasons;
+
+  public TitleScreen titleScreen;
+
+  public GetAvailableSeasons()
+  {
+    GetSeasonsUrl = "seasons.php?";
+    GetCompletionUrl = "completion.php";
+    secretKey = "YOUR_SECRET_KEY";
+    stringValuesDebug = string.Empty;
+    finishedUpdatingSeasons = true;
+  }
+
+  public virtual System.Collections.IEnumerator LoadSeasons()
+  {
+    Debug.Log("LoadSeasons");
+    PlayerPrefs.SetString("Season1", "000022");
+    while (GetGlobalUrl.availableSeasons == "1")
+    {
+      yield return null;
+    }
+    finishedUpdatingSeasons = false;
+    string hash = Md5.Md5Sum(GetGlobalUrl.availableSeasons + secretKey);
+    string url = PlayerPrefs.GetString("GlobalUrl") + GetSeasonsUrl + "Seasons=" + GetGlobalUrl.availableSeasons + "&hash=" + hash;
+    WWW request = new WWW(url);
+    yield return request;
+    if (!string.IsNullOrEmpty(request.error))
+    {
+      Debug.Log("There was an error retrieving the available Seasons: " + request.error);
+    }
+    else if (request.text != string.Empty)
+    {
+      stringValuesDebug = request.text;
+      seasonsSeeds = request.text.Split(',');
+      seasonsSeedsDebug = seasonsSeeds;
+      SetPlayerPrefsSeasons();
+    }
+    else
+    {
+      Debug.Log("No seasons available!:(");
+    }
+    url = PlayerPrefs.GetString("GlobalUrl") + GetCompletionUrl;
+    request = new WWW(url);
+    yield return request;
+    if (!string.IsNullOrEmpty(request.error))
+    {
+      Debug.Log("There was an error retrieving the Seasons' completion % " + request.error);
+    }
+    else if (request.text != string.Empty)
+    {
+      stringValuesDebug = request.text;
+      seasonCompletion = request.text.Split(',');
+      seasonCompletionDebug = seasonCompletion;
+    }
+    else
+    {
+      Debug.Log("No completions available!:(");
+    }
+  }
+
+  public virtual void SetPlayerPrefsSeasons()
+  {
+    if (!RuntimeServices.EqualityOperator(seasonsSeeds, null))
+    {
+      for (int i = 0; i < ((Array) seasonsSeeds).Length; i++)
+      {
+        string text = "1";
+        string text2 = "000022";
+        string[] array = new string[2];
+        array = seasonsSeeds[i].Split("_"[0]);
+        text = array[0];
+        text2 = array[1];
+        PlayerPrefs.SetString(RuntimeServices.op_Addition("Season", text), text2);
+      }
+      TitleScreen.availableSeasonsNumber = ((Array) seasonsSeeds).Length;
+      titleScreen.selectedSeason = ((Array) seasonsSeeds).Length;
+      finishedUpdatingSeasons = true;
+    }
+  }
+
+  public virtual void SetCurrentSeason()
+  {
+    string @string = PlayerPrefs.GetString("Season", string.Empty);
+    string string2 = PlayerPrefs.GetString("GalaxySeed", string.Empty);
+    if (@string == string.Empty && string2 != string.Empty)
+    {
+      for (int i = 0; i < 40; i++)
+      {
+        string text = PlayerPrefs.GetString("Season" + i, string.Empty);
+        if (string2 == text)
+        {
+          PlayerPrefs.SetString("Season", i.ToString());
+          break;
+        }
+      }
+    }
+  }
+}

@@ -1,0 +1,91 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+
+[Serializable]
+public class MonitorSwitches : MonoBehaviour
+{
+  public Renderer[] monitors;
+
+  public InputMachine[] switches;
+
+  public Material activeMonitorMat;
+
+  public Material unactiveMonitorMat;
+
+  public float flickerTime;
+
+  public int flickers;
+
+  private float t;
+
+  [NonSerialized]
+  public static bool[] activeMonitors = new bool[5];
+
+  public MonitorSwitches()
+  {
+    flickerTime = 0.1f;
+    flickers = 3;
+  }
+
+  public virtual void Start()
+  {
+    for (int i = 0; i < ((Array) monitors).Length; i++)
+    {
+      if (!activeMonitors[i])
+      {
+        monitors[i].material = unactiveMonitorMat;
+      }
+      else
+      {
+        switches[i].startValueX = 1;
+        StartCoroutine_Auto(ActivateMonitor(monitors[i]));
+      }
+    }
+  }
+
+  public virtual void Update()
+  {
+    bool flag = true;
+    for (int i = 0; i < ((Array) switches).Length; i++)
+    {
+      if (switches[i].output == 1)
+      {
+        if (!activeMonitors[i])
+        {
+          activeMonitors[i] = true;
+          StartCoroutine_Auto(ActivateMonitor(monitors[i]));
+        }
+      }
+      else if (activeMonitors[i] == flag)
+      {
+        activeMonitors[i] = false;
+        monitors[i].material = unactiveMonitorMat;
+      }
+    }
+  }
+
+  public virtual System.Collections.IEnumerator ActivateMonitor(Renderer monitor)
+  {
+    int i = 0;
+    while (i < flickers)
+    {
+      t += Time.deltaTime;
+      if (!(t <= (flickerTime + UnityEngine.Random.Range(-0.1f, 0.1f))))
+      {
+        if (monitor.sharedMaterial == activeMonitorMat)
+        {
+          monitor.sharedMaterial = unactiveMonitorMat;
+        }
+        else
+        {
+          monitor.sharedMaterial = activeMonitorMat;
+        }
+        i++;
+        t = 0;
+      }
+      yield return null;
+    }
+    monitor.sharedMaterial = activeMonitorMat;
+  }
+}
