@@ -1,15 +1,5 @@
 using UnityEngine;
 
-public enum CheatActive
-{
-    /// <summary>
-    /// Random leaves the choice to normal generation; True and False force it.
-    /// </summary>
-    True,
-    False,
-    Random
-}
-
 [System.Serializable]
 public class SideBCheat
 {

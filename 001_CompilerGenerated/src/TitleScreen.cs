@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using System.Collections;
 using Boo.Lang.Runtime;
 using UnityScript.Lang;
+using Array = System.Array;
 
 [Serializable]
 public class TitleScreen : MonoBehaviour

@@ -1,0 +1,79 @@
+// The example host: registers the scenes in build order, starts one and runs typed commands (see README).
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+public static class Program
+{
+	public const float FrameTime = 1f / 30f;
+
+	public static int Main(string[] args)
+	{
+		Scenes.Register();
+		StandIn.LoadScene(args.Length > 0 ? (object)args[0] : 0);
+		string line;
+		while (!StandIn.HasQuit && (line = Console.ReadLine()) != null)
+			Run(line);
+		return 0;
+	}
+
+	public static void Frames(int n) { for (int i = 0; i < n; i++) StandIn.Step(FrameTime); }
+	public static void Wait(float seconds) { Frames((int)Math.Ceiling(seconds / FrameTime - 1e-4)); }
+	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+	/// <summary>Runs one typed command; returns what it printed.</summary>
+	public static void Run(string line)
+	{
+		string[] w = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0 || w[0].StartsWith("#")) return;
+		string rest = line.Trim().Substring(w[0].Length).Trim();
+		switch (w[0])
+		{
+			case "wait": Wait(F(w[1])); break;
+			case "frames": Frames(int.Parse(w[1])); break;
+			case "key": StandIn.SetKey(w[1], true); Frames(1); StandIn.SetKey(w[1], false); Frames(1); break;
+			case "hold": StandIn.SetKey(w[1], true); Wait(F(w[2])); StandIn.SetKey(w[1], false); Frames(1); break;
+			case "button": StandIn.SetButton(w[1], true); Frames(1); StandIn.SetButton(w[1], false); Frames(1); break;
+			case "axis": StandIn.SetAxis(w[1], F(w[2])); Wait(F(w[3])); StandIn.SetAxis(w[1], 0); Frames(1); break;
+			case "mouse": StandIn.SetMousePosition(new Vector3(F(w[1]), F(w[2]), 0)); Frames(1); break;
+			case "click": StandIn.SetMouseButton(int.Parse(w[1]), true); Frames(1); StandIn.SetMouseButton(int.Parse(w[1]), false); Frames(1); break;
+			case "gui":
+				if (w.Length > 2) StandIn.GuiSet(w[1], rest.Substring(w[1].Length).Trim()); else StandIn.GuiClick(rest);
+				Frames(2);
+				foreach (string missed in StandIn.TakeGuiMissed()) Console.WriteLine("no GUI control: " + missed);
+				break;
+			case "type": StandIn.TypeText(rest.Replace("\\n", "\n")); Frames(2); break;
+			case "touch": Contact(rest, "OnTriggerEnter", "OnCollisionEnter"); Frames(1); break;
+			case "hover": Contact(rest, "OnMouseEnter", "OnMouseOver"); Frames(1); Contact(rest, "OnMouseExit"); break;
+			case "show": Console.WriteLine(Show()); break;
+			case "prefs": foreach (var p in StandIn.Prefs.OrderBy(p => p.Key)) Console.WriteLine(p.Key + " = " + p.Value); break;
+			case "scene": Console.WriteLine(Application.loadedLevelName); break;
+			case "quit": Application.Quit(); Frames(1); break;
+			default: Console.WriteLine("unknown command: " + w[0]); break;
+		}
+	}
+
+	/// <summary>Sends contact messages with the player's collider to every component of the object so named.</summary>
+	public static void Contact(string name, params string[] messages)
+	{
+		GameObject target = StandIn.Find(name);
+		if (target == null) { Console.WriteLine("no object: " + name); return; }
+		GameObject player = StandIn.Find("Player");
+		Collider with = player != null ? player.GetComponent<Collider>() : null;
+		foreach (Component c in target.GetComponents<Component>())
+			foreach (string m in messages) StandIn.Send(c, m, with);
+	}
+
+	/// <summary>The GUI drawn last frame and the texts of the active GUIText and TextMesh objects.</summary>
+	public static string Show()
+	{
+		var lines = StandIn.GuiRecord.Select(c => c.ToString()).ToList();
+		foreach (GUIText t in Object.FindObjectsOfType(typeof(GUIText)))
+			if (t.enabled && !string.IsNullOrEmpty(t.text)) lines.Add("GUIText " + t.name + ": " + t.text);
+		foreach (TextMesh t in Object.FindObjectsOfType(typeof(TextMesh)))
+			if (!string.IsNullOrEmpty(t.text)) lines.Add("TextMesh " + t.name + ": " + t.text);
+		return string.Join("\n", lines);
+	}
+}

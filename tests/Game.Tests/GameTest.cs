@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts a fresh engine with the host's scenes and empty prefs, and drives it with the host's commands.</summary>
+public abstract class GameTest : IDisposable
+{
+	static int serverPort;
+
+	protected GameTest()
+	{
+		Environment.SetEnvironmentVariable("PREFS_DIR", Path.Combine(Path.GetTempPath(), "game-tests-prefs"));
+		Environment.SetEnvironmentVariable("http_proxy", null);
+		StandIn.Reset();
+		PlayerPrefs.DeleteAll();
+		Scenes.Register();
+	}
+
+	public void Dispose() { StandIn.Reset(); }
+
+	/// <summary>Points the game's requests at the server stand-in, started once on a free loopback port.</summary>
+	protected static void UseServer()
+	{
+		if (serverPort == 0)
+		{
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			serverPort = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			MethodInfo main = Assembly.Load("GameServer").GetType("Program").GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+			new Thread(() => main.Invoke(null, new object[] { new[] { serverPort.ToString() } })) { IsBackground = true }.Start();
+			Thread.Sleep(300);
+		}
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + serverPort);
+	}
+
+	protected static void Load(string scene) { StandIn.LoadScene(scene); }
+	protected static void Run(params string[] commands) { foreach (string c in commands) Program.Run(c); }
+	protected static string Show() { return Program.Show(); }
+	protected static bool Logged(string text) { return StandIn.Log.Any(l => l.Contains(text)); }
+}
