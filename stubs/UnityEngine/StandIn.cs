@@ -40,6 +40,7 @@ namespace UnityEngine
 			building = 0; pendingLevel = -1; loadedLevel = -1; loadedLevelName = "";
 			quitRequested = quitCancelled = false; HasQuit = false;
 			Time.Reset();
+			ResetInput();
 		}
 
 		/// <summary>Loads a scene by name or index at once, as the player's start does.</summary>

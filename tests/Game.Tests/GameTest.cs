@@ -21,6 +21,8 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("http_proxy", null);
 		StandIn.Reset();
 		PlayerPrefs.DeleteAll();
+		StarsContainer.created = false;
+		StarsContainer.starSystem = StarsContainer.outerStars = null;
 		Scenes.Register();
 	}
 
