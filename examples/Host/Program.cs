@@ -40,7 +40,9 @@ public static class Program
 			case "mouse": StandIn.SetMousePosition(new Vector3(F(w[1]), F(w[2]), 0)); Frames(1); break;
 			case "click": StandIn.SetMouseButton(int.Parse(w[1]), true); Frames(1); StandIn.SetMouseButton(int.Parse(w[1]), false); Frames(1); break;
 			case "gui":
-				if (w.Length > 2) StandIn.GuiSet(w[1], rest.Substring(w[1].Length).Trim()); else StandIn.GuiClick(rest);
+				int n = w.Length - 1;
+				while (n > 1 && !StandIn.GuiRecord.Any(c => string.Join(" ", w, 1, n).Equals(c.Text ?? c.Name, StringComparison.OrdinalIgnoreCase) || string.Join(" ", w, 1, n) == c.Name)) n--;
+				if (n < w.Length - 1 && StandIn.GuiRecord.Any(c => string.Join(" ", w, 1, n).Equals(c.Text ?? c.Name, StringComparison.OrdinalIgnoreCase) || string.Join(" ", w, 1, n) == c.Name)) StandIn.GuiSet(string.Join(" ", w, 1, n), string.Join(" ", w, n + 1, w.Length - n - 1)); else StandIn.GuiClick(rest);
 				Frames(2);
 				foreach (string missed in StandIn.TakeGuiMissed()) Console.WriteLine("no GUI control: " + missed);
 				break;

@@ -41,6 +41,7 @@ namespace UnityEngine
 			quitRequested = quitCancelled = false; HasQuit = false;
 			Time.Reset();
 			ResetInput();
+			AudioListener.pause = false;
 		}
 
 		/// <summary>Loads a scene by name or index at once, as the player's start does.</summary>

@@ -57,6 +57,7 @@ public static partial class Scenes
 	public static void BuildMMEPMENU()
 	{
 		MainCamera();
+		Make("StarsContainer", null, typeof(StarsContainer));
 		var title = Make("TitleScreen", null, typeof(ShowCursor), typeof(GetGlobalUrl), typeof(GetAvailableSeasons), typeof(TitleScreen));
 		var screen = title.GetComponent<TitleScreen>();
 		screen.VHSGUISkin = new GUISkin();
