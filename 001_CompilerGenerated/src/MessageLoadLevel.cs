@@ -65,6 +65,19 @@ public class MessageLoadLevel : MonoBehaviour {
 		myGuiText.fontSize = Screen.height / 40;
 	}
 	
+	public void Start () {
+		switch (messageType) {
+			case MessageEnum.firstMessage: text = messages[4]; level = levels[0]; break;
+			case MessageEnum.endSideA: text = messages[2]; level = levels[0]; break;
+			case MessageEnum.foundMM: text = messages[5]; level = levels[1]; break;
+			case MessageEnum.endSideB: text = messages[3]; level = levels[3]; playCredits = true; creditsMusic.Play(); break;
+		}
+		StartCoroutine(TypeText(text));
+		timer = Time.time;
+		if (!playCredits)
+			StartCoroutine(AutoLoadLevel());
+	}
+	
 	// Wait for a certain amount of time and then switch to the given level.
 	public System.Collections.IEnumerator AutoLoadLevel () {
 		// Wait for a little bit.
@@ -76,8 +89,7 @@ public class MessageLoadLevel : MonoBehaviour {
 	}
 
 	public void Update () {
-		// Keys and clicks are ignored until half of waitTime has passed since timer; timer is
-		// never set here, so it stays 0 and this is measured from game start.
+		// Keys and clicks are ignored until half of waitTime has passed since Start.
 		if (Time.time - timer > waitTime / 2) {
 			// Check for any key presses or mouse clicks.
 	        if (Input.anyKeyDown || InputManager.IsActionButtonDown()) {
