@@ -39,7 +39,6 @@ namespace UnityEngine
 			objects.Clear(); pendingDestroy.Clear(); routines.Clear(); scenes.Clear(); wakeQueue.Clear(); Log.Clear();
 			building = 0; pendingLevel = -1; loadedLevel = -1; loadedLevelName = "";
 			quitRequested = quitCancelled = false; HasQuit = false;
-			AudioListener.pause = false;
 			Time.Reset();
 			ResetInput();
 			AudioListener.pause = false;
