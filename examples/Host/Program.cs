@@ -33,12 +33,12 @@ public static class Program
 		{
 			case "wait": Wait(F(w[1])); break;
 			case "frames": Frames(int.Parse(w[1])); break;
-			case "key": StandIn.SetKey(w[1], true); Frames(1); StandIn.SetKey(w[1], false); Frames(1); break;
+			case "key": foreach (string k in w[1].Split('+')) StandIn.SetKey(k, true); Frames(1); StandIn.SetKey(w[1].Split('+').Last(), false); Frames(1); foreach (string k in w[1].Split('+')) StandIn.SetKey(k, false); break;
 			case "hold": StandIn.SetKey(w[1], true); Wait(F(w[2])); StandIn.SetKey(w[1], false); Frames(1); break;
 			case "button": StandIn.SetButton(w[1], true); Frames(1); StandIn.SetButton(w[1], false); Frames(1); break;
 			case "axis": StandIn.SetAxis(w[1], F(w[2])); Wait(F(w[3])); StandIn.SetAxis(w[1], 0); Frames(1); break;
 			case "mouse": StandIn.SetMousePosition(new Vector3(F(w[1]), F(w[2]), 0)); Frames(1); break;
-			case "click": StandIn.SetMouseButton(int.Parse(w[1]), true); Frames(1); StandIn.SetMouseButton(int.Parse(w[1]), false); Frames(1); break;
+			case "click": StandIn.SetMouseButton(int.Parse(w[1]), true); Frames(1); if (w.Length > 2) Contact(string.Join(" ", w, 2, w.Length - 2), "OnMouseOver"); StandIn.SetMouseButton(int.Parse(w[1]), false); Frames(1); break;
 			case "gui":
 				int n = w.Length - 1;
 				while (n > 1 && !StandIn.GuiRecord.Any(c => string.Join(" ", w, 1, n).Equals(c.Text ?? c.Name, StringComparison.OrdinalIgnoreCase) || string.Join(" ", w, 1, n) == c.Name)) n--;

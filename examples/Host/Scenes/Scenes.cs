@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	public static readonly string[] BuildOrder = { "SPLASH", "MMEP_MENU", "MESSAGE", "NAVIGATION", "SIDEA", "SIDEB", "ATTRACTMODE" };
+	public static readonly string[] BuildOrder = { "SPLASH", "MMEP_MENU", "MESSAGE", "NAVIGATION", "SIDEA", "SIDEB", "ATTRACTMODE", "BETA" };
 
 	public static void Register()
 	{
@@ -52,6 +52,7 @@ public static partial class Scenes
 	{
 		MainCamera();
 		Make("Splash", null, typeof(SplashLoad)).GetComponent<SplashLoad>().fade = Fade();
+		SplashLogo();
 	}
 
 	public static void BuildMMEPMENU()
@@ -69,5 +70,6 @@ public static partial class Scenes
 		screen.getGlobalUrl = title.GetComponent<GetGlobalUrl>();
 		screen.getAvailableSeasons = title.GetComponent<GetAvailableSeasons>();
 		screen.getAvailableSeasons.titleScreen = screen;
+		OldMenu();
 	}
 }
