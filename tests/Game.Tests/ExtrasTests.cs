@@ -79,7 +79,7 @@ public class ExtrasTests : GameTest, IDisposable
 		Assert.True(Screen.fullScreen == false && Time.captureFramerate == 25 && Time.deltaTime == 0.04f);
 		Run("frames 3", "key r");
 		string[] take = Directory.GetFiles(Path.Combine(work, "Recording_MMEPTrailer_take1")).Select(Path.GetFileName).OrderBy(f => f).ToArray();
-		Assert.Equal(Enumerable.Range(take.Length == 0 ? 0 : int.Parse(take[0].Substring(0, 4)), 5).Select(n => n.ToString("D4") + " shotMMEP_take1.png"), take);
+		Assert.Equal(Enumerable.Range(int.Parse(take[0].Substring(0, 4)), 5).Select(n => n.ToString("D4") + " shotMMEP_take1.png"), take);
 		Assert.True(Screen.fullScreen && Time.captureFramerate == 0);
 		Run("key r", "key r");
 		Assert.Equal(2, PlayerPrefs.GetInt("take"));
@@ -93,7 +93,7 @@ public class ExtrasTests : GameTest, IDisposable
 		var text = Get<GUIText>("Beta");
 		Run("frames 5");
 		Assert.Equal(6, text.text.Length);
-		Assert.StartsWith("THIS ", text.text);
+		Assert.True(text.text.StartsWith("THIS ") && char.IsUpper(text.text[5]));
 		Run("wait 4.7", "key a");
 		Assert.Equal("GUIText Beta: THIS IS A BETA BUILD.\nTHANK YOU FOR PLAYING IT.", Show());
 		Run("wait 0.2", "key a");
