@@ -19,12 +19,14 @@ namespace UnityEngine
 			get { return parentTransform; }
 			set
 			{
-				Vector3 p = position; Quaternion r = rotation;
+				Vector3 p = position, s = lossyScale; Quaternion r = rotation;
 				if (parentTransform != null) parentTransform.children.Remove(this);
 				bool wasActive = owner.activeInHierarchy;
 				parentTransform = value;
 				if (value != null) value.children.Add(this);
 				position = p; rotation = r;
+				Vector3 ps = value != null ? value.lossyScale : Vector3.one;
+				if (ps.x != 0f && ps.y != 0f && ps.z != 0f) localScale = new Vector3(s.x / ps.x, s.y / ps.y, s.z / ps.z);
 				if (!wasActive && owner.activeInHierarchy) StandIn.Activate(owner);
 				else if (wasActive && !owner.activeInHierarchy) StandIn.Deactivate(owner);
 			}
