@@ -54,4 +54,86 @@ public class SideATests : GameTest
 		Hold("MovementX", 1, 15);
 		Assert.InRange(Quaternion.Angle(planet.rotation, Quaternion.identity), 39f, 46f);
 	}
+
+	[Fact]
+	public void TheKeysGiveTheirPowersAfterTheWeaponSwapAndRaiseSideA()
+	{
+		Start();
+		var moon = Get("Moon").transform;
+		StandIn.Send(Get<KeyOfRotation>("Key Of Rotation"), "OnTriggerEnter", Get<Collider>("Moon"));
+		Run("wait 2.1");
+		Assert.Equal(0, SideA);
+		Assert.False(Get<Renderer>("Rotation Weapon").enabled);
+
+		Run("touch Key Of Rotation", "wait 1.9");
+		Assert.Equal(0, SideA);
+		Run("wait 0.2");
+		Assert.Equal(1, SideA);
+		Assert.True(Get<Renderer>("Rotation Weapon").enabled);
+		Quaternion before = moon.rotation;
+		Hold("MouseX", 1, 10);
+		Hold("MouseX", 0, 0);
+		Hold("InteractY", 1, 10);
+		Hold("InteractY", 0, 1);
+		Assert.True(Quaternion.Angle(before, moon.rotation) > 20);
+
+		Run("touch Key Of Beacon", "wait 2.1");
+		Assert.Equal(2, SideA);
+		Assert.True(Get("Beacon Weapon").activeSelf);
+		Run("button Action", "wait 2");
+		var beacons = Object.FindObjectsOfType(typeof(BeaconBehavior)).Cast<BeaconBehavior>().ToList();
+		Assert.Equal(2, beacons.Count);
+		Assert.Contains(beacons, b => b.transform.parent == moon);
+		Assert.Contains(beacons, b => b.transform.parent == Get("Planet").transform);
+
+		Assert.False(Get("Key Of Move").activeSelf);
+		Run("touch House Of Move");
+		Assert.True(Get("Key Of Move").activeSelf);
+		Assert.Equal("open (Instance)", Get<Renderer>("Moon House Of Move").material.name);
+		Run("touch Key Of Move", "wait 2.1");
+		Assert.Equal(3, SideA);
+		Run("button SecondaryAction");
+		Assert.Null(moon.parent);
+		Assert.True(Get<AudioSource>("Hum").isPlaying);
+		Run("button SecondaryAction");
+		Assert.Equal("Planet", moon.parent.name);
+
+		Hold("MovementX", 1, 60);
+		Hold("MovementX", 0, 1);
+		Assert.Contains("LOCK AND DRAG - RIGHT CLICK / ENTER", Show());
+		Run("button SecondaryAction");
+		Assert.Equal("Planet", moon.parent.name);
+		Assert.True(Get<AudioSource>("Warning").isPlaying);
+	}
+
+	[Fact]
+	public void TheMoonBetweenSunAndPlayerMakesNightAndAllPillarsLitInDaylightRingTheBells()
+	{
+		Start();
+		var temple = Get<Renderer>("Temple 1");
+		Assert.False(Eclipse);
+		Assert.False(temple.enabled);
+		Assert.Equal(Color.white, RenderSettings.ambientLight);
+		Hold("MovementY", 1, 27);
+		Hold("MovementY", 0, 25);
+		Assert.True(Eclipse);
+		Assert.True(temple.enabled);
+		Assert.False(Get<Renderer>("Pillar 1").enabled);
+		Assert.True(Get<Renderer>("Moon Arrow").enabled);
+		Assert.Equal(new Color(0.1f, 0.1f, 0.2f, 1f), RenderSettings.ambientLight);
+		Assert.True(Get<Camera>("Sky Camera").backgroundColor.b < 0.05f);
+		Run("touch Pillar 1");
+		Assert.Equal(0, LevelManager.activatedPillars);
+
+		Hold("MovementY", -1, 27);
+		Hold("MovementY", 0, 1);
+		Assert.False(Eclipse);
+		Assert.False(temple.enabled);
+		LightPillars();
+		Assert.Equal(6, LevelManager.activatedPillars);
+		Assert.Equal("pillar active (Instance)", Get<Renderer>("Pillar Pointer 3").material.name);
+		Assert.True(Get<AudioSource>("Bells").isPlaying);
+		Assert.Equal(4, SideA);
+		Assert.True(Get("Beam Palace").activeSelf);
+	}
 }
