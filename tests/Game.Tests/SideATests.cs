@@ -136,4 +136,33 @@ public class SideATests : GameTest
 		Assert.Equal(4, SideA);
 		Assert.True(Get("Beam Palace").activeSelf);
 	}
+
+	[Fact]
+	public void LeavingTheKeysPullsTheMoonFloatsTheRocksAndFadesInTheBridge()
+	{
+		Start();
+		PickUpKeys();
+		LightPillars();
+		var moon = Get("Moon").transform;
+		float distance = moon.position.magnitude;
+		Run("touch Leave Beacon", "wait 2.1");
+		Assert.True(Get<LeaveBeacon>("Leave Beacon").left);
+		Assert.False(Get<ShootBeacon>("Gun").shootingActive);
+		Assert.True(Get("Leave Rotate").activeSelf);
+		Run("wait 11");
+		Assert.Equal(5, SideA);
+		Assert.InRange(moon.position.magnitude, distance * 0.79f, distance * 0.81f);
+		Assert.True(Get<Rocks>("Rocks").IsGravityOn());
+		Assert.False(Get("Tower 1").activeSelf);
+		Assert.False(Get("Temple 1").activeSelf);
+		Assert.False(Get<AudioSource>("Bells").isPlaying);
+		Assert.True(Get("Leave Move").activeSelf);
+
+		Run("touch Leave Rotate", "touch Leave Move", "wait 2.1");
+		Assert.Equal(6, SideA);
+		Assert.False(Get("Bridge").activeSelf);
+		Run("wait 40");
+		Assert.True(Get("Bridge").activeSelf);
+		Assert.True(Get("Bridge Moon").activeSelf);
+	}
 }
