@@ -18,6 +18,8 @@ public class SideATests : GameTest
 	static bool Eclipse { get { return Get<EclipseManager>("Sun").isEclipseNow(); } }
 	static void Hold(string axis, float value, int frames) { StandIn.SetAxis(axis, value); Program.Frames(frames); }
 
+	static void NoErrors() { Assert.Equal("", string.Join("\n", StandIn.Log.Where(l => l.StartsWith("Error")))); }
+
 	static void Start(int save = 0)
 	{
 		if (save > 0) PlayerPrefs.SetInt("SIDEA", save);
@@ -53,6 +55,7 @@ public class SideATests : GameTest
 		Assert.False(Get<Animation>("Gun").isPlaying);
 		Hold("MovementX", 1, 15);
 		Assert.InRange(Quaternion.Angle(planet.rotation, Quaternion.identity), 39f, 46f);
+		NoErrors();
 	}
 
 	[Fact]
@@ -104,6 +107,7 @@ public class SideATests : GameTest
 		Run("button SecondaryAction");
 		Assert.Equal("Planet", moon.parent.name);
 		Assert.True(Get<AudioSource>("Warning").isPlaying);
+		NoErrors();
 	}
 
 	[Fact]
@@ -135,6 +139,7 @@ public class SideATests : GameTest
 		Assert.True(Get<AudioSource>("Bells").isPlaying);
 		Assert.Equal(4, SideA);
 		Assert.True(Get("Beam Palace").activeSelf);
+		NoErrors();
 	}
 
 	[Fact]
@@ -164,5 +169,46 @@ public class SideATests : GameTest
 		Run("wait 40");
 		Assert.True(Get("Bridge").activeSelf);
 		Assert.True(Get("Bridge Moon").activeSelf);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheActivatorsInOrderRaiseTheBridgeAndTheWalkToTheMirrorEndsSideA()
+	{
+		Start(6);
+		Run("wait 20");
+		Assert.True(Get("Bridge").activeSelf);
+		var player = Get("Player");
+		var camera = player.GetComponent<Camera>();
+		Run("touch Activator 1", "touch Activator 2", "touch Activator 3", "touch Activator 4", "frames 2");
+		var mirror = Get("Mirror Player(Clone)");
+		Assert.NotNull(mirror);
+		Assert.Equal(BeaconType.Local, Get<ShootBeacon>("Gun").beaconType);
+		Run("wait 2.1");
+		Assert.True(Get("Bridge Piece 5").activeSelf);
+		Assert.Equal(Screen.width / 2, camera.pixelRect.width);
+
+		var walk = player.GetComponent<Animation>();
+		Hold("MovementY", 1, 30);
+		Assert.True(walk.IsPlaying("ending"));
+		Assert.True(mirror.GetComponent<Animation>().IsPlaying("ending"));
+		Hold("MovementY", 0, 1);
+		Assert.False(walk.isPlaying);
+		Hold("MovementY", -1, 45);
+		Hold("MovementY", 0, 1);
+		Assert.False(player.GetComponent<EndingAnimation>().endingAnimation);
+		Run("wait 2.1");
+		Assert.True(mirror == null);
+		Assert.Equal(Screen.width, camera.pixelRect.width);
+		Assert.False(Get<Activator>("Activator 1").activated);
+
+		Run("touch Activator 1", "touch Activator 2", "touch Activator 3", "touch Activator 4", "frames 2", "wait 2.1");
+		Hold("MovementY", 1, 30);
+		player.transform.position = Get("Mirror Player(Clone)").transform.position - Vector3.forward;
+		Run("wait 3.1");
+		Assert.Equal(7, SideA);
+		Assert.Equal("MESSAGE", Application.loadedLevelName);
+		Assert.Equal(MessageEnum.endSideA, MessageLoadLevel.messageType);
+		NoErrors();
 	}
 }

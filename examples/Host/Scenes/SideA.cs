@@ -385,7 +385,7 @@ public static partial class Scenes
 		hopeEnd.moonPointer = hopePointer.transform; hopeEnd.ending = ending; hopeEnd.player = player.transform; hopeEnd.cam = cam;
 		level.planetObjects = new[] { keys, pillars, buildings, rocks.transform, house.transform, hope.transform };
 
-		var endingClip = StandIn.Clip("ending", 10f);
+		var endingClip = StandIn.Clip("ending", 10f, WrapMode.ClampForever);
 		var mirrorPlayer = StandIn.Prefab("Mirror Player");
 		mirrorPlayer.AddComponent<Camera>();
 		var mirrorAnim = Anim(mirrorPlayer);
