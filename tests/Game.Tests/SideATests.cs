@@ -211,4 +211,36 @@ public class SideATests : GameTest
 		Assert.Equal(MessageEnum.endSideA, MessageLoadLevel.messageType);
 		NoErrors();
 	}
+
+	[Fact]
+	public void ThePillarOfHopeShowsInAnEclipseOnceAllPillarsAreLitAndReachingItEndsTheLevel()
+	{
+		Start();
+		PickUpKeys();
+		var sphere = Get<Renderer>("Pillar Of Hope Sphere");
+		Hold("MovementY", 1, 27);
+		Hold("MovementY", 0, 1);
+		Assert.True(Eclipse);
+		Assert.False(sphere.enabled);
+		Hold("MovementY", -1, 27);
+		Hold("MovementY", 0, 1);
+		LightPillars();
+		Assert.False(sphere.enabled);
+		Hold("MovementY", 1, 27);
+		Hold("MovementY", 0, 1);
+		Assert.True(sphere.enabled);
+		Assert.True(Get<Ripples>("Hope Pointer").enabled);
+		Assert.True(Get<AudioSource>("Hope").isPlaying);
+
+		Run("button SecondaryAction");
+		Hold("MovementY", 1, 60);
+		Hold("MovementY", 0, 1);
+		Assert.True(Eclipse);
+		Assert.True(Get<Ending>("Ending").end);
+		Run("wait 3.1");
+		Assert.Equal(7, SideA);
+		Assert.Equal("MESSAGE", Application.loadedLevelName);
+		Assert.Equal(MessageEnum.endSideA, MessageLoadLevel.messageType);
+		NoErrors();
+	}
 }
