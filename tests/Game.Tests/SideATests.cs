@@ -243,4 +243,29 @@ public class SideATests : GameTest
 		Assert.Equal(MessageEnum.endSideA, MessageLoadLevel.messageType);
 		NoErrors();
 	}
+
+	[Fact]
+	public void TheSecondVisitLeavesTheLocalBeaconKeyAndReleasesTheMoonIntoSpace()
+	{
+		PlanetData.sideAReprisal = true;
+		Start(7);
+		Assert.False(Get("Key Of Beacon").activeSelf);
+		Assert.True(Get("Reprisal Palace").activeSelf);
+		Run("touch Local Beacon Key", "wait 2.1", "button Action");
+		Assert.Equal(2, Object.FindObjectsOfType(typeof(LocalBeaconBehavior)).Length);
+		Assert.True(Get("Key Of Move").activeSelf);
+
+		var music = Get<AudioSource>("Music");
+		Run("touch Reprisal Palace", "wait 2.1");
+		Assert.Null(Get("Moon").transform.parent);
+		Run("wait 2.5");
+		Assert.InRange(music.volume, 0.4f, 0.6f);
+		Assert.Equal("SIDEA", Application.loadedLevelName);
+		Run("wait 2.6");
+		Assert.Equal(MessageEnum.endSideB, MessageLoadLevel.messageType);
+		Assert.Equal("MESSAGE", Application.loadedLevelName);
+		Assert.NotNull(Get("Planet"));
+		Assert.Equal(7, SideA);
+		NoErrors();
+	}
 }

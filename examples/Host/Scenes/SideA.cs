@@ -356,6 +356,7 @@ public static partial class Scenes
 		load.fade = Fade();
 		Empty("Instructions", null, new Vector3(0.5f, 0.1f, 0), typeof(GUIText), typeof(Instructions));
 
+		shoot.levelManager = level;
 		var save = levelGo.GetComponent<SaveStateManager>();
 		save.levelManager = level; save.gun = gun; save.rotationArtifact = kr; save.beaconArtifact = keyBeacon; save.moveArtifact = km; save.houseOfMove = hm;
 		save.pillars = pillars; save.leaveBeaconParent = beamPalace.transform; save.leaveBeacon = lb; save.leaveMove = lm; save.leaveRotate = lr;
