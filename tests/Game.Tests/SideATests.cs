@@ -268,4 +268,21 @@ public class SideATests : GameTest
 		Assert.Equal(7, SideA);
 		NoErrors();
 	}
+
+	[Theory]
+	[InlineData(0), InlineData(1), InlineData(2), InlineData(3), InlineData(4), InlineData(5), InlineData(6), InlineData(7)]
+	public void SavedProgressReplaysEachStepUpToIt(int save)
+	{
+		Start(save);
+		Run("wait 4");
+		string[] steps = { "SAVE1: rotation active", "SAVE2: beacon active", "SAVE3: move active", "SAVE4: pillars active", "SAVE5: laser aligned", "SAVE6: bridge" };
+		for (int i = 0; i < steps.Length; i++) Assert.Equal(i < save && save < 7, Logged(steps[i]));
+		bool[] state = {
+			Get<MoonRotation>("Moon").enabled, Get<ShootBeacon>("Gun").shootingActive || Get<LeaveBeacon>("Leave Beacon").left,
+			Get<MoonDetachMove>("Moon").detatchActive || Get<LeaveMove>("Leave Move").left, LevelManager.allPillarsActive(),
+			Get<Rocks>("Rocks").IsGravityOn() && !Get("Tower 1").activeSelf, Get<LevelManager>("Level Manager").leaveRotate.left };
+		for (int i = 0; i < state.Length; i++) Assert.Equal(i < save && save < 7, state[i]);
+		Assert.Equal(save, SideA);
+		NoErrors();
+	}
 }
