@@ -285,4 +285,19 @@ public class SideATests : GameTest
 		Assert.Equal(save, SideA);
 		NoErrors();
 	}
+
+	[Fact]
+	public void MenuBackHintsThenASecondPressFadesToNavigationWhileMovingCancels()
+	{
+		Start();
+		Run("button Back", "wait 1.5");
+		Assert.Contains("ESC AGAIN - EXIT TO NAVIGATION", Show());
+		Run("axis MovementX 1 0.1", "wait 0.5");
+		Assert.DoesNotContain("ESC AGAIN", Show());
+		Run("button Back", "wait 1.5", "key escape", "wait 0.5");
+		Assert.Equal("SIDEA", Application.loadedLevelName);
+		Assert.True(Get<GUITexture>("Fade").color.a > 0.2f);
+		Run("wait 0.6");
+		Assert.Equal("NAVIGATION", Application.loadedLevelName);
+	}
 }
