@@ -10,6 +10,7 @@ public class SideATests : GameTest
 		EndingAnimation.endingStart = false;
 		MessageLoadLevel.messageType = MessageEnum.endSideA - 1;
 		AudioListener.volume = 1;
+		PlanetData.backFromSideA = PlanetData.backFromSideB = false;
 	}
 
 	static GameObject Get(string name) { return StandIn.Find(name); }
@@ -299,5 +300,60 @@ public class SideATests : GameTest
 		Assert.True(Get<GUITexture>("Fade").color.a > 0.2f);
 		Run("wait 0.6");
 		Assert.Equal("NAVIGATION", Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void TheCheatKeysOneToNineStepThroughSideA()
+	{
+		Start();
+		Run("key 1", "key 2", "key 3", "frames 2");
+		Assert.Equal(3, SideA);
+		Assert.True(Get<MoonRotation>("Moon").enabled);
+		Assert.True(Get<ShootBeacon>("Gun").shootingActive);
+		Assert.True(Get<MoonDetachMove>("Moon").detatchActive);
+		Assert.True(Get("Key Of Move").activeSelf);
+		Run("key 4");
+		Assert.Equal(4, SideA);
+		Assert.Equal(6, LevelManager.activatedPillars);
+		Run("key 5", "frames 2");
+		Assert.True(Get<LeaveBeacon>("Leave Beacon").left);
+		Assert.False(Get<Rocks>("Rocks").IsGravityOn());
+		Assert.Equal(4, SideA);
+		Run("key 6", "frames 2");
+		Assert.True(Get<Rocks>("Rocks").IsGravityOn());
+		Assert.Equal(5, SideA);
+		Run("key 7", "key 8", "wait 2.1");
+		Assert.Equal(6, SideA);
+		Assert.Null(Get("Mirror Player(Clone)"));
+		Run("key 9", "frames 1");
+		Assert.NotNull(Get("Mirror Player(Clone)"));
+		foreach (string n in new[] { "CHEAT1", "CHEAT2", "CHEAT3", "CHEAT4", "CHEAT5", "CHEAT6", "CHEAT7", "CHEAT8", "CHEAT9" }) Assert.True(Logged(n + ":"), n);
+		NoErrors();
+	}
+
+	[Fact]
+	public void TheOtherCheatKeysMuteSwitchBeaconsHideTheGunResetAndComplete()
+	{
+		Start(3);
+		Run("key m");
+		Assert.Equal(0, AudioListener.volume);
+		Run("key m");
+		Assert.Equal(1, AudioListener.volume);
+		Run("key f7");
+		Assert.Equal(BeaconType.Flux, Get<ShootBeacon>("Gun").beaconType);
+		Run("key f8");
+		Assert.False(Get<Renderer>("Gun").enabled);
+		Run("key h");
+		Assert.False(Get<Cheat>("Level Manager").helpActive);
+		Run("key .", "frames 2");
+		Assert.Equal(0, SideA);
+		Assert.True(Get<Renderer>("Gun").enabled);
+		Run("key f10", "frames 2");
+		Assert.Equal(MessageEnum.endSideB, MessageLoadLevel.messageType);
+		Assert.Equal("MESSAGE", Application.loadedLevelName);
+		Run("key 0", "key escape", "key escape", "wait 1.1");
+		Assert.Equal("NAVIGATION", Application.loadedLevelName);
+		Assert.Equal(7, SideA);
+		Assert.Equal(1, PlayerPrefs.GetInt("SIDEB"));
 	}
 }
