@@ -356,4 +356,73 @@ public class SideATests : GameTest
 		Assert.Equal(7, SideA);
 		Assert.Equal(1, PlayerPrefs.GetInt("SIDEB"));
 	}
+
+	[Fact]
+	public void AnEclipseNeedsTheMoonLayerBetweenSunAndPlayerWithinAHundredUnits()
+	{
+		Start();
+		Hold("MovementY", 1, 27);
+		Hold("MovementY", 0, 1);
+		Assert.True(Eclipse);
+		var sun = Get("Sun").transform;
+		var player = Get("Player").transform.position;
+		Vector3 at = sun.position;
+		sun.position = player + (at - player).normalized * 120;
+		Run("frames 1");
+		Assert.False(Eclipse);
+		sun.position = at;
+		Get("Moon").layer = 0;
+		Run("frames 1");
+		Assert.False(Eclipse);
+		Get("Moon").layer = 9;
+		Run("frames 1");
+		Assert.True(Eclipse);
+	}
+
+	[Fact]
+	public void AnActivatorLitBeforeTheOneAheadOfItGoesOutAfterASecond()
+	{
+		Start(6);
+		Run("wait 20", "touch Activator 2", "touch Activator 1", "wait 0.5");
+		var second = Get<Activator>("Activator 2");
+		Assert.True(second.activated);
+		Run("wait 0.6");
+		Assert.False(second.activated);
+		Assert.True(Get<Activator>("Activator 1").activated);
+		Assert.True(second.audioBad.isPlaying);
+		Run("touch Activator 2", "touch Activator 3", "touch Activator 4", "frames 2");
+		Assert.NotNull(Get("Mirror Player(Clone)"));
+		Assert.True(Get<Activator>("Activator 1").stayActive);
+	}
+
+	[Fact]
+	public void TheStarsCarriedOverFromNavigationAreReusedAndSurviveLeaving()
+	{
+		var star = new GameObject("Star", typeof(StarBillboard));
+		var outer = new GameObject("Outer Star", typeof(OuterStarBillboard));
+		star.transform.position = new Vector3(10, 0, 0);
+		var container = new GameObject("STARSCONTAINER", typeof(StarsContainer));
+		star.transform.parent = outer.transform.parent = container.transform;
+		StarsContainer.starSystem = new[] { star };
+		StarsContainer.outerStars = new[] { outer };
+		Start();
+		Assert.Equal("Planet", container.transform.parent.name);
+		Assert.Equal(133f, star.transform.position.magnitude, 3);
+		Assert.Equal("Planet", star.GetComponent<StarBillboard>().player.name);
+		Assert.Null(Get("STARSCONTAINER_DEBUG"));
+		Run("key escape", "key escape", "wait 1.1");
+		Assert.Equal("NAVIGATION", Application.loadedLevelName);
+		Assert.True(container != null);
+		Assert.True(star != null);
+	}
+
+	[Fact]
+	public void StartedDirectlySideABuildsADebugStarField()
+	{
+		Start();
+		var field = Get("STARSCONTAINER_DEBUG").transform;
+		Assert.Equal("Planet", field.parent.name);
+		Assert.Equal(200, field.childCount);
+		Assert.Equal(133f, field.GetChild(7).position.magnitude, 3);
+	}
 }

@@ -72,6 +72,8 @@ public static partial class Scenes
 
 	public static void BuildSIDEA()
 	{
+		// First in the scene, so its OnDestroy hands the carried-over stars back before the planet goes.
+		var galaxy = Empty("Galaxy", null, Vector3.zero, typeof(GalaxyGenerator)).GetComponent<GalaxyGenerator>();
 		var artefact = Mat("artefact", 0.6f);
 		var planetMat = Mat("planet ingame");
 
@@ -408,7 +410,6 @@ public static partial class Scenes
 		var star = StandIn.Prefab("Star");
 		star.AddComponent<MeshRenderer>().sharedMaterial = level.starIngame;
 		star.AddComponent<StarBillboard>();
-		var galaxy = Empty("Galaxy", null, Vector3.zero, typeof(GalaxyGenerator)).GetComponent<GalaxyGenerator>();
 		galaxy.star = star; galaxy.planet = planet.transform; galaxy.debugStarsNumber = 200;
 	}
 }
