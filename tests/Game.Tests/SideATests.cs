@@ -300,6 +300,7 @@ public class SideATests : GameTest
 		Assert.True(Get<GUITexture>("Fade").color.a > 0.2f);
 		Run("wait 0.6");
 		Assert.Equal("NAVIGATION", Application.loadedLevelName);
+		NoErrors();
 	}
 
 	[Fact]
@@ -355,6 +356,7 @@ public class SideATests : GameTest
 		Assert.Equal("NAVIGATION", Application.loadedLevelName);
 		Assert.Equal(7, SideA);
 		Assert.Equal(1, PlayerPrefs.GetInt("SIDEB"));
+		NoErrors();
 	}
 
 	[Fact]
@@ -377,6 +379,7 @@ public class SideATests : GameTest
 		Get("Moon").layer = 9;
 		Run("frames 1");
 		Assert.True(Eclipse);
+		NoErrors();
 	}
 
 	[Fact]
@@ -393,6 +396,7 @@ public class SideATests : GameTest
 		Run("touch Activator 2", "touch Activator 3", "touch Activator 4", "frames 2");
 		Assert.NotNull(Get("Mirror Player(Clone)"));
 		Assert.True(Get<Activator>("Activator 1").stayActive);
+		NoErrors();
 	}
 
 	[Fact]
@@ -414,6 +418,7 @@ public class SideATests : GameTest
 		Assert.Equal("NAVIGATION", Application.loadedLevelName);
 		Assert.True(container != null);
 		Assert.True(star != null);
+		NoErrors();
 	}
 
 	[Fact]
@@ -424,5 +429,6 @@ public class SideATests : GameTest
 		Assert.Equal("Planet", field.parent.name);
 		Assert.Equal(200, field.childCount);
 		Assert.Equal(133f, field.GetChild(7).position.magnitude, 3);
+		NoErrors();
 	}
 }
