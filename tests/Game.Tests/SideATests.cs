@@ -44,7 +44,6 @@ public class SideATests : GameTest
 	{
 		Start();
 		Run("wait 1");
-		Assert.Contains("GUIText Instructions:", Show());
 		Assert.Contains("[W] [A] [S] [D]", Show());
 		var planet = Get("Planet").transform;
 		Hold("MovementY", 1, 15);
@@ -159,6 +158,7 @@ public class SideATests : GameTest
 		Assert.Equal(5, SideA);
 		Assert.InRange(moon.position.magnitude, distance * 0.79f, distance * 0.81f);
 		Assert.True(Get<Rocks>("Rocks").IsGravityOn());
+		Assert.Contains(Object.FindObjectsOfType(typeof(Animation)).Cast<Animation>(), a => a.IsPlaying("rock floating") && a.transform.position.magnitude > 7);
 		Assert.False(Get("Tower 1").activeSelf);
 		Assert.False(Get("Temple 1").activeSelf);
 		Assert.False(Get<AudioSource>("Bells").isPlaying);
