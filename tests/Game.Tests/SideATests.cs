@@ -73,6 +73,8 @@ public class SideATests : GameTest
 		Run("wait 0.2");
 		Assert.Equal(1, SideA);
 		Assert.True(Get<Renderer>("Rotation Weapon").enabled);
+		Run("wait 1");
+		Assert.Contains("ROTATE - MOUSE / ARROWS", Show());
 		Quaternion before = moon.rotation;
 		Hold("MouseX", 1, 10);
 		Hold("MouseX", 0, 0);
@@ -86,6 +88,7 @@ public class SideATests : GameTest
 		Run("button Action", "wait 2");
 		var beacons = Object.FindObjectsOfType(typeof(BeaconBehavior)).Cast<BeaconBehavior>().ToList();
 		Assert.Equal(2, beacons.Count);
+		Assert.Contains("POINT - LEFT CLICK / SPACE", Show());
 		Assert.Contains(beacons, b => b.transform.parent == moon);
 		Assert.Contains(beacons, b => b.transform.parent == Get("Planet").transform);
 
