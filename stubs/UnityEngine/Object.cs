@@ -51,7 +51,7 @@ namespace UnityEngine
 			var found = new List<Object>();
 			foreach (GameObject go in StandIn.objects.ToArray())
 			{
-				if (go.destroyed || !go.activeInHierarchy) continue;
+				if (go.destroyed || (!type.IsAssignableFrom(typeof(GameObject)) && !go.components.Exists(c => type.IsInstanceOfType(c))) || !go.activeInHierarchy) continue;
 				if (type.IsAssignableFrom(typeof(GameObject))) found.Add(go);
 				foreach (Component c in go.components)
 					if (!c.destroyed && type.IsInstanceOfType(c)) found.Add(c);

@@ -14,7 +14,7 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> routines = new List<Coroutine>();
 		static readonly List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
 		static readonly List<Component> wakeQueue = new List<Component>();
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		static int building;
 		static int pendingLevel = -1;
 		static bool pendingAdditive;
@@ -92,7 +92,7 @@ namespace UnityEngine
 		{
 			var live = new List<MonoBehaviour>();
 			foreach (GameObject go in objects.ToArray())
-				if (go.activeInHierarchy) foreach (Component c in go.components.ToArray()) if (c is MonoBehaviour && ((MonoBehaviour)c).IsLive) live.Add((MonoBehaviour)c);
+				if (go.components.Exists(c => c is MonoBehaviour) && go.activeInHierarchy) foreach (Component c in go.components.ToArray()) if (c is MonoBehaviour && ((MonoBehaviour)c).IsLive) live.Add((MonoBehaviour)c);
 			return live;
 		}
 
@@ -181,7 +181,7 @@ namespace UnityEngine
 		/// <summary>Sends a message as Unity does: to the method of that name, with or without its parameter.</summary>
 		public static void Send(Component c, string message, object arg = null)
 		{
-			string key = c.GetType().FullName + ":" + message;
+			var key = (c.GetType(), message);
 			MethodInfo m;
 			if (!methods.TryGetValue(key, out m))
 			{
