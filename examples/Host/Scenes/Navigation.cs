@@ -189,7 +189,8 @@ public static partial class Scenes
 		InputMachine enginePower = Control("EnginePower", console, 1.2f, -0.45f, inputType.click, behaviorType.increaseByValue, outputType.loop, selectorTypes.click);
 		enginePower.stepValueX = 1;
 		enginePower.authoredVariables = new AuthoredVariables { authoredOutput = true, authoredValues = new float[] { 1, 2, 3 } };
-		InputMachine starter = Control("Starter", console, 1.2f, -0.7f, inputType.hold, behaviorType.setBoolean, outputType.clamp, selectorTypes.hold);
+		InputMachine starter = Control("Starter", console, 1.2f, -0.7f, inputType.click, behaviorType.setBoolean, outputType.clamp, selectorTypes.click);
+		starter.minX = 0; starter.maxX = 1;
 		var ready = starter.gameObject.AddComponent<BooleanFromValues>();
 		InputMachine fuelBar = Control("FuelBar", console, 0.6f, -0.25f, inputType.click, behaviorType.setValue, outputType.infinite, selectorTypes.click, false);
 		ready.myValues = new[] { new MyValues { externalInputObject = fuelBar, minThreshold = 20 }, new MyValues { externalInputObject = enginePower, minThreshold = 1, maxThreshold = 3 } };

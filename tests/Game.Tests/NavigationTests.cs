@@ -1,0 +1,247 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The cockpit: galaxy, fuel, map, travel, stages, console, disc and cartridge, and the way back to the menu.</summary>
+public class NavigationTests : GameTest
+{
+	public NavigationTests()
+	{
+		StarsContainer.lastSeed = -1;
+		SelectorsActivationManager.stage = 0;
+		SystemOn.systemIsOn = false;
+		MonitorSwitches.activeMonitors = new bool[5];
+		PlanetData.backFromSideA = PlanetData.backFromSideB = PlanetData.sideBCompleted = PlanetData.lockDisk = false;
+		PlanetData.fuelToRecharge = 0;
+		CursorManager.currentSelection = null;
+		CursorManager.keyboardControls = CursorManager.joypadControls = false;
+		MessageLoadLevel.messageType = MessageEnum.firstMessage;
+		MMSteamStats.Unlocked.Clear();
+		AudioListener.pause = false;
+	}
+
+	/// <summary>The prefs START NEW GAME writes, with the side progress and stage given.</summary>
+	static void NewGame(int sideA = 0, int stage = 0, int sideB = 0, string seed = "000022")
+	{
+		PlayerPrefs.SetString("GalaxySeed", seed);
+		PlayerPrefs.SetString("Season", "1");
+		PlayerPrefs.SetInt("Stage", stage);
+		PlayerPrefs.SetString("GalaxyMaps", string.Empty);
+		PlayerPrefs.SetInt("SIDEA", sideA);
+		PlayerPrefs.SetInt("SIDEB", sideB);
+		PlayerPrefs.SetString("exitLid", string.Empty);
+		PlayerPrefs.SetString("ppos", "noPositionSaved");
+		PlayerPrefs.SetString("FuelUnits", string.Empty);
+		PlayerPrefsX.SetIntArray("VisitedStars", new[] { -1 });
+		PlayerPrefsX.SetIntArray("NamedStars", new[] { -1 });
+	}
+
+	static MissionManager Mission { get { return (MissionManager)UnityEngine.Object.FindObjectOfType(typeof(MissionManager)); } }
+	static InputMachine Control(string name) { return StandIn.Find(name).GetComponent<InputMachine>(); }
+	static string Shown(string textMesh) { return Show().Split('\n').First(l => l.StartsWith("TextMesh " + textMesh + ":")).Substring(textMesh.Length + 11); }
+	static string Ppos(GameObject star) { return Md5.Md5Sum(star.name.Substring(6, 9) + "bidet"); }
+
+	/// <summary>Steps the keyboard selection through the console until the control is highlighted.</summary>
+	static void Select(string control)
+	{
+		for (int i = 0; i < 40 && (CursorManager.currentSelection == null || CursorManager.currentSelection.name != control); i++)
+			Run("axis MovementXDigital 1 0.03");
+		Assert.Equal(control, CursorManager.currentSelection.name);
+	}
+
+	static void Press(string control) { Select(control); Run("button Action"); }
+
+	/// <summary>Pans the map with the monitor's sliders until the star sits in the middle of the monitor.</summary>
+	static void PanTo(GameObject star)
+	{
+		Vector3 p = star.transform.position;
+		Select("PanX");
+		Run(FormattableString.Invariant($"axis InteractX {-(p.x * 0.002f + Mission.monitorFocus.x) / 0.045f} 1"));
+		Select("PanY");
+		Run(FormattableString.Invariant($"axis InteractY {-(p.y * 0.002f + Mission.monitorFocus.y) / 0.045f} 1"));
+	}
+
+	/// <summary>The nearest star to the ship that is within the travel time limit.</summary>
+	static GameObject NearStar()
+	{
+		Vector3 ship = Mission.playerTransform.position;
+		return Mission.starSystem.Where(s => s.transform.position != ship).OrderBy(s => Vector3.Distance(s.transform.position, ship)).First();
+	}
+
+	[Fact]
+	public void GalaxyIsBuiltFromTheSeedAndTheShipIsPutBackAtTheSavedStar()
+	{
+		NewGame(4, 4);
+		Load("NAVIGATION");
+		Run("frames 2");
+		GameObject[] stars = Mission.starSystem;
+		Assert.Equal(1000, stars.Length);
+		Assert.Equal(1000, stars.Select(s => s.name.Substring(6)).Distinct().Count());
+		Assert.Same(stars[0], Mission.mirrorMoon);
+		Assert.InRange(stars[0].transform.position.magnitude, 249f, 351f);
+		Assert.Equal("*500500500", Shown("TravelSource"));
+
+		// The same seed again: the same stars are reused, and the ship is put at the saved star.
+		GameObject saved = stars[123];
+		PlayerPrefs.SetString("ppos", Ppos(saved));
+		Load("NAVIGATION");
+		Run("frames 2");
+		Assert.Same(stars[5], Mission.starSystem[5]);
+		Assert.Equal(saved.transform.position, Mission.playerTransform.position);
+		Assert.Same(saved, Mission.reachedStar);
+		Assert.Equal("*" + saved.name.Substring(6, 9), Shown("TravelSource"));
+
+		// Another seed builds another galaxy; going back to the first seed builds it again, star for star.
+		string[] names = stars.Select(s => s.name).ToArray();
+		PlayerPrefs.SetString("GalaxySeed", "000023");
+		Load("NAVIGATION");
+		Run("frames 2");
+		Assert.NotEqual(names, Mission.starSystem.Select(s => s.name).ToArray());
+		PlayerPrefs.SetString("GalaxySeed", "000022");
+		Load("NAVIGATION");
+		Run("frames 2");
+		Assert.Equal(names, Mission.starSystem.Select(s => s.name).ToArray());
+		Assert.Equal(saved.name, Mission.reachedStar.name);
+	}
+
+	[Fact]
+	public void StarNamesCarrySectorsIndexAndCoordinates()
+	{
+		NewGame(4, 4);
+		Load("NAVIGATION");
+		var star = new GameObject("s");
+		star.transform.position = new Vector3(-120, 30, 260);
+		Mission.StarName(star, 107);
+		Assert.Equal("UHL/07380530760", star.name);
+		star.transform.position = new Vector3(-100, 0, 600);
+		Mission.StarName(star, 3);
+		Assert.Equal("UYD/034005001100", star.name);
+	}
+
+	[Fact]
+	public void FuelRechargesForTheTimeAwayAndTheGaugeFollows()
+	{
+		NewGame(4, 4);
+		PlayerPrefs.SetString("FuelUnits", "500");
+		PlayerPrefs.SetString("LeftNavigationTime", DateTime.Now.AddSeconds(-3630).ToBinary().ToString());
+		Load("NAVIGATION");
+		Run("frames 1");
+		Assert.Equal("0560_0.6", Shown("FuelUnits"));
+		Assert.Equal("140UN1EP", Shown("FuelCost"));
+		Run("wait 1");
+		Assert.Equal(0.56f, StandIn.Find("FuelGauge").transform.localScale.x, 3);
+	}
+
+	[Theory]
+	[InlineData(4, "900", 960)]
+	[InlineData(4, "1200", 10)]
+	[InlineData(3, "900", 0)]
+	public void FuelFromSavedUnitsIsClampedAndEmptyBeforeSideA(int sideA, string saved, int expected)
+	{
+		NewGame(sideA, 3);
+		PlayerPrefs.SetString("FuelUnits", saved);
+		PlayerPrefs.SetString("LeftNavigationTime", DateTime.Now.AddHours(-1).ToBinary().ToString());
+		Load("NAVIGATION");
+		Run("frames 1");
+		Assert.Equal(expected, Mission.spaceship.fuel.units);
+	}
+
+	[Fact]
+	public void PanningTheMapSelectsTheStarInTheMiddleWithItsReadouts()
+	{
+		NewGame(4, 4);
+		Load("NAVIGATION");
+		Run("frames 1");
+		GameObject star = NearStar();
+		PanTo(star);
+		Assert.Same(star, Mission.currentStar);
+		float distance = star.transform.position.magnitude;
+		Assert.Equal("°" + star.name.Substring(6, 9), Shown("TravelTarget"));
+		Assert.Equal(" " + distance.ToString("0000.0") + " PC", Shown("TravelDistance"));
+		Assert.Equal(" T " + Mission.TimeToDestination(2.5f, distance, false), Shown("TravelTime"));
+		Assert.Equal(Md5.Md5Sum("000022").Substring(0, 10), Shown("SeedCode"));
+		Assert.True(StandIn.Find("SkyPointer(Clone)").renderer.enabled == false);
+
+		// A star beyond the travel time limit shows question marks until side B is done.
+		GameObject far = Mission.starSystem.Where(s => s.transform.position.magnitude > 300).OrderBy(s => new Vector2(s.transform.position.x, s.transform.position.y).magnitude).First();
+		PanTo(far);
+		Assert.Null(Mission.currentStar);
+		Assert.Equal("°?????????", Shown("TravelTarget"));
+	}
+
+	[Fact]
+	public void RotatingTheSkyTurnsTheStarsAroundTheShipAndFindShipCentresTheMap()
+	{
+		NewGame(4, 4);
+		Load("NAVIGATION");
+		Run("frames 1");
+		GameObject star = Mission.starSystem[1];
+		Vector3 before = star.transform.position;
+		Select("RotateX");
+		StandIn.SetAxis("InteractX", 1);
+		Run("wait 0.5");
+		Assert.True(Mission.rotateSound.isPlaying);
+		StandIn.SetAxis("InteractX", 0);
+		Run("frames 2");
+		Assert.False(Mission.rotateSound.isPlaying);
+		Assert.NotEqual(before, star.transform.position);
+		Assert.Equal(before.magnitude, star.transform.position.magnitude, 2);
+
+		PanTo(star);
+		Assert.NotEqual(Vector3.zero, Mission.monitorFocus);
+		Press("FindSpaceship");
+		Run("wait 3");
+		Assert.True(Mission.monitorFocus.magnitude < 1e-4f);
+		Assert.Equal(0, Control("FindSpaceship").output);
+	}
+
+	[Fact]
+	public void TheVisibilitySwitchHidesTheStarsBehindTheShip()
+	{
+		NewGame(4, 4);
+		Load("NAVIGATION");
+		Run("frames 2");
+		Renderer[] pointers = Mission.pointerSystem.Select(p => p.renderer).ToArray();
+		int[] shown = Enumerable.Range(0, 1000).Where(i => pointers[i].enabled).ToArray();
+		int[] inFront = shown.Where(i => Mission.starSystem[i].transform.position.z > 0).ToArray();
+		Assert.NotEqual(shown.Length, inFront.Length);
+		Press("VisibilitySwitch");
+		Run("frames 1");
+		Assert.Equal(inFront, Enumerable.Range(0, 1000).Where(i => pointers[i].enabled).ToArray());
+	}
+
+	[Fact]
+	public void TheStarterJumpsToTheSelectedStarAndTheArrivalIsSaved()
+	{
+		NewGame(4, 4);
+		Load("NAVIGATION");
+		Run("frames 1");
+		GameObject star = NearStar();
+		PanTo(star);
+		Press("EnginePower");
+		Press("EnginePower");
+		Assert.Equal(3, Control("EnginePower").output);
+		Press("Starter");
+		Run("frames 2");
+		Assert.True(Mission.spaceship.travelling);
+		Assert.Equal(250, Mission.spaceship.fuel.units);
+		Assert.Equal(6, SelectorsActivationManager.stage);
+		Run("wait 2");
+		Assert.True(Mission.myCamera.fieldOfView > Mission.baseFOV);
+		Assert.True(Mission.chargeBar.localScale.x > 0);
+		Assert.False(Control("Starter").selector.selectorActive);
+		Run("wait " + (star.transform.position.magnitude / 7.5f));
+		Assert.False(Mission.spaceship.travelling);
+		Assert.Equal(star.transform.position, Mission.playerTransform.position);
+		Assert.Equal("250", PlayerPrefs.GetString("FuelUnits"));
+		Assert.Equal(Ppos(star), PlayerPrefs.GetString("ppos"));
+		Assert.Equal(new[] { star.GetComponent<StarData>().starIndex }, PlayerPrefsX.GetIntArray("VisitedStars"));
+		Assert.Equal(CartridgeStatus.loadPlanetData, Mission.planetData.cartStatus);
+		Assert.Empty(MMSteamStats.Unlocked);
+		Assert.True(Logged("Reached the star!! " + star.name));
+		Run("wait 4");
+		Assert.Equal(Mission.baseFOV, Mission.myCamera.fieldOfView, 2);
+		Assert.DoesNotContain(StandIn.Log, l => l.StartsWith("Error"));
+	}
+}
