@@ -228,6 +228,7 @@ public class NavigationTests : GameTest
 		Assert.Equal(250, Mission.spaceship.fuel.units);
 		Assert.Equal(6, SelectorsActivationManager.stage);
 		Run("wait 2");
+		Assert.Contains("GUIText Instructions: RIGHT CLICK MOUSE MOVE - LOOK AROUND", Show());
 		Assert.True(Mission.myCamera.fieldOfView > Mission.baseFOV);
 		Assert.True(Mission.chargeBar.localScale.x > 0);
 		Assert.False(Control("Starter").selector.selectorActive);
@@ -243,5 +244,261 @@ public class NavigationTests : GameTest
 		Run("wait 4");
 		Assert.Equal(Mission.baseFOV, Mission.myCamera.fieldOfView, 2);
 		Assert.DoesNotContain(StandIn.Log, l => l.StartsWith("Error"));
+	}
+
+	[Fact]
+	public void AJumpWithoutFuelOrWithTheCartridgeLandedIsRefusedWithTheLeds()
+	{
+		NewGame(3, 6);
+		Load("NAVIGATION");
+		Run("frames 1");
+		PanTo(NearStar());
+		Press("Starter");
+		Run("wait 0.3");
+		Assert.False(Mission.spaceship.travelling);
+		Assert.Equal(0, Control("Starter").output);
+		Assert.True(Mission.planetData.errorSound.isPlaying);
+		Assert.Same(Mission.planetData.unactiveLedMat, Control("FuelBar").renderer.sharedMaterial);
+
+		PlayerPrefs.SetInt("SIDEA", 4);
+		PlayerPrefs.SetString("ppos", Ppos(Mission.starSystem[7]));
+		PlanetData.backFromSideA = true;
+		Load("NAVIGATION");
+		Run("frames 1");
+		Assert.Equal(CartridgeStatus.loadPlanetData, Mission.planetData.cartStatus);
+		PanTo(NearStar());
+		Press("Starter");
+		Run("wait 0.3");
+		Assert.False(Mission.spaceship.travelling);
+		Assert.Equal(1000, Mission.spaceship.fuel.units);
+		Assert.Equal(Mission.planetData.unactiveLedMats, Mission.planetData.travelLeds.sharedMaterials);
+	}
+
+	[Fact]
+	public void AfterSideBTheStarterStaysFreeAndSwitchingItOffAbortsTheJump()
+	{
+		NewGame(8, 6, 1);
+		Load("NAVIGATION");
+		Run("frames 1");
+		GameObject star = NearStar();
+		PanTo(star);
+		Press("Starter");
+		Run("wait 1");
+		Assert.True(Mission.spaceship.travelling);
+		Assert.Equal(7, SelectorsActivationManager.stage);
+		Run("button Action", "frames 2");
+		Assert.False(Mission.spaceship.travelling);
+		Assert.NotEqual(star.transform.position, Mission.playerTransform.position);
+		Assert.Equal(750, Mission.spaceship.fuel.units);
+		Assert.Equal("noPositionSaved", PlayerPrefs.GetString("ppos"));
+	}
+
+	[Fact]
+	public void StagesOpenMoreControlsAsTheTutorialGoesOn()
+	{
+		NewGame();
+		Load("NAVIGATION");
+		Run("frames 2");
+		Func<string, bool> active = name => Control(name).selector.selectorActive;
+		Assert.True(active("PowerSwitch"));
+		Assert.False(active("MapMonitorSwitch"));
+		Press("PowerSwitch");
+		Run("frames 1");
+		Assert.Equal(1, PlayerPrefs.GetInt("Stage"));
+		Assert.True(active("MapMonitorSwitch") && active("SoundSwitch"));
+		Assert.False(active("PanX"));
+		Press("MapMonitorSwitch");
+		Run("frames 1");
+		Assert.Equal(2, PlayerPrefs.GetInt("Stage"));
+		Assert.True(active("PanX") && active("LightsSwitch"));
+		Press("LightsSwitch");
+		Run("frames 1");
+		Assert.Equal(3, PlayerPrefs.GetInt("Stage"));
+		Assert.True(active("LevelStarter"));
+		Run("wait 1");
+		Assert.Equal(3, PlayerPrefs.GetInt("Stage"));
+		Assert.False(active("EnginePower"));
+
+		PlayerPrefs.SetInt("SIDEA", 4);
+		Load("NAVIGATION");
+		Run("frames 2");
+		Assert.Equal(4, PlayerPrefs.GetInt("Stage"));
+		Assert.True(active("EnginePower"));
+		Assert.False(active("Starter"));
+		PanTo(NearStar());
+		Assert.Equal(5, PlayerPrefs.GetInt("Stage"));
+		Assert.True(active("Starter"));
+
+		PlayerPrefs.SetInt("Stage", 6);
+		PlayerPrefs.SetInt("SIDEB", 1);
+		Load("NAVIGATION");
+		Run("frames 3");
+		Assert.Equal(7, PlayerPrefs.GetInt("Stage"));
+		Assert.True(active("FindDestination"));
+	}
+
+	[Fact]
+	public void ConsoleSwitchesPowerMonitorsAndSound()
+	{
+		NewGame(4, 4);
+		Load("NAVIGATION");
+		Run("frames 1");
+		var light = StandIn.Find("SystemLight").GetComponent<Light>();
+		Press("PowerSwitch");
+		Run("wait 1.5");
+		Assert.True(SystemOn.systemIsOn);
+		Assert.Equal(0.4f, light.intensity, 3);
+		Renderer monitor = StandIn.Find("FuelMonitor").renderer;
+		var switches = (MonitorSwitches)UnityEngine.Object.FindObjectOfType(typeof(MonitorSwitches));
+		Press("FuelMonitorSwitch");
+		Run("wait 1");
+		Assert.Same(switches.activeMonitorMat, monitor.sharedMaterial);
+		Run("button Action", "frames 1");
+		Assert.Same(switches.unactiveMonitorMat, monitor.sharedMaterial);
+
+		AudioSource rotate = Mission.rotateSound;
+		Assert.Equal(0, rotate.volume);
+		Press("SoundSwitch");
+		Run("frames 2");
+		Assert.Equal(1, PlayerPrefs.GetInt("sounds"));
+		Assert.Equal(1, rotate.volume);
+		Press("MusicSwitch");
+		Run("frames 2");
+		Assert.Equal(1, PlayerPrefs.GetInt("musics"));
+		Assert.Equal(1, StandIn.Find("NavigationMusic").audio.volume);
+	}
+
+	[Fact]
+	public void TheCursorPicksTheControlUnderItAndTheRightButtonLooksAround()
+	{
+		NewGame(4, 4);
+		Load("NAVIGATION");
+		Run("frames 2");
+		Camera camera = Camera.main;
+		Vector3 target = camera.WorldToViewportPoint(StandIn.Find("LightsSwitch").transform.position);
+		Run(FormattableString.Invariant($"axis MouseX {(target.x - 0.5f) / 0.015f} 0.03"), FormattableString.Invariant($"axis MouseY {(target.y - 0.5f) / 0.015f} 0.03"));
+		Assert.Equal("LightsSwitch", CursorManager.currentSelection.name);
+		Run("click 0");
+		Assert.Equal(1, Control("LightsSwitch").output);
+
+		Run("wait 1");
+		StandIn.SetMouseButton(1, true);
+		Run("axis MouseX 20 0.5");
+		StandIn.SetMouseButton(1, false);
+		Assert.NotEqual(Quaternion.identity, camera.transform.localRotation);
+		Run("wait 1.5");
+		Assert.Equal(Quaternion.identity, camera.transform.localRotation);
+		Assert.Equal("LightsSwitch", CursorManager.currentSelection.name);
+	}
+
+	[Fact]
+	public void TheCartridgeReadsTheStarAndSideBStartsThere()
+	{
+		NewGame(8, 7, 1);
+		GameObject star = null;
+		Load("NAVIGATION");
+		Run("frames 1");
+		star = Mission.starSystem[42];
+		PlayerPrefs.SetString("ppos", Ppos(star));
+		PlayerPrefs.SetString("FuelUnits", "100");
+		PlayerPrefs.SetString("LeftNavigationTime", DateTime.Now.ToBinary().ToString());
+		Load("NAVIGATION");
+		Run("wait 0.6");
+		PlanetData planet = Mission.planetData;
+		Assert.Equal(CartridgeStatus.readyToTravel, planet.cartStatus);
+		Assert.Equal("/B", Shown("DiscSide"));
+		Press("Cartridge");
+		Assert.Equal(CartridgeStatus.readFromDisc, planet.cartStatus);
+		Assert.True(planet.cartridge.animation.IsPlaying("CartridgeEject"));
+		Assert.Equal("/B/" + star.name.Substring(0, 3), Shown("DiscError"));
+
+		PlanetData.fuelToRecharge = 200;
+		Run("button Action", "frames 1");
+		Assert.Equal(CartridgeStatus.readyToTravel, planet.cartStatus);
+		Assert.Equal("300", PlayerPrefs.GetString("FuelUnits"));
+		Assert.Equal(0, PlanetData.fuelToRecharge);
+		Run("button Action", "frames 1");
+
+		Press("LevelStarter");
+		Assert.Equal(CartridgeStatus.stuck, planet.cartStatus);
+		Assert.Equal(star.name, PlanetData.planetName);
+		Assert.Equal(star.GetComponent<StarData>().starPosition, PlanetData.planetPos);
+		Assert.Equal((int)Mathf.Abs(star.GetComponent<StarData>().starPosition.x - Mission.mirrorMoon.GetComponent<StarData>().starPosition.x), PlanetData.xDistance);
+		Run("wait 5");
+		Assert.Equal("NAVIGATION", Application.loadedLevelName);
+		Run("wait 0.5");
+		Assert.Equal("SIDEB", Application.loadedLevelName);
+		Assert.True(PlanetData.backFromSideB);
+		Assert.NotEqual(string.Empty, PlayerPrefs.GetString("LeftNavigationTime"));
+	}
+
+	[Fact]
+	public void TheDiscStartsSideAOrTheMessageAtTheGoalAndRefusesTheWrongSide()
+	{
+		NewGame(0, 3);
+		Load("NAVIGATION");
+		Run("frames 1");
+		Vector3 goal = Mission.mirrorMoon.GetComponent<StarData>().starPosition;
+		string atGoal = Ppos(Mission.mirrorMoon);
+		Press("LevelStarter");
+		Run("wait 5.5");
+		Assert.Equal("SIDEA", Application.loadedLevelName);
+		Assert.Equal(goal, PlanetData.planetPos);
+		Assert.True(PlanetData.backFromSideA);
+
+		// Side B without the planet data read from the cartridge is refused.
+		NewGame(8, 7, 1);
+		PlanetData.backFromSideA = false;
+		PlayerPrefs.SetString("ppos", atGoal);
+		Load("NAVIGATION");
+		Run("wait 0.6");
+		Press("LevelStarter");
+		Run("wait 0.3");
+		Assert.Same(Mission.planetData.unactiveLedMats[0], Mission.planetData.discLeds.sharedMaterial);
+		Run("wait 0.6");
+		Assert.Equal(0, Control("LevelStarter").output);
+
+		// Side A with the data read is refused too; side B at the goal loads the message.
+		Press("Cartridge");
+		Press("FloppySide");
+		Assert.Equal("A/", Shown("DiscSide"));
+		Press("LevelStarter");
+		Run("wait 1");
+		Assert.Equal(0, Control("LevelStarter").output);
+		Press("FloppySide");
+		Press("LevelStarter");
+		Run("wait 5.5");
+		Assert.Equal("MESSAGE", Application.loadedLevelName);
+		Assert.Equal(MessageEnum.foundMM, MessageLoadLevel.messageType);
+		Assert.True(PlanetData.sideAReprisal);
+	}
+
+	[Fact]
+	public void MenuBackOpensTheLidAndTheExitLeavesForTheMenu()
+	{
+		NewGame(4, 4);
+		Load("NAVIGATION");
+		Run("frames 1");
+		Run("key escape");
+		Assert.Equal("open", PlayerPrefs.GetString("exitLid"));
+		Assert.True(Control("ExitLid").selector.selectorActive);
+		Run("key escape", "frames 1");
+		Assert.Equal(1, Control("ExitLid").output);
+		Assert.True(Control("ExitButton").selector.selectorActive);
+		Press("ExitButton");
+		Run("wait 0.9");
+		Assert.True(AudioListener.pause);
+		Assert.Equal("NAVIGATION", Application.loadedLevelName);
+		Run("wait 0.2");
+		Assert.Equal("MMEP_MENU", Application.loadedLevelName);
+		Assert.NotEqual(string.Empty, PlayerPrefs.GetString("LeftNavigationTime"));
+		Assert.False(SystemOn.systemIsOn);
+
+		// The lid stays unlocked; quitting saves the leave time too.
+		PlayerPrefs.DeleteKey("LeftNavigationTime");
+		Load("NAVIGATION");
+		Run("frames 2", "quit");
+		Assert.True(Control("ExitLid").selector.selectorActive);
+		Assert.NotEqual(string.Empty, PlayerPrefs.GetString("LeftNavigationTime"));
 	}
 }

@@ -131,19 +131,15 @@ public static partial class Scenes
 		Make("StarsContainer", null, typeof(StarsContainer));
 		// Made before the mission, so its Start (text off) runs before the mission's (text load at the saved star).
 		var nameText = Visible("StarNameText", null, typeof(TextMesh), typeof(BoxCollider), typeof(Selector), typeof(EditableTextMesh));
-		var root = Make("MissionManager", null, typeof(MissionManager));
-		var mm = root.GetComponent<MissionManager>();
-		var player = Make("Player", root.transform);
+		var player = Make("Player");
 		var cockpit = Make("Cockpit", player.transform).transform;
 		Camera camera = MainCamera();
 		camera.transform.parent = cockpit;
 		camera.fieldOfView = 40;
 		camera.gameObject.AddComponent<AudioListener>();
 		camera.gameObject.AddComponent<GUILayer>();
-		AnimationClip idle = Animated(camera.gameObject, "CameraIdle")[0];
-		camera.animation.clip = idle;
+		camera.gameObject.AddComponent<Animation>().clip = StandIn.Clip("CameraIdle", 4, WrapMode.Loop);
 		var rotate = camera.gameObject.AddComponent<RotateCamera>();
-		rotate.missionManager = mm;
 		var console = Make("Console", cockpit).transform;
 		console.localPosition = new Vector3(0, 0, 2);
 
@@ -155,7 +151,7 @@ public static partial class Scenes
 		systemOn.systemLight.intensity = 0;
 
 		// Monitors and their switches: 0 map, 1 travel data, 2 star name, 3 fuel, 4 disc.
-		var monitorSwitches = Make("MonitorSwitches", console, typeof(MonitorSwitches)).GetComponent<MonitorSwitches>();
+		var monitorSwitches = new GameObject("MonitorSwitches").AddComponent<MonitorSwitches>();
 		monitorSwitches.activeMonitorMat = Mat(new Color(0.1f, 0.3f, 0.1f, 1));
 		monitorSwitches.unactiveMonitorMat = Mat(Color.black);
 		string[] monitorNames = { "MapMonitor", "TravelMonitor", "StarNameMonitor", "FuelMonitor", "DiscMonitor" };
@@ -168,6 +164,7 @@ public static partial class Scenes
 			screen.transform.localPosition = i == 0 ? new Vector3(0, 0.3f, 0.05f) : new Vector3(-1.8f + 0.6f * i, -0.25f, 0.05f);
 			monitorSwitches.monitors[i] = screen.renderer;
 		}
+		monitorSwitches.transform.parent = console;
 		InputMachine sounds = Switch("SoundSwitch", console, 0.6f, -0.7f), musics = Switch("MusicSwitch", console, 0.9f, -0.7f);
 		var soundManager = Make("SoundManager", console, typeof(SoundManager)).GetComponent<SoundManager>();
 		soundManager.soundsOn = sounds; soundManager.musicsOn = musics;
@@ -213,7 +210,7 @@ public static partial class Scenes
 		InputMachine cartridgeInput = Control("Cartridge", console, 0.3f, -0.95f, inputType.click, behaviorType.setBoolean, outputType.clamp, selectorTypes.click);
 		foreach (InputMachine im in new[] { floppySide, levelStarter, cartridgeInput }) { im.minX = 0; im.maxX = 1; }
 		var planet = Make("PlanetData", console, typeof(PlanetData)).GetComponent<PlanetData>();
-		planet.levelStarter = levelStarter; planet.floppySide = floppySide; planet.missionManager = mm;
+		planet.levelStarter = levelStarter; planet.floppySide = floppySide;
 		AnimationClip[] cartridgeClips = Animated(cartridgeInput.gameObject, "CartridgeLanded", "CartridgeLoad", "CartridgeRead", "CartridgeEject");
 		planet.cartridge = new Cartridge { input = cartridgeInput, selector = cartridgeInput.selector, animation = cartridgeInput.animation, clips = cartridgeClips };
 		planet.discMonitor = new DiscMonitor { sideText = Text("DiscSide", console), errorText = Text("DiscError", console), completionText = Text("DiscCompletion", console) };
@@ -259,7 +256,7 @@ public static partial class Scenes
 		addSelector.playerPrefName = "GalaxyMaps"; addSelector.playerPrefType = playerPrefType.TextString; addSelector.playerPrefMatchToActivateString = "online";
 		addSelector.selector = updateButton.selector;
 		var updates = Make("GalaxyUpdates", null, typeof(GalaxyUpdates)).GetComponent<GalaxyUpdates>();
-		updates.missionManager = mm; updates.updateButton = updateButton;
+		updates.updateButton = updateButton;
 		updates.onlineGalaxyIDs = new string[0]; updates.onlineGalaxyNames = new string[0];
 
 		// The hint line.
@@ -285,11 +282,12 @@ public static partial class Scenes
 		// The star name on the name monitor.
 		nameText.transform.parent = console;
 		nameText.transform.localPosition = new Vector3(0, -0.25f, 0);
+		nameText.transform.localScale = new Vector3(0.4f, 0.1f, 0.05f);
 		var nameSelector = nameText.GetComponent<Selector>();
 		nameSelector.rendering = new Rendering { activeMat = activeSelectorMat, unactiveMat = unactiveSelectorMat, selectorRenderers = new Renderer[0], materialIndex = new int[0] };
 		nameSelector.selectorType = selectorTypes.type;
 		var naming = nameText.GetComponent<EditableTextMesh>();
-		naming.selector = nameSelector; naming.starSystem = mm; naming.galaxyUpdates = updates; naming.planetData = planet;
+		naming.selector = nameSelector; naming.galaxyUpdates = updates; naming.planetData = planet;
 		naming.monitorSwitches = monitorSwitches; naming.systemOn = systemOn;
 		naming.activeColor = Color.white; naming.unactiveColor = Color.black; naming.specialTextColor = Color.yellow;
 		naming.allSelectors = sam.activeStageSelectors.SelectMany(s => s.inputs).Select(im => im.selector).ToArray();
@@ -313,7 +311,9 @@ public static partial class Scenes
 
 		Make("SaveOnQuit", null, typeof(SaveOnQuit)).GetComponent<SaveOnQuit>().navigation = true;
 
-		// The mission: the galaxy, the map and the ship.
+		// The mission, last so that the controls it reads have their outputs of the frame: the galaxy, the map and the ship.
+		var mm = Make("MissionManager", null, typeof(MissionManager)).GetComponent<MissionManager>();
+		rotate.missionManager = planet.missionManager = updates.missionManager = naming.starSystem = mm;
 		mm.playerTransform = player.transform;
 		mm.myCamera = camera;
 		mm.starMat = Mat(Color.white); mm.outerStarMat = Mat(Color.white);
