@@ -286,7 +286,15 @@ public class NavigationTests : GameTest
 		Run("wait 1");
 		Assert.True(Mission.spaceship.travelling);
 		Assert.Equal(7, SelectorsActivationManager.stage);
-		Run("button Action", "frames 2");
+		Assert.Equal("V" + star.name.Substring(6, 9), Shown("TravelDestination"));
+		Select("PanX");
+		Run("axis InteractX 1 1");
+		Press("FindDestination");
+		Run("wait 3");
+		Assert.Equal(0, Mission.destinationPointer.transform.localPosition.x, 3);
+		Assert.Equal(0, Mission.destinationPointer.transform.localPosition.y, 3);
+		Press("Starter");
+		Run("frames 2");
 		Assert.False(Mission.spaceship.travelling);
 		Assert.NotEqual(star.transform.position, Mission.playerTransform.position);
 		Assert.Equal(750, Mission.spaceship.fuel.units);
@@ -500,5 +508,69 @@ public class NavigationTests : GameTest
 		Run("frames 2", "quit");
 		Assert.True(Control("ExitLid").selector.selectorActive);
 		Assert.NotEqual(string.Empty, PlayerPrefs.GetString("LeftNavigationTime"));
+	}
+
+	[Fact]
+	public void WithTheLightsOnVisitedStarsAndPastRoutesShowClippedToTheMonitor()
+	{
+		NewGame(4, 4);
+		Load("NAVIGATION");
+		Run("frames 1");
+		GameObject[] stars = Mission.starSystem;
+		int near = Array.IndexOf(stars, NearStar()), far = Array.FindIndex(stars, s => s.transform.position.x > 300);
+		int home = Array.FindIndex(stars, s => s != stars[near] && Vector3.Distance(s.transform.position, stars[near].transform.position) < 150 && Mathf.Abs(s.transform.position.x) < 150 && Mathf.Abs(s.transform.position.y) < 80);
+		PlayerPrefsX.SetIntArray("VisitedStars", new[] { home, near, far });
+		PlayerPrefs.SetString("ppos", Ppos(stars[home]));
+		Load("NAVIGATION");
+		Run("wait 2");
+		var lines = UnityEngine.Object.FindObjectsOfType(typeof(LineRenderer)).Cast<LineRenderer>().Where(l => l.name == "travelLineObject").ToArray();
+		Assert.Equal(2, lines.Length);
+		Assert.All(lines, l => Assert.False(l.enabled));
+		Assert.Same(Mission.visitedMaterial, Mission.pointerSystem[far].renderer.sharedMaterial);
+		Assert.Same(Mission.nightLandedMaterial, Mission.pointerSystem[home].renderer.sharedMaterial);
+
+		Press("LightsSwitch");
+		Run("frames 2");
+		Assert.All(lines, l => Assert.True(l.enabled));
+		Assert.Equal(Vector3.Distance(stars[home].transform.position, stars[near].transform.position) / 20, lines[0].material.mainTextureScale.x, 3);
+		Assert.True(lines[1].material.mainTextureScale.x < Vector3.Distance(stars[near].transform.position, stars[far].transform.position) / 20);
+		Assert.Equal(Mission.visitedColor, Mission.visitedMaterial.color);
+		Assert.Equal(Mission.visitedColor, Mission.travelDescription[3].color);
+
+		Press("MapMonitorSwitch");
+		Run("frames 2");
+		Assert.All(lines, l => Assert.False(l.enabled));
+		Assert.Same(Mission.landedMaterial, Mission.pointerSystem[home].renderer.sharedMaterial);
+		Assert.Equal(0.35f, Mission.visitedMaterial.color.a, 3);
+	}
+
+	[Fact]
+	public void APowerOneTripWithLightsAndMonitorsOffUnlocksEcoTravel()
+	{
+		NewGame(4, 4);
+		Load("NAVIGATION");
+		Run("frames 1");
+		GameObject[] stars = Mission.starSystem;
+		var pair = stars.Take(300).SelectMany(a => stars.Where(b => b != a).Select(b => new[] { a, b })).OrderBy(p => Vector3.Distance(p[0].transform.position, p[1].transform.position)).First();
+		float distance = Vector3.Distance(pair[0].transform.position, pair[1].transform.position);
+		PlayerPrefs.SetString("ppos", Ppos(pair[0]));
+		Load("NAVIGATION");
+		Run("wait 2");
+		PanTo(pair[1]);
+		Press("LightsSwitch");
+		Press("Starter");
+		Run(FormattableString.Invariant($"wait {distance / 2.5f + 0.5f}"));
+		Assert.Same(pair[1], Mission.reachedStar);
+		Assert.Empty(MMSteamStats.Unlocked);
+
+		Press("LightsSwitch");
+		Press("Cartridge");
+		Run("button Action", "frames 1");
+		Assert.Equal(CartridgeStatus.readyToTravel, Mission.planetData.cartStatus);
+		PanTo(pair[0]);
+		Press("Starter");
+		Run(FormattableString.Invariant($"wait {distance / Mission.spaceship.engine.travelSpeed + 0.5f}"));
+		Assert.Same(pair[0], Mission.reachedStar);
+		Assert.Equal(new[] { MMSteamStats.AchievementId.ECO_TRAVEL }, MMSteamStats.Unlocked.ToArray());
 	}
 }
