@@ -243,9 +243,7 @@ public class MissionManager : MonoBehaviour{
 				stz.z = tz; 
 				outerStars[i].transform.localPosition = stz;
 
-				// Billboard settings here are applied to the outerStar field (the prefab), not to
-				// outerStars[i].
-				OuterStarBillboard star = outerStar.GetComponent(typeof(OuterStarBillboard)) as OuterStarBillboard;
+				OuterStarBillboard star = outerStars[i].GetComponent(typeof(OuterStarBillboard)) as OuterStarBillboard;
 				star.player = playerTransform;
 				star.scaleFactor = intensityDistribution.Evaluate(UnityEngine.Random.Range(0,1f));
 				star.UpdateScale();

@@ -89,6 +89,9 @@ public class NavigationTests : GameTest
 		Run("frames 2");
 		Assert.Same(stars[5], Mission.starSystem[5]);
 		Assert.Equal(saved.transform.position, Mission.playerTransform.position);
+		var outer = Mission.outerStars[9].GetComponent<OuterStarBillboard>();
+		Assert.Same(Mission.playerTransform, outer.player);
+		Assert.Equal(Vector3.Distance(outer.transform.position, saved.transform.position) * outer.scaleFactor, outer.transform.localScale.x, 2);
 		Assert.Same(saved, Mission.reachedStar);
 		Assert.Equal("*" + saved.name.Substring(6, 9), Shown("TravelSource"));
 
