@@ -576,4 +576,20 @@ public class NavigationTests : GameTest
 		Assert.Same(pair[0], Mission.reachedStar);
 		Assert.Equal(new[] { MMSteamStats.AchievementId.ECO_TRAVEL }, MMSteamStats.Unlocked.ToArray());
 	}
+
+	[Fact]
+	public void ContinueInTheMenuOpensTheCockpitAtTheSavedStar()
+	{
+		NewGame(4, 4);
+		Load("NAVIGATION");
+		Run("frames 1");
+		GameObject saved = Mission.starSystem[321];
+		PlayerPrefs.SetString("ppos", Ppos(saved));
+		Load("MMEP_MENU");
+		Run("wait 1", "gui 0_0_continue", "wait 3");
+		Assert.Equal("NAVIGATION", Application.loadedLevelName);
+		Assert.False(AudioListener.pause);
+		Assert.Equal("*" + saved.name.Substring(6, 9), Shown("TravelSource"));
+		Assert.Equal("1000_1.0", Shown("FuelUnits"));
+	}
 }
