@@ -63,11 +63,18 @@ public static partial class Scenes
 		return im;
 	}
 
-	/// <summary>A two-way switch with its animation, click sound and LED colour.</summary>
-	static InputMachine Switch(string name, Transform parent, float x, float y, bool listed = true)
+	/// <summary>A button that each click turns on or off.</summary>
+	static InputMachine Button(string name, Transform parent, float x, float y, bool listed = true)
 	{
 		InputMachine im = Control(name, parent, x, y, inputType.click, behaviorType.setBoolean, outputType.clamp, selectorTypes.click, listed);
 		im.minX = 0; im.maxX = 1;
+		return im;
+	}
+
+	/// <summary>A two-way switch with its animation, click sound and LED colour.</summary>
+	static InputMachine Switch(string name, Transform parent, float x, float y, bool listed = true)
+	{
+		InputMachine im = Button(name, parent, x, y, listed);
 		var go = im.gameObject;
 		AnimationClip[] clips = Animated(go, "SwitchOn", "SwitchOff");
 		var anim = go.AddComponent<AnimationFromValue>();
@@ -177,8 +184,8 @@ public static partial class Scenes
 		InputMachine panX = Slider("PanX", console, -0.6f, -0.45f, inputType.horizontalSlide, outputType.clamp);
 		InputMachine panY = Slider("PanY", console, -0.3f, -0.45f, inputType.verticalSlide, outputType.clamp);
 		foreach (InputMachine slider in new[] { rotX, rotY, panX, panY }) Knob(slider);
-		InputMachine findShip = Control("FindSpaceship", console, 0, -0.45f, inputType.click, behaviorType.setBoolean, outputType.clamp, selectorTypes.click);
-		InputMachine findDestination = Control("FindDestination", console, 0.3f, -0.45f, inputType.click, behaviorType.setBoolean, outputType.clamp, selectorTypes.click);
+		InputMachine findShip = Button("FindSpaceship", console, 0, -0.45f);
+		InputMachine findDestination = Button("FindDestination", console, 0.3f, -0.45f);
 		InputMachine lights = Switch("LightsSwitch", console, 0.6f, -0.45f);
 		InputMachine visibility = Switch("VisibilitySwitch", console, 0.9f, -0.45f);
 
@@ -186,8 +193,7 @@ public static partial class Scenes
 		InputMachine enginePower = Control("EnginePower", console, 1.2f, -0.45f, inputType.click, behaviorType.increaseByValue, outputType.loop, selectorTypes.click);
 		enginePower.stepValueX = 1;
 		enginePower.authoredVariables = new AuthoredVariables { authoredOutput = true, authoredValues = new float[] { 1, 2, 3 } };
-		InputMachine starter = Control("Starter", console, 1.2f, -0.7f, inputType.click, behaviorType.setBoolean, outputType.clamp, selectorTypes.click);
-		starter.minX = 0; starter.maxX = 1;
+		InputMachine starter = Button("Starter", console, 1.2f, -0.7f);
 		var ready = starter.gameObject.AddComponent<BooleanFromValues>();
 		InputMachine fuelBar = Control("FuelBar", console, 0.6f, -0.25f, inputType.click, behaviorType.setValue, outputType.infinite, selectorTypes.click, false);
 		ready.myValues = new[] { new MyValues { externalInputObject = fuelBar, minThreshold = 20 }, new MyValues { externalInputObject = enginePower, minThreshold = 1, maxThreshold = 3 } };
@@ -205,10 +211,9 @@ public static partial class Scenes
 		monitor.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.8f, 0.4f, 0.01f);
 
 		// Disc, cartridge, LEDs and the level starter.
-		InputMachine floppySide = Control("FloppySide", console, -0.3f, -0.95f, inputType.click, behaviorType.setBoolean, outputType.clamp, selectorTypes.click);
-		InputMachine levelStarter = Control("LevelStarter", console, 0, -0.95f, inputType.click, behaviorType.setBoolean, outputType.clamp, selectorTypes.click);
-		InputMachine cartridgeInput = Control("Cartridge", console, 0.3f, -0.95f, inputType.click, behaviorType.setBoolean, outputType.clamp, selectorTypes.click);
-		foreach (InputMachine im in new[] { floppySide, levelStarter, cartridgeInput }) { im.minX = 0; im.maxX = 1; }
+		InputMachine floppySide = Button("FloppySide", console, -0.3f, -0.95f);
+		InputMachine levelStarter = Button("LevelStarter", console, 0, -0.95f);
+		InputMachine cartridgeInput = Button("Cartridge", console, 0.3f, -0.95f);
 		var planet = Make("PlanetData", console, typeof(PlanetData)).GetComponent<PlanetData>();
 		planet.levelStarter = levelStarter; planet.floppySide = floppySide;
 		AnimationClip[] cartridgeClips = Animated(cartridgeInput.gameObject, "CartridgeLanded", "CartridgeLoad", "CartridgeRead", "CartridgeEject");
@@ -240,18 +245,17 @@ public static partial class Scenes
 
 		// The lid and the exit button that leave for the menu.
 		InputMachine exitLid = Switch("ExitLid", console, 1.2f, -0.95f, false);
-		InputMachine exitButton = Control("ExitButton", console, 0.9f, -0.95f, inputType.click, behaviorType.setBoolean, outputType.clamp, selectorTypes.click, false);
-		exitButton.minX = 0; exitButton.maxX = 1;
+		InputMachine exitButton = Button("ExitButton", console, 0.9f, -0.95f, false);
 		var exit = Make("ExitToMenuDevice", console, typeof(ExitToMenuDevice)).GetComponent<ExitToMenuDevice>();
 		exit.exitLidButton = exitLid; exit.exitButton = exitButton; exit.monitorSwitches = monitorSwitches; exit.systemOn = systemOn; exit.fade = Fade();
 
 		// The online indicator and the galaxy update button.
-		InputMachine checkButton = Control("CheckOnlineButton", console, -1.2f, -0.95f, inputType.click, behaviorType.setBoolean, outputType.clamp, selectorTypes.click, false);
+		InputMachine checkButton = Button("CheckOnlineButton", console, -1.2f, -0.95f, false);
 		var online = Make("CheckOnline", console, typeof(CheckOnline)).GetComponent<CheckOnline>();
 		online.CheckOnlineButton = checkButton;
 		GameObject indicator = Visible("OnlineIndicator", console);
 		online.onlineIndicator = new OnlineIndicator { GFX = new[] { indicator.renderer }, animationClips = Animated(indicator, "OnlineStart", "Online", "Offline"), animationGFX = indicator.animation };
-		InputMachine updateButton = Control("GalaxyUpdateButton", console, -0.9f, -0.95f, inputType.click, behaviorType.setBoolean, outputType.clamp, selectorTypes.click, false);
+		InputMachine updateButton = Button("GalaxyUpdateButton", console, -0.9f, -0.95f, false);
 		var addSelector = updateButton.gameObject.AddComponent<AddNewSelector>();
 		addSelector.playerPrefName = "GalaxyMaps"; addSelector.playerPrefType = playerPrefType.TextString; addSelector.playerPrefMatchToActivateString = "online";
 		addSelector.selector = updateButton.selector;
