@@ -22,9 +22,9 @@ public class NavigationTests : GameTest
 	}
 
 	/// <summary>The prefs START NEW GAME writes, with the side progress and stage given.</summary>
-	static void NewGame(int sideA = 0, int stage = 0, int sideB = 0, string seed = "000022")
+	static void NewGame(int sideA = 0, int stage = 0, int sideB = 0)
 	{
-		PlayerPrefs.SetString("GalaxySeed", seed);
+		PlayerPrefs.SetString("GalaxySeed", "000022");
 		PlayerPrefs.SetString("Season", "1");
 		PlayerPrefs.SetInt("Stage", stage);
 		PlayerPrefs.SetString("GalaxyMaps", string.Empty);
@@ -62,7 +62,7 @@ public class NavigationTests : GameTest
 		Run(FormattableString.Invariant($"axis InteractY {-(p.y * 0.002f + Mission.monitorFocus.y) / 0.045f} 1"));
 	}
 
-	/// <summary>The nearest star to the ship that is within the travel time limit.</summary>
+	/// <summary>The star nearest the ship, other than the one it is at.</summary>
 	static GameObject NearStar()
 	{
 		Vector3 ship = Mission.playerTransform.position;
@@ -164,7 +164,7 @@ public class NavigationTests : GameTest
 		Assert.Equal(" " + distance.ToString("0000.0") + " PC", Shown("TravelDistance"));
 		Assert.Equal(" T " + Mission.TimeToDestination(2.5f, distance, false), Shown("TravelTime"));
 		Assert.Equal(Md5.Md5Sum("000022").Substring(0, 10), Shown("SeedCode"));
-		Assert.True(StandIn.Find("SkyPointer(Clone)").renderer.enabled == false);
+		Assert.False(StandIn.Find("SkyPointer(Clone)").renderer.enabled);
 
 		// A star beyond the travel time limit shows question marks until side B is done.
 		GameObject far = Mission.starSystem.Where(s => s.transform.position.magnitude > 300).OrderBy(s => new Vector2(s.transform.position.x, s.transform.position.y).magnitude).First();
@@ -212,6 +212,13 @@ public class NavigationTests : GameTest
 		Press("VisibilitySwitch");
 		Run("frames 1");
 		Assert.Equal(inFront, Enumerable.Range(0, 1000).Where(i => pointers[i].enabled).ToArray());
+
+		// With the switch on, the selected star is marked in the sky too.
+		GameObject ahead = Mission.starSystem.Where(s => s.transform.position.z > 0).OrderBy(s => s.transform.position.magnitude).First();
+		PanTo(ahead);
+		Renderer skyPointer = StandIn.Find("SkyPointer(Clone)").renderer;
+		Assert.True(skyPointer.enabled);
+		Assert.Equal(ahead.transform.position, skyPointer.transform.position);
 	}
 
 	[Fact]
