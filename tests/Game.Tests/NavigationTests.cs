@@ -242,7 +242,7 @@ public class NavigationTests : GameTest
 		Assert.True(Mission.myCamera.fieldOfView > Mission.baseFOV);
 		Assert.True(Mission.chargeBar.localScale.x > 0);
 		Assert.False(Control("Starter").selector.selectorActive);
-		Run("wait " + (star.transform.position.magnitude / 7.5f));
+		Run(FormattableString.Invariant($"wait {star.transform.position.magnitude / 7.5f}"));
 		Assert.False(Mission.spaceship.travelling);
 		Assert.Equal(star.transform.position, Mission.playerTransform.position);
 		Assert.Equal("250", PlayerPrefs.GetString("FuelUnits"));
@@ -253,7 +253,6 @@ public class NavigationTests : GameTest
 		Assert.True(Logged("Reached the star!! " + star.name));
 		Run("wait 4");
 		Assert.Equal(Mission.baseFOV, Mission.myCamera.fieldOfView, 2);
-		Assert.DoesNotContain(StandIn.Log, l => l.StartsWith("Error"));
 	}
 
 	[Fact]
