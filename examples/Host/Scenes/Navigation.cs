@@ -120,7 +120,7 @@ public static partial class Scenes
 		knob.setPosition.x.externalInputObject = im; knob.setPosition.x.factor = 0.05f;
 	}
 
-	static AudioSource Sound(string name, Transform parent, float length, bool loop = false)
+	static AudioSource ConsoleSound(string name, Transform parent, float length, bool loop = false)
 	{
 		AudioSource source = Audio(name, parent, name, length, loop, false);
 		source.gameObject.AddComponent<AudioType>();
@@ -223,7 +223,7 @@ public static partial class Scenes
 		planet.travelLeds = Visible("TravelLeds", console).renderer;
 		planet.discParticles = Make("DiscParticles", console, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
 		planet.travelParticles = Make("TravelParticles", console, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
-		planet.errorSound = Sound("ErrorSound", console, 0.5f);
+		planet.errorSound = ConsoleSound("ErrorSound", console, 0.5f);
 		planet.activeLedMat = Mat(Color.red); planet.unactiveLedMat = Mat(Color.black);
 		planet.activeLedMats = new[] { planet.activeLedMat, planet.activeLedMat };
 		planet.unactiveLedMats = new[] { planet.unactiveLedMat, planet.unactiveLedMat };
@@ -232,7 +232,7 @@ public static partial class Scenes
 		var loader = Make("LoadManager", cockpit, typeof(LoadManager), typeof(LensFlare)).GetComponent<LoadManager>();
 		loader.playerCamera = camera;
 		loader.fade = loader.GetComponent<LensFlare>();
-		loader.loadSound = Sound("LoadSound", cockpit, 5);
+		loader.loadSound = ConsoleSound("LoadSound", cockpit, 5);
 		GameObject loadElement = PrefabWith("LoadElement");
 		loader.loaderAnimations = new[] { 0, 1 }.Select(i =>
 		{
@@ -298,7 +298,7 @@ public static partial class Scenes
 		naming.instructionsGUIText = hints.GetComponent<GUIText>();
 		naming.textMonitor = monitorSwitches.monitors[2];
 		naming.monitorMaterial = monitorSwitches.activeMonitorMat; naming.activeMonitorMaterial = Mat(Color.white); naming.monitorBlackMaterial = monitorSwitches.unactiveMonitorMat;
-		naming.errorSound = planet.errorSound; naming.confirmNameSound = Sound("ConfirmNameSound", console, 1);
+		naming.errorSound = planet.errorSound; naming.confirmNameSound = ConsoleSound("ConfirmNameSound", console, 1);
 		naming.gameCamera = camera;
 		naming.whiteWall = PrefabWith("WhiteWall");
 
@@ -346,7 +346,7 @@ public static partial class Scenes
 		mm.spaceship = new Spaceship { engine = new Engine { power = enginePower, starter = starter }, fuel = new Fuel { bar = fuelBar, rechargeTime = 60 } };
 		mm.monitorControls = new MonitorControls { panX = panX, panY = panY, rotX = rotX, rotY = rotY, findSpaceship = findShip, findTravelDestination = findDestination };
 		mm.visibilitySwitch = visibility; mm.lightsButton = lights;
-		mm.rotateSound = Sound("RotateSound", console, 1, true); mm.panSound = Sound("PanSound", console, 1, true);
+		mm.rotateSound = ConsoleSound("RotateSound", console, 1, true); mm.panSound = ConsoleSound("PanSound", console, 1, true);
 		mm.chargeBar = chargeBar;
 		mm.fovCurve = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
 		mm.fovCurveStop = new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1));
