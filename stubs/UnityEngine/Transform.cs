@@ -19,12 +19,13 @@ namespace UnityEngine
 			get { return parentTransform; }
 			set
 			{
-				Vector3 p = position; Quaternion r = rotation;
+				Vector3 p = position, s = lossyScale, q = value != null ? value.lossyScale : Vector3.one; Quaternion r = rotation;
 				if (parentTransform != null) parentTransform.children.Remove(this);
 				bool wasActive = owner.activeInHierarchy;
 				parentTransform = value;
 				if (value != null) value.children.Add(this);
 				position = p; rotation = r;
+				localScale = new Vector3(q.x != 0 ? s.x / q.x : s.x, q.y != 0 ? s.y / q.y : s.y, q.z != 0 ? s.z / q.z : s.z);
 				if (!wasActive && owner.activeInHierarchy) StandIn.Activate(owner);
 				else if (wasActive && !owner.activeInHierarchy) StandIn.Deactivate(owner);
 			}

@@ -176,12 +176,14 @@ public static partial class Scenes
 
 			// Moon, atmosphere and sun hang from the planet; the moon pivot turns and revolves.
 			var moonPivot = Make("MoonPivot", planet, typeof(MoonRotation), typeof(MoonDetachMove));
-			moonPivot.transform.localPosition = new Vector3(0, 0, 12);
+			moonPivot.transform.localPosition = new Vector3(0, 0.6f, 12);
 			moonPivot.GetComponent<MoonRotation>().enabled = false;
 			moon = Make("Moon", moonPivot.transform, typeof(SphereCollider)).transform;
+			moon.localPosition = Vector3.zero;
+			((SphereCollider)moon.collider).radius = 0.15f;
 			moon.gameObject.layer = 9;
 			var mirrorMesh = Mesh("MoonMesh", moon, Vector3.zero, Mat("moon", C(0.5f, 0.5f, 0.5f)));
-			var atmo = Mesh("MoonAtmosphere", planet, new Vector3(0, 0, 12), Mat("atmosphere", Color.white), typeof(MoonDetachMove));
+			var atmo = Mesh("MoonAtmosphere", planet, new Vector3(0, 0.6f, 12), Mat("atmosphere", Color.white), typeof(MoonDetachMove));
 			atmo.GetComponent<Renderer>().sharedMaterial.SetColor("_AtmoColor", Color.white);
 			var sunPivot = Make("SunPivot", planet).transform;
 			var sun = Make("Sun", sunPivot, typeof(LensFlare), typeof(EclipseManager));
@@ -212,6 +214,7 @@ public static partial class Scenes
 
 			// The gun and its keys.
 			gun = Make("Gun", cam.transform, typeof(ShootBeacon));
+			gun.transform.localPosition = Vector3.zero;
 			shoot = gun.GetComponent<ShootBeacon>();
 			shoot.levelManager = levelManager; shoot.mirror = moon; shoot.planet = planet; shoot.player = player; shoot.cam = cam;
 			shoot.shootaudio = Audio("ShootAudio", gun.transform, "shoot", 0.3f, false, false);
@@ -283,7 +286,7 @@ public static partial class Scenes
 			{
 				var trail = Make("BeaconTrail" + i, trailParent, typeof(AutoBeaconTrail)).GetComponent<AutoBeaconTrail>();
 				trail.start = houseOfTrail.GetChild(0); trail.planet = planet; trail.mirror = moon; trail.levelManager = levelManager;
-				trail.localBeacon = localBeacon; trail.shootLocalAudio = shoot.shootLocalAudio;
+				trail.localBeacon = localBeacon; trail.shootLocalAudio = shoot.shootLocalAudio; trail.carrierSpeed = 20;
 				if (i == 1) trail.target = Make("TrailDecoyTarget", decoy, typeof(BoxCollider)).transform;
 			}
 			trailParent.gameObject.SetActive(false);
