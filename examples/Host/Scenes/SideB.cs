@@ -296,6 +296,7 @@ public static partial class Scenes
 			constellations.enabled = false;
 			constellations.mirror = moon.gameObject; constellations.planet = planet; constellations.galaxyGenerator = galaxy;
 			constellations.lineMaterial = Mat("constellation line", Color.white);
+			constellations.clusterRadius = 400; constellations.minStarDist = 5; constellations.maxLineLength = 25;
 			constellations.constLabel = StandIn.Prefab("ConstellationLabel");
 			constellations.constLabel.AddComponent<GUIText>(); constellations.constLabel.AddComponent<TEXTFOLLOW>();
 
