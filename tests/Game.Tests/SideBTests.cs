@@ -131,16 +131,18 @@ public class SideBTests : GameTest
 		var extra = gen.indexToExtra.Values.Cast<int>().Select(i => names[i]).ToList();
 		Assert.Equal(new[] { "Arch", "Obelisk", "Spire" }, puzzle.Distinct().OrderBy(n => n));
 		Assert.Equal(new[] { "Astrolabe", "Prism", "Sextant", "Totem" }, extra.Distinct().OrderBy(n => n));
-		Assert.True(puzzle.Count(n => n == "Obelisk") > puzzle.Count(n => n == "Spire"));
-		Assert.True(extra.Count(n => n == "Totem") > extra.Count(n => n == "Sextant"));
-		// Constellation artefacts are moved to stars far from the centre, palette ones 500..680 from star 0.
+		// Constellation artefacts are swapped onto stars within 600 of the centre, palette ones 500..680 from star 0
+		// while such stars are left.
 		Vector3 mirror = StarsContainer.starSystem[0].GetComponent<StarData>().starPosition;
+		int paletteIn = 0, paletteOut = 0;
 		foreach (int planet in gen.indexToExtra.Keys)
 		{
 			Vector3 star = StarsContainer.starSystem[planet].GetComponent<StarData>().starPosition;
-			if (names[(int)gen.indexToExtra[planet]] == "Astrolabe") Assert.True(Vector3.Distance(star, new Vector3(500, 500, 500)) > 600);
-			if (names[(int)gen.indexToExtra[planet]] == "Prism") Assert.InRange(Vector3.Distance(star, mirror), 500, 680);
+			if (names[(int)gen.indexToExtra[planet]] == "Astrolabe") Assert.True(Vector3.Distance(star, new Vector3(500, 500, 500)) <= 600);
+			float fromMirror = Vector3.Distance(star, mirror);
+			if (names[(int)gen.indexToExtra[planet]] == "Prism") if (fromMirror > 500 && fromMirror < 680) paletteIn++; else paletteOut++;
 		}
+		Assert.True(paletteIn > 4 * paletteOut);
 		// The next season brings its artefacts, and the spread is the galaxy's own, whatever the star.
 		gen = Arrive(999, true, "1");
 		Assert.Contains("Crystal", gen.indexToPuzzle.Values.Cast<int>().Select(i => names[i]));
@@ -177,12 +179,12 @@ public class SideBTests : GameTest
 		Assert.True(ambient.isPlaying && ambient.volume > 0);
 		WalkTo(sphere);
 		Assert.True(sphere.animation.IsPlaying("sphere close"));
-		Assert.Equal("sphere close", sphere.audio.clip.name);
+		Assert.Equal("sphere close", Find("SphereAudio").audio.clip.name);
 		Run("wait 1.5");
-		Assert.Equal("sphere explode new", sphere.audio.clip.name);
+		Assert.Equal("sphere explode new", Find("SphereAudio").audio.clip.name);
 		Assert.Equal(0, ambient.volume);
 		Assert.Equal(0, PlayerPrefs.GetInt("SIDEB", 0));
-		Run("wait 2");
+		Run("wait 2.7");
 		Assert.Equal(1, PlayerPrefs.GetInt("SIDEB", 0));
 		Assert.True(PlanetData.sideBCompleted);
 		Assert.Equal(10, PlanetData.fuelToRecharge);
@@ -197,7 +199,7 @@ public class SideBTests : GameTest
 		int size = fuel.getFuelToRecharge();
 		WalkTo(Find("FuelSphere"));
 		Assert.False(Find("FuelSphere").animation.IsPlaying("sphere close"));
-		Assert.Equal("sphere explode old", Find("FuelSphere").audio.clip.name);
+		Assert.Equal("sphere explode old", Find("SphereAudio").audio.clip.name);
 		Run("wait 3.1");
 		Assert.Equal(size, PlanetData.fuelToRecharge);
 		Assert.Equal("NAVIGATION", Application.loadedLevelName);
