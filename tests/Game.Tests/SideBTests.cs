@@ -67,7 +67,8 @@ public class SideBTests : GameTest
 	{
 		return string.Join(";", Object.FindObjectsOfType(typeof(Transform)).Cast<Transform>()
 			.Where(t => (t.name.StartsWith("HouseOf") || t.name.EndsWith("Fuel") || t.name.EndsWith("(Clone)")) && t.childCount > 0)
-			.Select(t => t.name + t.position + t.GetChild(0).position).OrderBy(n => n));
+			.Select(t => t.name + t.position + t.GetChild(0).position).OrderBy(n => n)) + Find("Moon").lossyScale + Find("MoonPivot").position
+			+ Find("Sun").position + Find("Sun").GetComponent<LensFlare>().color + Find("MoonAtmosphere").renderer.material.GetColor("_AtmoColor");
 	}
 
 	[Fact]
@@ -226,9 +227,9 @@ public class SideBTests : GameTest
 	}
 
 	[Fact]
-	public void KeysGiveTheRotationAndTheBeaconGun()
+	public void KeysGiveTheRotationTheBeaconGunAndTheMove()
 	{
-		var gen = Arrive(120);
+		var gen = Arrive(333);
 		var rotation = StandIn.Find("MoonPivot").GetComponent<MoonRotation>();
 		var shoot = StandIn.Find("Gun").GetComponent<ShootBeacon>();
 		Assert.False(rotation.enabled);
@@ -244,6 +245,10 @@ public class SideBTests : GameTest
 		Assert.True(shoot.shootingActive && shoot.beaconType == gen.beaconType);
 		Run("button Action");
 		Assert.Equal(1, shoot.beaconShot);
+		// A beacon on the moon's move house opens both houses and shows the move key.
+		Assert.False(Shown("KeyOfMove"));
+		Run("touch HouseOfMovePointerBuilding", "touch KeyOfMove", "wait 2.1");
+		Assert.True(StandIn.Find("MoonPivot").GetComponent<MoonDetachMove>().detatchActive && Find("MoveWeapon").renderer.enabled);
 	}
 
 	[Fact]

@@ -259,6 +259,9 @@ public static partial class Scenes
 			moveKey.weaponSwap = Swap(moveKey.gameObject, moveWeapon);
 			moveKey.gameObject.SetActive(false);
 			moveHouse.key = moveKey.gameObject;
+			var moonMoveHouse = movePointer.GetChild(0).gameObject.AddComponent<HouseOfMove>();
+			moonMoveHouse.actualHouse = moveHouse.transform; moonMoveHouse.key = moveKey.gameObject; moonMoveHouse.eclipseManager = eclipse;
+			moonMoveHouse.open = moveHouse.open; moonMoveHouse.audio1 = moveHouse.audio1;
 			shoot.houseOfMove = moveHouse;
 
 			// The fuel building with its sphere; the moon has a copy without one.
@@ -319,7 +322,7 @@ public static partial class Scenes
 			var mmPointer = StandIn.Prefab("MirrorMoonPointer");
 			Mesh("MirrorMoonPointerMesh", mmPointer.transform, Vector3.zero);
 
-			gen.cheat = new SideBCheat();
+			gen.cheat = new SideBCheat { paletteHex = new string[5], paletteColors = new Palette { palette = new Color[5] } };
 			gen.levelValues = new LevelValues();
 			gen.planetObjects = new[] { rocks.transform, houseOfRotation, houseOfBeacon, houseOfLocal, houseOfMove, houseOfTrail, fuelObject, trailParent };
 			gen.moonObjects = new[] { moonRocks, rotationPointer, beaconPointer, localPointer, movePointer, trailPointer, moonFuelObject };
