@@ -106,7 +106,7 @@ namespace UnityEngine
 				if (!pendingAdditive)
 				{
 					// A kept object since put under a scene object stays, as its own OnDestroy-time detach would keep it.
-					foreach (GameObject go in objects.ToArray()) if (go.keep && go.transform.parent != null) go.transform.parent = null;
+					foreach (GameObject go in objects.ToArray()) if (go.keep && go.transform.parent != null && !go.transform.root.gameObject.keep) go.transform.parent = null;
 					foreach (GameObject go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null && !go.keep) DestroyNow(go);
 				}
 				loadedLevel = index; loadedLevelName = scenes[index].Key;

@@ -86,14 +86,23 @@ public class SideBTests : GameTest
 
 		Load("NAVIGATION");
 		var other = Arrive(999);
-		Assert.NotEqual(text, other.helpText);
+		string otherText = other.helpText, otherLayout = Layout();
+		Assert.NotEqual(text, otherText);
 		Assert.False(other.planetGeneration.isMirror || Shown("MoonPointer"));
+		// Each building's detector is made: effects, ripples and the trail.
 		Run("wait 1");
 		Assert.False(Logged("Error:"));
+		int Count(string detector) { return otherText.Split('\n').Count(l => l.Split(' ').Length > 2 && l.Split(' ')[2] == detector); }
+		Assert.Equal(Count("Effects"), Object.FindObjectsOfType(typeof(Transform)).Count(t => ((Transform)t).name.StartsWith("LocalEffect") && ((Transform)t).name.EndsWith("(Clone)")));
+		Assert.Equal(Count("Ripples"), new[] { "HouseOfMove", "HouseOfLocalBeacon", "Fuel", "Obelisk(Clone)" }.Count(n => Find(n).GetChild(0).GetComponent<Ripples>() != null));
+		Assert.Equal(Count("Trail") > 0, Shown("Trails"));
 
 		Load("NAVIGATION");
 		Assert.Equal(text, Arrive(640).helpText);
 		Assert.Equal(layout, Layout());
+		Load("NAVIGATION");
+		Assert.Equal(otherText, Arrive(999).helpText);
+		Assert.Equal(otherLayout, Layout());
 	}
 
 	[Fact]
@@ -117,6 +126,7 @@ public class SideBTests : GameTest
 		gen = Arrive(100);
 		Assert.Same(PuzzleGenerator.pgArray[1], gen.planetGeneration);
 		Assert.True(Shown("MoonPivot") && Shown("MoonPointer") && StandIn.Find("MoonPivot").GetComponent<MoonRotation>().automatic);
+		Assert.True(StandIn.Find("MoonPivot").GetComponent<MoonDetachMove>().automatic && StandIn.Find("MoonAtmosphere").GetComponent<MoonDetachMove>().automatic);
 		Assert.Same(PuzzleGenerator.pgArray[18], Arrive(900).planetGeneration);
 	}
 
