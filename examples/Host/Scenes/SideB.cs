@@ -294,7 +294,6 @@ public static partial class Scenes
 			}
 			trailParent.gameObject.SetActive(false);
 
-
 			var constellations = Make("Constellations", planet, typeof(Constellations)).GetComponent<Constellations>();
 			constellations.enabled = false;
 			constellations.mirror = moon.gameObject; constellations.planet = planet; constellations.galaxyGenerator = galaxy;
