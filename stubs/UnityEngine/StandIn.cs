@@ -105,7 +105,7 @@ namespace UnityEngine
 				int index = pendingLevel; pendingLevel = -1;
 				if (!pendingAdditive)
 				{
-					// A kept object since put under a scene object stays, as its own OnDestroy-time detach would keep it.
+					// An object kept by DontDestroyOnLoad and since put under a scene object is taken out and kept.
 					foreach (GameObject go in objects.ToArray()) if (go.keep && go.transform.parent != null && !go.transform.root.gameObject.keep) go.transform.parent = null;
 					foreach (GameObject go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null && !go.keep) DestroyNow(go);
 				}

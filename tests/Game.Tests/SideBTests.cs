@@ -58,6 +58,13 @@ public class SideBTests : GameTest
 		Run("axis MovementY " + Num((ahead - Mathf.Atan2(p.z, p.y) * Mathf.Rad2Deg) / 120f) + " 1");
 	}
 
+	/// <summary>Runs frames until the game loads NAVIGATION and stops there, before navigation's own scripts start.</summary>
+	static void UntilNavigation(float seconds)
+	{
+		for (int i = 0; i < seconds * 30 && Application.loadedLevelName != "NAVIGATION"; i++) Run("frames 1");
+		Assert.Equal("NAVIGATION", Application.loadedLevelName);
+	}
+
 	static Transform Find(string name) { return StandIn.Find(name).transform; }
 
 	static bool Shown(string name) { return StandIn.Find(name).activeInHierarchy; }
@@ -84,7 +91,7 @@ public class SideBTests : GameTest
 		Assert.True(Shown("HouseOfBeacon") && Shown("HouseOfMove") && Shown("HouseOfRotation") && !Shown("HouseOfLocalBeacon"));
 		Assert.True(gen.planetGeneration.isMirror && Shown("HouseOfBeaconPointer"));
 
-		Load("NAVIGATION");
+		// Back from navigation, each star's planet is built again.
 		var other = Arrive(999);
 		string otherText = other.helpText, otherLayout = Layout();
 		Assert.NotEqual(text, otherText);
@@ -97,10 +104,8 @@ public class SideBTests : GameTest
 		Assert.Equal(Count("Ripples"), new[] { "HouseOfMove", "HouseOfLocalBeacon", "Fuel", "Obelisk(Clone)" }.Count(n => Find(n).GetChild(0).GetComponent<Ripples>() != null));
 		Assert.Equal(Count("Trail") > 0, Shown("Trails"));
 
-		Load("NAVIGATION");
 		Assert.Equal(text, Arrive(640).helpText);
 		Assert.Equal(layout, Layout());
-		Load("NAVIGATION");
 		Assert.Equal(otherText, Arrive(999).helpText);
 		Assert.Equal(otherLayout, Layout());
 	}
@@ -195,11 +200,12 @@ public class SideBTests : GameTest
 		Assert.Equal("sphere explode new", Find("SphereAudio").audio.clip.name);
 		Assert.Equal(0, ambient.volume);
 		Assert.Equal(0, PlayerPrefs.GetInt("SIDEB", 0));
-		Run("wait 2.7");
+		Run("wait 2");
+		Assert.Equal(0, PlayerPrefs.GetInt("SIDEB", 0));
+		UntilNavigation(1);
 		Assert.Equal(1, PlayerPrefs.GetInt("SIDEB", 0));
 		Assert.True(PlanetData.sideBCompleted);
 		Assert.Equal(10, PlanetData.fuelToRecharge);
-		Assert.Equal("NAVIGATION", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -211,9 +217,8 @@ public class SideBTests : GameTest
 		WalkTo(Find("FuelSphere"));
 		Assert.False(Find("FuelSphere").animation.IsPlaying("sphere close"));
 		Assert.Equal("sphere explode old", Find("SphereAudio").audio.clip.name);
-		Run("wait 3.1");
+		UntilNavigation(3.5f);
 		Assert.Equal(size, PlanetData.fuelToRecharge);
-		Assert.Equal("NAVIGATION", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -348,8 +353,8 @@ public class SideBTests : GameTest
 		Assert.Contains("ESC AGAIN - EXIT TO NAVIGATION", Show());
 		Run("axis MovementX 0.01 0.1", "button Back", "wait 2");
 		Assert.Equal("SIDEB", Application.loadedLevelName);
-		Run("button Back", "wait 1.2");
-		Assert.Equal("NAVIGATION", Application.loadedLevelName);
+		Run("button Back");
+		UntilNavigation(1.5f);
 		Assert.Equal(0, PlayerPrefs.GetInt("SIDEB", 0));
 		Assert.Equal(0, PlanetData.fuelToRecharge);
 	}
@@ -362,7 +367,8 @@ public class SideBTests : GameTest
 		Assert.Contains("Label \"" + gen.helpText.Split('\n')[0], Show());
 		Run("key 1", "frames 2");
 		Assert.True(StandIn.Find("MoonPivot").GetComponent<MoonRotation>().enabled);
-		Run("key 0", "button Back", "button Back", "wait 1.2");
+		Run("key 0", "button Back", "button Back");
+		UntilNavigation(1.5f);
 		Assert.Equal(1, PlayerPrefs.GetInt("SIDEB", 0));
 		Assert.Equal(200, PlanetData.fuelToRecharge);
 	}
