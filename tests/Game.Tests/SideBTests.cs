@@ -91,7 +91,8 @@ public class SideBTests : GameTest
 		Assert.True(Shown("HouseOfBeacon") && Shown("HouseOfMove") && Shown("HouseOfRotation") && !Shown("HouseOfLocalBeacon"));
 		Assert.True(gen.planetGeneration.isMirror && Shown("HouseOfBeaconPointer"));
 
-		// Back from navigation, each star's planet is built again.
+		// Back from navigation, each star's planet is built again, also once side A is done in this session.
+		LevelManager.activatedPillars = 6;
 		var other = Arrive(999);
 		string otherText = other.helpText, otherLayout = Layout();
 		Assert.NotEqual(text, otherText);

@@ -166,6 +166,7 @@ public static partial class Scenes
 			var levelManager = Make("LevelManager", null, typeof(LevelManager), typeof(LoadLevel)).GetComponent<LevelManager>();
 			levelManager.sideA = false;
 			levelManager.planet = planet;
+			levelManager.audioBells = Audio("PillarBells", levelManager.transform, "pillar bells", 8, false, false);
 			var loadLevel = levelManager.GetComponent<LoadLevel>();
 			loadLevel.fade = Fade();
 			var leave = Make("SideAExits");
