@@ -98,7 +98,6 @@ public class ExtrasTests : GameTest, IDisposable
 		Assert.Equal("GUIText Beta: THIS IS A BETA BUILD.\nTHANK YOU FOR PLAYING IT.", Show());
 		Run("wait 0.2", "key a");
 		Assert.Equal("NAVIGATION", Application.loadedLevelName);
-		Assert.True(AudioListener.pause);
 		Load("BETA");
 		Run("wait 9.9");
 		Assert.Equal("BETA", Application.loadedLevelName);

@@ -23,6 +23,7 @@ public abstract class GameTest : IDisposable
 		PlayerPrefs.DeleteAll();
 		StarsContainer.created = false;
 		StarsContainer.starSystem = StarsContainer.outerStars = null;
+		StarsContainer.lastSeed = 0;
 		Scenes.Register();
 	}
 

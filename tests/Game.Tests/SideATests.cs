@@ -11,6 +11,7 @@ public class SideATests : GameTest
 		MessageLoadLevel.messageType = MessageEnum.endSideA - 1;
 		AudioListener.volume = 1;
 		PlanetData.backFromSideA = PlanetData.backFromSideB = false;
+		PlayerPrefs.SetString("GalaxyMaps", "");
 	}
 
 	static GameObject Get(string name) { return StandIn.Find(name); }
@@ -19,7 +20,7 @@ public class SideATests : GameTest
 	static bool Eclipse { get { return Get<EclipseManager>("Sun").isEclipseNow(); } }
 	static void Hold(string axis, float value, int frames) { StandIn.SetAxis(axis, value); Program.Frames(frames); }
 
-	static void NoErrors() { Assert.Equal("", string.Join("\n", StandIn.Log.Where(l => l.StartsWith("Error")))); }
+	static void NoErrors() { var e = string.Join("\n", StandIn.Log.Where(l => l.StartsWith("Error"))); Assert.True(e == "", e); }
 
 	static void Start(int save = 0)
 	{
@@ -420,7 +421,7 @@ public class SideATests : GameTest
 		Run("key escape", "key escape", "wait 1.1");
 		Assert.Equal("NAVIGATION", Application.loadedLevelName);
 		Assert.True(container != null);
-		Assert.True(star != null);
+		Assert.Null(container.transform.parent);
 		NoErrors();
 	}
 
