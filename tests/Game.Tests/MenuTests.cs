@@ -39,7 +39,8 @@ public class MenuTests : GameTest
 	{
 		Load("MMEP_MENU");
 		Run("wait 1");
-		Assert.Contains("TextArea \"Welcome to MirrorMoon\"", Show());
+		Assert.Contains("TextArea \"Welcome to ", Show());
+		Assert.DoesNotContain("Loading announcement", Show());
 		Assert.Equal("http://www.studio.example/mmphp/", PlayerPrefs.GetString("GlobalUrl"));
 		Assert.Equal("203.0.113.1", GetGlobalUrl.IPs[0]);
 		Assert.Null(GetAvailableSeasons.seasonsSeeds);

@@ -54,7 +54,7 @@ public class MessageTests : GameTest
 		Assert.Contains("Dedicated to all space travelers", Show());
 		Assert.True(StandIn.Find("Credits Music").GetComponent<AudioSource>().isPlaying);
 		Run("wait 10");
-		Assert.Contains("MIRROR MOON EP", Show());
+		Assert.Contains("GUIText Message: \nMIRROR ", Show());
 		Assert.Equal("MESSAGE", Application.loadedLevelName);
 		Run("wait 4.5");
 		Assert.Contains("a game by   \n SANTA ZALRATO", Show());
