@@ -165,12 +165,14 @@ public static partial class Scenes
 		var kr = keyRotation.AddComponent<KeyOfRotation>();
 		kr.player = player.transform; kr.mirrorRotate = moon.GetComponent<MoonRotation>(); kr.keyOfRotationWeapon = rotationWeapon.transform;
 		kr.pickupaudio = pickup; kr.weaponSwap = keyRotation.GetComponent<WeaponSwapAnimation>(); kr.playerCollider = playerCollider;
+		kr.weaponSwap.animatedObject.gameObject.AddComponent<RotateAroundAxis>().yAxis = true;
 		var shoot = gun.GetComponent<ShootBeacon>();
 		Func<string, Vector3, GameObject, BeaconType, KeyOfBeacon> beaconKey = (n, at, w, type) =>
 		{
 			var k = key(n, at, w).AddComponent<KeyOfBeacon>();
 			k.shoot = shoot; k.keyOfBeconWeapon = w.transform; k.pickupaudio = pickup; k.weaponSwap = k.GetComponent<WeaponSwapAnimation>();
 			k.beaconType = type; k.playerCollider = playerCollider;
+			k.weaponSwap.animatedObject.gameObject.AddComponent<BeaconArtifactAnimate>();
 			return k;
 		};
 		var keyBeacon = beaconKey("Key Of Beacon", Surface(-30, -40), beaconWeapon, BeaconType.Normal);
@@ -206,6 +208,7 @@ public static partial class Scenes
 			p.GetComponent<AudioSource>().loop = true;
 			pa.activeMat = pillarActive; pa.eclipseManager = eclipse; pa.audio1 = Sound("Pillar Click", p.transform);
 			var ptr = onMoon("Pillar Pointer " + i, -30 + 10 * i, 25 - 10 * i);
+			ptr.AddComponent<RotatePointer>();
 			moonObjects.Add(ptr.transform);
 			pa.pointer = ptr.GetComponent<Renderer>();
 			pillarRenderers.Add(p.GetComponent<Renderer>());
@@ -252,12 +255,19 @@ public static partial class Scenes
 		var movePalaceMoon = onMoon("Leave Move Moon", -10, 30);
 		var reprisalPalace = palace("Reprisal Palace", Surface(15, 0), localBeaconWeapon, typeof(LeaveBeacon));
 		foreach (GameObject p in new[] { beamPalace, moonBeamPalace, rotatePalace, rotatePalaceMoon, movePalace, movePalaceMoon, reprisalPalace }) p.SetActive(false);
-		moonObjects.AddRange(new[] { moonBeamPalace.transform, rotatePalaceMoon.transform, movePalaceMoon.transform });
+		var palazzo = Empty("Palazzo Activators", null, Vector3.zero, typeof(ActivatePalace)).GetComponent<ActivatePalace>();
+		palazzo.Palazzo = Body("Palazzo", buildings, Surface(35, 210), 0.5f, Mat("palace"));
+		palazzo.PalazzoMirror = onMoon("Palazzo Mirror", -30, 20);
+		ActivateRenderer[] marks = new ActivateRenderer[3];
+		for (int i = 0; i < 3; i++) Sphere<SphereCollider>((marks[i] = Body("Palazzo Mark " + (i + 1), buildings, Surface(30, 180 + 30 * i), 0.1f, Mat("mark"), typeof(ActivateRenderer)).GetComponent<ActivateRenderer>()).gameObject, 1f);
+		palazzo.palace1 = marks[0]; palazzo.palace2 = marks[1]; palazzo.palace3 = marks[2];
+		moonObjects.AddRange(new[] { moonBeamPalace.transform, rotatePalaceMoon.transform, movePalaceMoon.transform, palazzo.PalazzoMirror.transform });
 
 		var rocks = Empty("Rocks", null, Vector3.zero, typeof(Rocks)).GetComponent<Rocks>();
 		var rock = StandIn.Prefab("Rock");
 		var rockMat = Mat("rock ingame");
-		var rockMesh = Body("Rock Mesh", rock.transform, Vector3.zero, 1f, rockMat, typeof(BoxCollider));
+		var rockMesh = Body("Rock Mesh", rock.transform, Vector3.zero, 1f, rockMat, typeof(BoxCollider), typeof(rockMesh));
+		rockMesh.GetComponent<rockMesh>().rockMeshes = new[] { new Mesh { name = "rock a" }, new Mesh { name = "rock b" }, new Mesh { name = "rock c" } };
 		var floating = StandIn.Clip("rock floating", 3f, WrapMode.Loop);
 		var idle = StandIn.Clip("rock idle", 3f, WrapMode.Loop);
 		Anim(rockMesh, idle, floating);
@@ -302,6 +312,7 @@ public static partial class Scenes
 		localBeacon.AddComponent<LocalBeaconBehavior>();
 		var projectile = StandIn.Prefab("Beacon Projectile");
 		projectile.AddComponent<Rigidbody>();
+		projectile.AddComponent<shrink>();
 		projectile.AddComponent<BeaconSpawner>().beacon = beacon;
 		shoot.projectile = projectile; shoot.mirror = moon.transform; shoot.planet = planet.transform; shoot.player = player.transform; shoot.cam = cam;
 		shoot.shootaudio = Sound("Shoot", gun.transform, 0.3f);
@@ -379,7 +390,7 @@ public static partial class Scenes
 		hopeEnd.audio1 = Sound("Hope", hope.transform, 5f); hopeEnd.audio2 = Sound("Hope Calm", hope.transform, 5f, true);
 		hopeEnd.eclipseManager = eclipse;
 		hopeEnd.POHrenderer = Body("Pillar Of Hope Column", hope.transform, hope.transform.position, 0.2f, Mat("hope")).GetComponent<Renderer>();
-		hopeEnd.POHrenderer2 = Body("Pillar Of Hope Glow", hope.transform, hope.transform.position, 0.3f, Mat("hope glow", 0.5f)).GetComponent<Renderer>();
+		hopeEnd.POHrenderer2 = Body("Pillar Of Hope Glow", hope.transform, hope.transform.position, 0.3f, Mat("hope glow", 0.5f), typeof(ANImText)).GetComponent<Renderer>();
 		hopeEnd.SFERArenderer2 = Body("Pillar Of Hope Sphere", hope.transform, hope.transform.position, 0.1f, Mat("hope sphere")).GetComponent<Renderer>();
 		var hopePointer = onMoon("Hope Pointer", 10, -10);
 		AddRipples(hopePointer, moon.transform);
@@ -411,5 +422,8 @@ public static partial class Scenes
 		star.AddComponent<MeshRenderer>().sharedMaterial = level.starIngame;
 		star.AddComponent<StarBillboard>();
 		galaxy.star = star; galaxy.planet = planet.transform; galaxy.debugStarsNumber = 200;
+		var far = Empty("Far Stars", null, Vector3.zero, typeof(fd)).GetComponent<fd>();
+		far.star = star.transform; far.starParent = planet.transform;
+		Empty("Player Trail", planet.transform, player.transform.position, typeof(TrailRenderer), typeof(PlayerTrail)).GetComponent<PlayerTrail>().player = player.transform;
 	}
 }

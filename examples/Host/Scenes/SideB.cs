@@ -267,6 +267,8 @@ public static partial class Scenes
 
 			// The fuel building with its sphere; the moon has a copy without one.
 			var fuelPalace = Fuel(fuelObject.GetChild(0));
+			var guides = planet.gameObject.AddComponent<Guides>();
+			guides.planet = planet; guides.target = fuelObject;
 			Fuel(moonFuelObject.GetChild(0));
 			var sphere = Mesh("FuelSphere", fuelObject.GetChild(0), new Vector3(0, 0.3f, 0), Mat("sphere", Color.white), typeof(Animation), typeof(SideBRechargeFuel));
 			var recharge = sphere.GetComponent<SideBRechargeFuel>();
@@ -320,7 +322,7 @@ public static partial class Scenes
 			var autoPivot = Make("AutoDetectorPivot").transform;
 			autoPivot.localEulerAngles = new Vector3(10, 0, 0);
 			var mmPointer = StandIn.Prefab("MirrorMoonPointer");
-			Mesh("MirrorMoonPointerMesh", mmPointer.transform, Vector3.zero);
+			Mesh("MirrorMoonPointerMesh", mmPointer.transform, Vector3.zero, null, typeof(RotateSonar));
 
 			gen.cheat = new SideBCheat { paletteHex = new string[5], paletteColors = new Palette { palette = new Color[5] } };
 			gen.levelValues = new LevelValues();
