@@ -13,7 +13,7 @@ public class SideBTests : GameTest
 	}
 
 	/// <summary>As navigation leaves it at the reached star: its stars kept in the StarsContainer, the seed, season and PlanetData.</summary>
-	static SideBGenarator Arrive(int index, bool virgin = true, string season = "0")
+	internal static SideBGenarator Arrive(int index, bool virgin = true, string season = "0")
 	{
 		PlayerPrefs.SetString("GalaxySeed", "000022");
 		PlayerPrefs.SetString("Season", season);

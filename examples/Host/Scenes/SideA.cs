@@ -165,7 +165,6 @@ public static partial class Scenes
 		var kr = keyRotation.AddComponent<KeyOfRotation>();
 		kr.player = player.transform; kr.mirrorRotate = moon.GetComponent<MoonRotation>(); kr.keyOfRotationWeapon = rotationWeapon.transform;
 		kr.pickupaudio = pickup; kr.weaponSwap = keyRotation.GetComponent<WeaponSwapAnimation>(); kr.playerCollider = playerCollider;
-		kr.weaponSwap.animatedObject.gameObject.AddComponent<RotateAroundAxis>().yAxis = true;
 		var shoot = gun.GetComponent<ShootBeacon>();
 		Func<string, Vector3, GameObject, BeaconType, KeyOfBeacon> beaconKey = (n, at, w, type) =>
 		{

@@ -131,7 +131,12 @@ public static partial class Scenes
 		{
 			var sat = Make(name, null, typeof(RotateAround)).GetComponent<RotateAround>();
 			sat.parentPlanet = around;
-			for (int i = 0; i < 4; i++) Mesh(name + i, sat.transform, new Vector3(0, 4 + i, 0)).SetActive(false);
+			for (int i = 0; i < 4; i++)
+			{
+				var part = Mesh(name + i, sat.transform, new Vector3(0, 4 + i, 0), null, typeof(RotateAroundAxis));
+				part.GetComponent<RotateAroundAxis>().yAxis = true;
+				part.SetActive(false);
+			}
 			sat.gameObject.SetActive(false);
 			return sat;
 		}
