@@ -22,7 +22,7 @@ public class NavigationTests : GameTest
 	}
 
 	/// <summary>The prefs START NEW GAME writes, with the side progress and stage given.</summary>
-	static void NewGame(int sideA = 0, int stage = 0, int sideB = 0)
+	internal static void NewGame(int sideA = 0, int stage = 0, int sideB = 0)
 	{
 		PlayerPrefs.SetString("GalaxySeed", "000022");
 		PlayerPrefs.SetString("Season", "1");

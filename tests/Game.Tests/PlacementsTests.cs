@@ -14,6 +14,12 @@ public class PlacementsTests : GameTest
 		PlanetData.sideBCompleted = false;
 		PlanetData.fuelToRecharge = 0;
 		PlayerPrefs.SetString("GalaxyMaps", "");
+		StarsContainer.lastSeed = -1;
+		SelectorsActivationManager.stage = 0;
+		SystemOn.systemIsOn = false;
+		MonitorSwitches.activeMonitors = new bool[5];
+		CursorManager.currentSelection = null;
+		CursorManager.keyboardControls = CursorManager.joypadControls = false;
 	}
 
 	static Transform Find(string name) { return StandIn.Find(name).transform; }
@@ -146,5 +152,19 @@ public class PlacementsTests : GameTest
 		Assert.Equal(Vector3.Distance(at, planet.position), Vector3.Distance(satellite.position, planet.position), 3);
 		Assert.InRange(Quaternion.Angle(spin, satellite.localRotation), 19f, 21f);
 		Assert.True(Vector3.Angle(satellite.up, satellite.parent.up) < 0.1f);
+	}
+
+	[Fact]
+	public void TheStarterIsReadyOnceTheFuelBarPassesItsMinimum()
+	{
+		NavigationTests.NewGame(4, 4);
+		Load("NAVIGATION");
+		Run("frames 2");
+		var ready = StandIn.Find("Starter").GetComponent<BooleanFromValues>();
+		Assert.Equal(0, ready.myValues[0].output);
+		Assert.False(ready.AreAllWithinBounds());
+		Run("frames 1");
+		Assert.InRange(ready.myValues[0].output, 20, 1000);
+		Assert.True(ready.AreAllWithinBounds());
 	}
 }
