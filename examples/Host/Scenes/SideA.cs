@@ -257,8 +257,13 @@ public static partial class Scenes
 		var palazzo = Empty("Palazzo Activators", null, Vector3.zero, typeof(ActivatePalace)).GetComponent<ActivatePalace>();
 		palazzo.Palazzo = Body("Palazzo", buildings, Surface(35, 210), 0.5f, Mat("palace"));
 		palazzo.PalazzoMirror = onMoon("Palazzo Mirror", -30, 20);
-		ActivateRenderer[] marks = new ActivateRenderer[3];
-		for (int i = 0; i < 3; i++) Sphere<SphereCollider>((marks[i] = Body("Palazzo Mark " + (i + 1), buildings, Surface(30, 180 + 30 * i), 0.1f, Mat("mark"), typeof(ActivateRenderer)).GetComponent<ActivateRenderer>()).gameObject, 1f);
+		var marks = new ActivateRenderer[3];
+		for (int i = 0; i < 3; i++)
+		{
+			var mark = Body("Palazzo Mark " + (i + 1), buildings, Surface(30, 180 + 30 * i), 0.1f, Mat("mark"), typeof(ActivateRenderer));
+			Sphere<SphereCollider>(mark, 1f);
+			marks[i] = mark.GetComponent<ActivateRenderer>();
+		}
 		palazzo.palace1 = marks[0]; palazzo.palace2 = marks[1]; palazzo.palace3 = marks[2];
 		moonObjects.AddRange(new[] { moonBeamPalace.transform, rotatePalaceMoon.transform, movePalaceMoon.transform, palazzo.PalazzoMirror.transform });
 

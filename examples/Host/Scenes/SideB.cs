@@ -131,12 +131,8 @@ public static partial class Scenes
 		{
 			var sat = Make(name, null, typeof(RotateAround)).GetComponent<RotateAround>();
 			sat.parentPlanet = around;
-			for (int i = 0; i < 4; i++)
-			{
-				var part = Mesh(name + i, sat.transform, new Vector3(0, 4 + i, 0), null, typeof(RotateAroundAxis));
-				part.GetComponent<RotateAroundAxis>().yAxis = true;
-				part.SetActive(false);
-			}
+			for (int i = 0; i < 4; i++) Mesh(name + i, sat.transform, new Vector3(0, 4 + i, 0), null, typeof(RotateAroundAxis)).GetComponent<RotateAroundAxis>().yAxis = true;
+			foreach (Transform part in sat.transform) part.gameObject.SetActive(false);
 			sat.gameObject.SetActive(false);
 			return sat;
 		}
@@ -272,8 +268,6 @@ public static partial class Scenes
 
 			// The fuel building with its sphere; the moon has a copy without one.
 			var fuelPalace = Fuel(fuelObject.GetChild(0));
-			var guides = planet.gameObject.AddComponent<Guides>();
-			guides.planet = planet; guides.target = fuelObject;
 			Fuel(moonFuelObject.GetChild(0));
 			var sphere = Mesh("FuelSphere", fuelObject.GetChild(0), new Vector3(0, 0.3f, 0), Mat("sphere", Color.white), typeof(Animation), typeof(SideBRechargeFuel));
 			var recharge = sphere.GetComponent<SideBRechargeFuel>();
@@ -285,6 +279,8 @@ public static partial class Scenes
 			recharge.clipSphereClose = AudioClip.Create("sphere close", 44100, 1, 44100, false);
 			recharge.sphereExplodeNew = AudioClip.Create("sphere explode new", 88200, 1, 44100, false);
 			recharge.sphereExplodeOld = AudioClip.Create("sphere explode old", 88200, 1, 44100, false);
+			var guides = planet.gameObject.AddComponent<Guides>();
+			guides.planet = planet; guides.target = fuelObject;
 
 			var ending = Make("Ending", null, typeof(Ending)).GetComponent<Ending>();
 			ending.lens = sun.GetComponent<LensFlare>(); ending.fuelPalace = fuelPalace; ending.shootBeacon = shoot;
