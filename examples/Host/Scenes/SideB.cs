@@ -131,7 +131,8 @@ public static partial class Scenes
 		{
 			var sat = Make(name, null, typeof(RotateAround)).GetComponent<RotateAround>();
 			sat.parentPlanet = around;
-			for (int i = 0; i < 4; i++) Mesh(name + i, sat.transform, new Vector3(0, 4 + i, 0)).SetActive(false);
+			for (int i = 0; i < 4; i++) Mesh(name + i, sat.transform, new Vector3(0, 4 + i, 0), null, typeof(RotateAroundAxis)).GetComponent<RotateAroundAxis>().yAxis = true;
+			foreach (Transform part in sat.transform) part.gameObject.SetActive(false);
 			sat.gameObject.SetActive(false);
 			return sat;
 		}
@@ -278,6 +279,8 @@ public static partial class Scenes
 			recharge.clipSphereClose = AudioClip.Create("sphere close", 44100, 1, 44100, false);
 			recharge.sphereExplodeNew = AudioClip.Create("sphere explode new", 88200, 1, 44100, false);
 			recharge.sphereExplodeOld = AudioClip.Create("sphere explode old", 88200, 1, 44100, false);
+			var guides = planet.gameObject.AddComponent<Guides>();
+			guides.planet = planet; guides.target = fuelObject;
 
 			var ending = Make("Ending", null, typeof(Ending)).GetComponent<Ending>();
 			ending.lens = sun.GetComponent<LensFlare>(); ending.fuelPalace = fuelPalace; ending.shootBeacon = shoot;
@@ -320,7 +323,7 @@ public static partial class Scenes
 			var autoPivot = Make("AutoDetectorPivot").transform;
 			autoPivot.localEulerAngles = new Vector3(10, 0, 0);
 			var mmPointer = StandIn.Prefab("MirrorMoonPointer");
-			Mesh("MirrorMoonPointerMesh", mmPointer.transform, Vector3.zero);
+			Mesh("MirrorMoonPointerMesh", mmPointer.transform, Vector3.zero, null, typeof(RotateSonar));
 
 			gen.cheat = new SideBCheat { paletteHex = new string[5], paletteColors = new Palette { palette = new Color[5] } };
 			gen.levelValues = new LevelValues();
