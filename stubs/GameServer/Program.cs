@@ -95,10 +95,10 @@ static class Program
         switch (page)
         {
             case "notification_1_1.php":
-                // GetGlobalUrl splits on '\n': text, news link, GlobalUrl (the other pages are GlobalUrl + "seasons.php?..."),
-                // three ping addresses, the number of seasons.
+                // GetGlobalUrl splits on '\n': text, news link, GlobalUrl (the other pages are GlobalUrl + "seasons.php?...",
+                // on a host name so that they too go through http_proxy), three ping addresses, the number of seasons.
                 return string.Join("\n", "Welcome back, explorer. The galaxy server stand-in is online.",
-                    "http://news.studio.example", "http://127.0.0.1:" + port + "/mmphp/",
+                    "http://news.studio.example", "http://www.studio.example/mmphp/",
                     "127.0.0.1", "127.0.0.1", "127.0.0.1", seasons.Count.ToString());
             case "seasons.php":
                 // GetAvailableSeasons: "N_SEED" entries, comma separated, for the first Seasons=N seasons.

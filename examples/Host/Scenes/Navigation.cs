@@ -253,13 +253,14 @@ public static partial class Scenes
 		InputMachine checkButton = Button("CheckOnlineButton", console, -1.2f, -0.95f, false);
 		var online = Make("CheckOnline", console, typeof(CheckOnline)).GetComponent<CheckOnline>();
 		online.CheckOnlineButton = checkButton;
+		online.t = float.PositiveInfinity;
 		GameObject indicator = Visible("OnlineIndicator", console);
 		online.onlineIndicator = new OnlineIndicator { GFX = new[] { indicator.renderer }, animationClips = Animated(indicator, "OnlineStart", "Online", "Offline"), animationGFX = indicator.animation };
 		InputMachine updateButton = Button("GalaxyUpdateButton", console, -0.9f, -0.95f, false);
 		var addSelector = updateButton.gameObject.AddComponent<AddNewSelector>();
 		addSelector.playerPrefName = "GalaxyMaps"; addSelector.playerPrefType = playerPrefType.TextString; addSelector.playerPrefMatchToActivateString = "online";
 		addSelector.selector = updateButton.selector;
-		var updates = Make("GalaxyUpdates", null, typeof(GalaxyUpdates)).GetComponent<GalaxyUpdates>();
+		var updates = Make("GalaxyUpdates", null, typeof(GalaxyUpdates), typeof(PushStarName)).GetComponent<GalaxyUpdates>();
 		updates.updateButton = updateButton;
 		updates.onlineGalaxyIDs = new string[0]; updates.onlineGalaxyNames = new string[0];
 
