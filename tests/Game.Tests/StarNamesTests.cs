@@ -93,7 +93,7 @@ public class StarNamesTests : GameTest
 
 	static void Until(CurrentState state) { Until(() => EditableTextMesh.currentState == state); }
 
-	/// <summary>Another player's push, straight to the server stand-in.</summary>
+	/// <summary>A request straight to the server stand-in, as another player's game makes it.</summary>
 	static string ServerGet(string page)
 	{
 		using (var web = new WebClient { Proxy = new WebProxy(Environment.GetEnvironmentVariable("http_proxy")) })
