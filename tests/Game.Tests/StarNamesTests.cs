@@ -198,9 +198,12 @@ public class StarNamesTests : GameTest
 		Run("wait 1");
 		Assert.Contains("GUIText Instructions: NAME YOUR STAR", Show());
 		Assert.NotNull(StandIn.Find("WHITE CAMERA"));
+		Assert.Equal(1, Control("StarNameMonitorSwitch").output);
+		Assert.Equal(CartridgeStatus.stuck, Mission.planetData.cartStatus);
 		Assert.Equal("|     ", NameShown());
 		Run("type \\n", "frames 1");
 		Assert.Equal(CurrentState.textEditable, EditableTextMesh.currentState);
+		Assert.Equal(CartridgeStatus.readyToTravel, Mission.planetData.cartStatus);
 		Run("wait 0.5");
 		Assert.Null(StandIn.Find("WHITE CAMERA"));
 		Assert.Equal(star.name.Substring(0, 6), NameShown());
@@ -223,7 +226,7 @@ public class StarNamesTests : GameTest
 		GameObject star = BackFromSideB("000034", true);
 		string id = Id(star);
 		Until(CurrentState.textEditing);
-		Run("type nova\\n");
+		Run("type nova", "button Action");
 		Until(CurrentState.textOff);
 		Assert.True(StandIn.Find("ConfirmNameSound").audio.isPlaying);
 		Assert.Equal(new[] { MMSteamStats.AchievementId.ACH_ACTUALLY_BEING_USEFUL }, MMSteamStats.Unlocked.ToArray());
