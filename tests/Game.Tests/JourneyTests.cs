@@ -68,6 +68,7 @@ public class JourneyTests : GameTest
 		Assert.Equal(scene, Application.loadedLevelName);
 	}
 
+
 	[Fact]
 	public void SideBAtTheReachedStarBringsItsFuelBackThroughTheCartridge()
 	{
@@ -77,22 +78,108 @@ public class JourneyTests : GameTest
 		Vector3 ship = Mission.playerTransform.position;
 		GameObject star = Mission.starSystem.Where(s => s.transform.position != ship).OrderBy(s => Vector3.Distance(s.transform.position, ship)).First();
 		PanTo(star);
+		Press("EnginePower");
+		Press("EnginePower");
 		Press("Starter");
-		Run(FormattableString.Invariant($"wait {star.transform.position.magnitude / 2.5f + 1}"));
+		Run(FormattableString.Invariant($"wait {star.transform.position.magnitude / 7.5f + 1}"));
 		Assert.Same(star, Mission.reachedStar);
-		string fuel = PlayerPrefs.GetString("FuelUnits");
 		Press("Cartridge");
 		Press("FloppySide");
 		Press("LevelStarter");
 		Until("SIDEB", 7);
 		Run("frames 2");
 		Assert.Equal(star.GetComponent<StarData>().starIndex, PlanetData.planetIndex);
-		Assert.Same(star, StarsContainer.starSystem[PlanetData.planetIndex]);
+		Assert.Same(StandIn.Find("Planet").transform, star.transform.parent.parent);
 		Run("key 0", "button Back", "button Back");
 		Until("NAVIGATION", 3);
-		Run("wait 1");
-		Assert.Equal((int.Parse(fuel) + 200).ToString(), PlayerPrefs.GetString("FuelUnits"));
+		Run("frames 2");
+		Assert.Null(star.transform.parent.parent);
+		Assert.Same(star, Mission.reachedStar);
+		Assert.Equal("450", PlayerPrefs.GetString("FuelUnits"));
+		Assert.Equal("0450_0.5", Shown("FuelUnits"));
 		Assert.Equal(0, PlanetData.fuelToRecharge);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void SideAFromTheLevelStarterTakesTheGalaxyAlongAndLeavingBringsItBack()
+	{
+		NewGame(0, 3);
+		Load("NAVIGATION");
+		Run("frames 1");
+		GameObject[] stars = Mission.starSystem;
+		Press("LevelStarter");
+		Until("SIDEA", 7);
+		Run("frames 2");
+		Assert.Same(StandIn.Find("Planet").transform, stars[5].transform.parent.parent);
+		Assert.Null(StandIn.Find("STARSCONTAINER_DEBUG"));
+		Run("key escape", "key escape");
+		Until("NAVIGATION", 3);
+		Run("frames 2");
+		Assert.Same(stars[5], Mission.starSystem[5]);
+		Assert.Null(stars[5].transform.parent.parent);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void TheBridgeEndingOfSideATellsItsMessageAndTheCockpitTurnsTheDiscToB()
+	{
+		NewGame(6, 6);
+		Load("NAVIGATION");
+		Run("frames 1");
+		Press("LevelStarter");
+		Until("SIDEA", 7);
+		Run("key 9", "wait 2.1");
+		StandIn.SetAxis("MovementY", 1);
+		Run("frames 30");
+		StandIn.Find("Player").transform.position = StandIn.Find("Mirror Player(Clone)").transform.position - Vector3.forward;
+		Until("MESSAGE", 4);
+		StandIn.SetAxis("MovementY", 0);
+		Run("wait 5.1", "key space");
+		Until("NAVIGATION", 1);
+		Assert.Equal(7, PlayerPrefs.GetInt("SIDEA"));
+		Run("wait 1.1");
+		Assert.Equal("/B", Shown("DiscSide"));
+		Assert.Equal(CartridgeStatus.loadPlanetData, Mission.planetData.cartStatus);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void AtStarZeroTheMessageLeadsToTheSecondVisitOfSideA()
+	{
+		NewGame(7, 7, 1);
+		Load("NAVIGATION");
+		Run("frames 1");
+		PlayerPrefs.SetString("ppos", Md5.Md5Sum(Mission.mirrorMoon.name.Substring(6, 9) + "bidet"));
+		Load("NAVIGATION");
+		Run("wait 0.6");
+		Press("Cartridge");
+		Press("LevelStarter");
+		Until("MESSAGE", 7);
+		Run("wait 5.1", "key space");
+		Until("SIDEA", 1);
+		Run("frames 2");
+		Assert.True(StandIn.Find("Reprisal Palace").activeSelf);
+		Assert.False(StandIn.Find("Key Of Beacon").activeSelf);
+		Assert.Equal("", Errors());
+	}
+
+	[Fact]
+	public void TheMoonReleasedOverSideAEndsInTheCreditsAndTheMenu()
+	{
+		UseServer();
+		NewGame(7, 7, 1);
+		PlanetData.sideAReprisal = true;
+		Load("SIDEA");
+		Run("frames 2", "touch Local Beacon Key", "wait 2.1", "touch Reprisal Palace");
+		Until("MESSAGE", 8);
+		Assert.NotNull(StandIn.Find("Planet"));
+		for (int i = 0; i < 60 && Application.loadedLevelName == "MESSAGE"; i++) Run("key space", "wait 0.5");
+		Until("MMEP_MENU", 3);
+		Run("wait 1");
+		Assert.Null(StandIn.Find("Planet"));
+		Assert.Equal(8, PlayerPrefs.GetInt("SIDEA"));
+		Assert.Contains("CONTINUE SEASON 1", Show());
 		Assert.Equal("", Errors());
 	}
 }
