@@ -90,6 +90,7 @@ public class JourneyTests : GameTest
 		Run("frames 2");
 		Assert.Equal(star.GetComponent<StarData>().starIndex, PlanetData.planetIndex);
 		Assert.Same(StandIn.Find("Planet").transform, star.transform.parent.parent);
+		Assert.Equal(new Vector3(500, 500, 500) - star.GetComponent<StarData>().starPosition, star.transform.parent.position);
 		Run("key 0", "button Back", "button Back");
 		Until("NAVIGATION", 3);
 		Run("frames 2");
@@ -108,10 +109,12 @@ public class JourneyTests : GameTest
 		Load("NAVIGATION");
 		Run("frames 1");
 		GameObject[] stars = Mission.starSystem;
+		Vector3 goal = Mission.mirrorMoon.GetComponent<StarData>().starPosition;
 		Press("LevelStarter");
 		Until("SIDEA", 7);
 		Run("frames 2");
 		Assert.Same(StandIn.Find("Planet").transform, stars[5].transform.parent.parent);
+		Assert.Equal(new Vector3(500, 500, 500) - goal, stars[5].transform.parent.position);
 		Assert.Null(StandIn.Find("STARSCONTAINER_DEBUG"));
 		Run("key escape", "key escape");
 		Until("NAVIGATION", 3);
