@@ -53,21 +53,11 @@ public class JourneyTests : GameTest
 
 	static void Press(string control) { Select(control); Run("button Action"); }
 
-	static void PanTo(GameObject star)
-	{
-		Vector3 p = star.transform.position;
-		Select("PanX");
-		Run(FormattableString.Invariant($"axis InteractX {-(p.x * 0.002f + Mission.monitorFocus.x) / 0.045f} 1"));
-		Select("PanY");
-		Run(FormattableString.Invariant($"axis InteractY {-(p.y * 0.002f + Mission.monitorFocus.y) / 0.045f} 1"));
-	}
-
 	static void Until(string scene, float seconds)
 	{
 		for (int i = 0; i < seconds * 30 && Application.loadedLevelName != scene; i++) Run("frames 1");
 		Assert.Equal(scene, Application.loadedLevelName);
 	}
-
 
 	[Fact]
 	public void SideBAtTheReachedStarBringsItsFuelBackThroughTheCartridge()
@@ -137,6 +127,7 @@ public class JourneyTests : GameTest
 		Run("key 9", "wait 2.1");
 		StandIn.SetAxis("MovementY", 1);
 		Run("frames 30");
+		// The stand-in plays the walk's animation without moving the player: put it where the walk ends.
 		StandIn.Find("Player").transform.position = StandIn.Find("Mirror Player(Clone)").transform.position - Vector3.forward;
 		Until("MESSAGE", 4);
 		StandIn.SetAxis("MovementY", 0);
