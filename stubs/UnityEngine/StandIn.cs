@@ -105,11 +105,7 @@ namespace UnityEngine
 			{
 				int index = pendingLevel; pendingLevel = -1;
 				if (!pendingAdditive)
-				{
-					// An object kept by DontDestroyOnLoad and since put under a scene object is taken out and kept.
-					foreach (GameObject go in objects.ToArray()) if (go.keep && go.transform.parent != null && !go.transform.root.gameObject.keep) go.transform.parent = null;
 					foreach (GameObject go in objects.ToArray()) if (!go.destroyed && go.transform.parent == null && !go.keep) DestroyNow(go);
-				}
 				loadedLevel = index; loadedLevelName = scenes[index].Key;
 				building++;
 				try { scenes[index].Value(); }

@@ -145,6 +145,8 @@ public static partial class Scenes
 			var starMat = Mat("stars", Color.white);
 			var outerStarMat = Mat("outer stars", Color.white);
 
+			// First, so that leaving hands the kept stars back (GalaxyGenerator.OnDestroy) before the planet goes.
+			var galaxy = Make("GalaxyGenerator", null, typeof(GalaxyGenerator)).GetComponent<GalaxyGenerator>();
 			// The world turns under the player: the planet is its root.
 			planet = Make("Planet", null, typeof(SphereCollider), typeof(PlayerWalk)).transform;
 			planet.gameObject.layer = 14;
@@ -159,7 +161,6 @@ public static partial class Scenes
 			cam.transform.localEulerAngles = new Vector3(30, 0, 0);
 			Make("Instructions", null, typeof(GUIText), typeof(Instructions)).GetComponent<Instructions>().sideA = false;
 
-			var galaxy = Make("GalaxyGenerator", null, typeof(GalaxyGenerator)).GetComponent<GalaxyGenerator>();
 			var star = StandIn.Prefab("Star");
 			star.AddComponent<StarBillboard>(); star.AddComponent<StarData>();
 			galaxy.star = star; galaxy.planet = planet;
