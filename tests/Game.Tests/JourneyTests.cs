@@ -76,6 +76,7 @@ public class JourneyTests : GameTest
 		Press("LevelStarter");
 		Until("SIDEB", 7);
 		Run("frames 2");
+		Assert.False(AudioListener.pause);
 		Assert.Equal(2, PlanetData.planetIndex);
 		Assert.Same(StandIn.Find("Planet").transform, star.transform.parent.parent);
 		Assert.Equal(new Vector3(500, 500, 500) - star.GetComponent<StarData>().starPosition, star.transform.parent.position);

@@ -14,6 +14,7 @@ public class MessageTests : GameTest
 		Load("MMEP_MENU");
 		Run("wait 1", "gui 0_1_newgame", "gui 1_0_start", "wait 1.1");
 		Assert.Equal("MESSAGE", Application.loadedLevelName);
+		Assert.False(AudioListener.pause);
 		Run("wait 3");
 		Assert.Contains("I am slowly learning to travel in space.\nTime is a meaningless variable", Show());
 		Run("wait 5.6");

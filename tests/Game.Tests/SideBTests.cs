@@ -43,6 +43,7 @@ public class SideBTests : GameTest
 		PlanetData.planetName = virgin ? "STR/" + index : stars[index].name;
 		PlanetData.planetPos = star;
 		PlanetData.backFromSideB = true;
+		PlanetData.backFromSideA = false;
 		Load("SIDEB");
 		return (SideBGenarator)Object.FindObjectOfType(typeof(SideBGenarator));
 	}

@@ -18,5 +18,6 @@ public class SplashTests : GameTest
 		Assert.True(fade.color.a > 0.4f);
 		Run("wait 0.3");
 		Assert.Equal("MMEP_MENU", Application.loadedLevelName);
+		Assert.False(AudioListener.pause);
 	}
 }

@@ -58,6 +58,7 @@ public static partial class Scenes
 	public static void BuildMMEPMENU()
 	{
 		MainCamera();
+		Make("SaveOnQuit", null, typeof(SaveOnQuit));
 		Make("StarsContainer", null, typeof(StarsContainer));
 		var title = Make("TitleScreen", null, typeof(ShowCursor), typeof(GetGlobalUrl), typeof(GetAvailableSeasons), typeof(TitleScreen));
 		var screen = title.GetComponent<TitleScreen>();

@@ -74,6 +74,7 @@ public static partial class Scenes
 	{
 		// First in the scene, so its OnDestroy hands the carried-over stars back before the planet goes.
 		var galaxy = Empty("Galaxy", null, Vector3.zero, typeof(GalaxyGenerator)).GetComponent<GalaxyGenerator>();
+		Make("SaveOnQuit", null, typeof(SaveOnQuit));
 		var artefact = Mat("artefact", 0.6f);
 		var planetMat = Mat("planet ingame");
 

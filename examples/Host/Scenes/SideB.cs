@@ -147,6 +147,7 @@ public static partial class Scenes
 
 			// First, so that leaving hands the kept stars back (GalaxyGenerator.OnDestroy) before the planet goes.
 			var galaxy = Make("GalaxyGenerator", null, typeof(GalaxyGenerator)).GetComponent<GalaxyGenerator>();
+			Make("SaveOnQuit", null, typeof(SaveOnQuit));
 			// The world turns under the player: the planet is its root.
 			planet = Make("Planet", null, typeof(SphereCollider), typeof(PlayerWalk)).transform;
 			planet.gameObject.layer = 14;
