@@ -123,7 +123,7 @@ public class NavigationTests : GameTest
 	}
 
 	[Fact]
-	public void FuelRechargesForTheTimeAwayAndTheGaugeFollows()
+	public void FuelRechargesForTheTimeAwayAndWhilePlayingAndTheGaugeFollows()
 	{
 		NewGame(4, 4);
 		PlayerPrefs.SetString("FuelUnits", "500");
@@ -134,6 +134,9 @@ public class NavigationTests : GameTest
 		Assert.Equal("140UN1EP", Shown("FuelCost"));
 		Run("wait 1");
 		Assert.Equal(0.56f, StandIn.Find("FuelGauge").transform.localScale.x, 3);
+		Mission.spaceship.fuel.rechargeTime = 0.5f;
+		Run("wait 0.6");
+		Assert.Equal(562, Mission.spaceship.fuel.units);
 	}
 
 	[Theory]
