@@ -25,21 +25,6 @@ public class JourneyTests : GameTest
 		AudioListener.volume = 1;
 	}
 
-	static void NewGame(int sideA, int stage, int sideB = 0)
-	{
-		PlayerPrefs.SetString("GalaxySeed", "000022");
-		PlayerPrefs.SetString("Season", "1");
-		PlayerPrefs.SetInt("Stage", stage);
-		PlayerPrefs.SetString("GalaxyMaps", string.Empty);
-		PlayerPrefs.SetInt("SIDEA", sideA);
-		PlayerPrefs.SetInt("SIDEB", sideB);
-		PlayerPrefs.SetString("exitLid", string.Empty);
-		PlayerPrefs.SetString("ppos", "noPositionSaved");
-		PlayerPrefs.SetString("FuelUnits", string.Empty);
-		PlayerPrefsX.SetIntArray("VisitedStars", new[] { -1 });
-		PlayerPrefsX.SetIntArray("NamedStars", new[] { -1 });
-	}
-
 	static MissionManager Mission { get { return (MissionManager)UnityEngine.Object.FindObjectOfType(typeof(MissionManager)); } }
 	static string Shown(string textMesh) { return Show().Split('\n').First(l => l.StartsWith("TextMesh " + textMesh + ":")).Substring(textMesh.Length + 11); }
 	static string Errors() { return string.Join("\n", StandIn.Log.Where(l => l.Contains("Error:") || l.Contains("Exception"))); }
@@ -62,7 +47,7 @@ public class JourneyTests : GameTest
 	[Fact]
 	public void SideBAtTheReachedStarBringsItsFuelBackThroughTheCartridge()
 	{
-		NewGame(4, 4);
+		NavigationTests.NewGame(4, 4);
 		Load("NAVIGATION");
 		Run("frames 1");
 		GameObject star = Mission.starSystem[2];
@@ -98,7 +83,7 @@ public class JourneyTests : GameTest
 	[Fact]
 	public void SideAFromTheLevelStarterTakesTheGalaxyAlongAndLeavingBringsItBack()
 	{
-		NewGame(0, 3);
+		NavigationTests.NewGame(0, 3);
 		Load("NAVIGATION");
 		Run("frames 1");
 		GameObject[] stars = Mission.starSystem;
@@ -120,7 +105,7 @@ public class JourneyTests : GameTest
 	[Fact]
 	public void TheBridgeEndingOfSideATellsItsMessageAndTheCockpitTurnsTheDiscToB()
 	{
-		NewGame(6, 6);
+		NavigationTests.NewGame(6, 6);
 		Load("NAVIGATION");
 		Run("frames 1");
 		Press("LevelStarter");
@@ -144,7 +129,7 @@ public class JourneyTests : GameTest
 	[Fact]
 	public void AtStarZeroTheMessageLeadsToTheSecondVisitOfSideA()
 	{
-		NewGame(7, 7, 1);
+		NavigationTests.NewGame(7, 7, 1);
 		Load("NAVIGATION");
 		Run("frames 1");
 		PlayerPrefs.SetString("ppos", Md5.Md5Sum(Mission.mirrorMoon.name.Substring(6, 9) + "bidet"));
@@ -165,7 +150,7 @@ public class JourneyTests : GameTest
 	public void TheMoonReleasedOverSideAEndsInTheCreditsAndTheMenu()
 	{
 		UseServer();
-		NewGame(7, 7, 1);
+		NavigationTests.NewGame(7, 7, 1);
 		PlanetData.sideAReprisal = true;
 		Load("SIDEA");
 		Run("frames 2", "touch Local Beacon Key", "wait 2.1", "touch Reprisal Palace");
