@@ -21,10 +21,33 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("http_proxy", null);
 		StandIn.Reset();
 		PlayerPrefs.DeleteAll();
+		Fresh();
+		Scenes.Register();
+	}
+
+	/// <summary>The game's statics as a new run of the host starts with them (no galaxy kept yet).</summary>
+	protected static void Fresh()
+	{
 		StarsContainer.created = false;
 		StarsContainer.starSystem = StarsContainer.outerStars = null;
-		StarsContainer.lastSeed = 0;
-		Scenes.Register();
+		StarsContainer.lastSeed = -1;
+		SelectorsActivationManager.stage = 0;
+		SystemOn.systemIsOn = false;
+		MonitorSwitches.activeMonitors = new bool[5];
+		PlanetData.backFromSideA = PlanetData.backFromSideB = PlanetData.sideBCompleted = PlanetData.lockDisk = PlanetData.sideAReprisal = false;
+		PlanetData.fuelToRecharge = 0;
+		CursorManager.currentSelection = null;
+		CursorManager.keyboardControls = CursorManager.joypadControls = false;
+		MessageLoadLevel.messageType = MessageEnum.firstMessage;
+		EndingAnimation.endingStart = false;
+		LevelManager.activatedPillars = 0;
+		SideBGenarator.isMirror = false;
+		CheckOnline.areWeOnline = false;
+		GetGlobalUrl.IPs = null;
+		EditableTextMesh.currentState = CurrentState.textOff;
+		MMSteamStats.Unlocked.Clear();
+		MMSteamStats.NamedStars = 0;
+		AudioListener.volume = 1;
 	}
 
 	public void Dispose() { StandIn.Reset(); }

@@ -6,25 +6,6 @@ using Xunit;
 /// <summary>The scenes met as one game: the paths that cross from one scene into the next.</summary>
 public class JourneyTests : GameTest
 {
-	public JourneyTests()
-	{
-		StarsContainer.lastSeed = -1;
-		SelectorsActivationManager.stage = 0;
-		SystemOn.systemIsOn = false;
-		MonitorSwitches.activeMonitors = new bool[5];
-		PlanetData.backFromSideA = PlanetData.backFromSideB = PlanetData.sideBCompleted = PlanetData.lockDisk = PlanetData.sideAReprisal = false;
-		PlanetData.fuelToRecharge = 0;
-		CursorManager.currentSelection = null;
-		CursorManager.keyboardControls = CursorManager.joypadControls = false;
-		MessageLoadLevel.messageType = MessageEnum.firstMessage;
-		EndingAnimation.endingStart = false;
-		LevelManager.activatedPillars = 0;
-		SideBGenarator.isMirror = false;
-		MMSteamStats.Unlocked.Clear();
-		AudioListener.pause = false;
-		AudioListener.volume = 1;
-	}
-
 	static MissionManager Mission { get { return (MissionManager)UnityEngine.Object.FindObjectOfType(typeof(MissionManager)); } }
 	static string Shown(string textMesh) { return Show().Split('\n').First(l => l.StartsWith("TextMesh " + textMesh + ":")).Substring(textMesh.Length + 11); }
 	static string Errors() { return string.Join("\n", StandIn.Log.Where(l => l.Contains("Error:") || l.Contains("Exception"))); }

@@ -6,21 +6,6 @@ using Xunit;
 /// <summary>The cockpit: galaxy, fuel, map, travel, stages, console, disc and cartridge, and the way back to the menu.</summary>
 public class NavigationTests : GameTest
 {
-	public NavigationTests()
-	{
-		StarsContainer.lastSeed = -1;
-		SelectorsActivationManager.stage = 0;
-		SystemOn.systemIsOn = false;
-		MonitorSwitches.activeMonitors = new bool[5];
-		PlanetData.backFromSideA = PlanetData.backFromSideB = PlanetData.sideBCompleted = PlanetData.lockDisk = false;
-		PlanetData.fuelToRecharge = 0;
-		CursorManager.currentSelection = null;
-		CursorManager.keyboardControls = CursorManager.joypadControls = false;
-		MessageLoadLevel.messageType = MessageEnum.firstMessage;
-		MMSteamStats.Unlocked.Clear();
-		AudioListener.pause = false;
-	}
-
 	/// <summary>The prefs START NEW GAME writes, with the side progress and stage given.</summary>
 	internal static void NewGame(int sideA = 0, int stage = 0, int sideB = 0)
 	{

@@ -7,19 +7,7 @@ public class PlacementsTests : GameTest
 {
 	public PlacementsTests()
 	{
-		PlanetData.sideAReprisal = PlanetData.backFromSideA = PlanetData.backFromSideB = false;
-		EndingAnimation.endingStart = false;
-		LevelManager.activatedPillars = 0;
-		SideBGenarator.isMirror = false;
-		PlanetData.sideBCompleted = false;
-		PlanetData.fuelToRecharge = 0;
 		PlayerPrefs.SetString("GalaxyMaps", "");
-		StarsContainer.lastSeed = -1;
-		SelectorsActivationManager.stage = 0;
-		SystemOn.systemIsOn = false;
-		MonitorSwitches.activeMonitors = new bool[5];
-		CursorManager.currentSelection = null;
-		CursorManager.keyboardControls = CursorManager.joypadControls = false;
 	}
 
 	static Transform Find(string name) { return StandIn.Find(name).transform; }

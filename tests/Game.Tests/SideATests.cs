@@ -6,11 +6,7 @@ public class SideATests : GameTest
 {
 	public SideATests()
 	{
-		PlanetData.sideAReprisal = false;
-		EndingAnimation.endingStart = false;
 		MessageLoadLevel.messageType = MessageEnum.endSideA - 1;
-		AudioListener.volume = 1;
-		PlanetData.backFromSideA = PlanetData.backFromSideB = false;
 		PlayerPrefs.SetString("GalaxyMaps", "");
 	}
 

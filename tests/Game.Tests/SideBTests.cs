@@ -4,14 +4,6 @@ using Xunit;
 
 public class SideBTests : GameTest
 {
-	public SideBTests()
-	{
-		LevelManager.activatedPillars = 0;
-		SideBGenarator.isMirror = false;
-		PlanetData.sideBCompleted = false;
-		PlanetData.fuelToRecharge = 0;
-	}
-
 	/// <summary>As navigation leaves it at the reached star: its stars kept in the StarsContainer, the seed, season and PlanetData.</summary>
 	internal static SideBGenarator Arrive(int index, bool virgin = true, string season = "0")
 	{

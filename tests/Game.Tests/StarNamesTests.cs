@@ -11,24 +11,6 @@ using Xunit;
 /// The server stand-in keeps its names for the whole run, so each test has a galaxy seed of its own.</summary>
 public class StarNamesTests : GameTest
 {
-	public StarNamesTests() { Fresh(); }
-
-	/// <summary>The statics a new run of the host starts with.</summary>
-	static void Fresh()
-	{
-		StarsContainer.lastSeed = -1;
-		SelectorsActivationManager.stage = 0;
-		SystemOn.systemIsOn = false;
-		MonitorSwitches.activeMonitors = new bool[5];
-		PlanetData.backFromSideA = PlanetData.backFromSideB = PlanetData.sideBCompleted = PlanetData.lockDisk = false;
-		CursorManager.currentSelection = null;
-		CheckOnline.areWeOnline = false;
-		GetGlobalUrl.IPs = null;
-		EditableTextMesh.currentState = CurrentState.textOff;
-		MMSteamStats.Unlocked.Clear();
-		MMSteamStats.NamedStars = 0;
-	}
-
 	/// <summary>A game after side A, on its own seed, with online galaxy maps or not.</summary>
 	static void NewGame(string seed, bool online)
 	{
