@@ -16,6 +16,16 @@ public class SideATests : GameTest
 	static bool Eclipse { get { return Get<EclipseManager>("Sun").isEclipseNow(); } }
 	static void Hold(string axis, float value, int frames) { StandIn.SetAxis(axis, value); Program.Frames(frames); }
 
+	/// <summary>Ending's wait, then SIDEA 7 and MESSAGE with endSideA.</summary>
+	static void EndsSideA()
+	{
+		Run("wait 3.1");
+		Assert.Equal(7, SideA);
+		Assert.Equal("MESSAGE", Application.loadedLevelName);
+		Assert.Equal(MessageEnum.endSideA, MessageLoadLevel.messageType);
+		NoErrors();
+	}
+
 	static void NoErrors() { var e = string.Join("\n", StandIn.Log.Where(l => l.StartsWith("Error"))); Assert.True(e == "", e); }
 
 	static void Start(int save = 0)
@@ -206,11 +216,7 @@ public class SideATests : GameTest
 		Run("touch Activator 1", "touch Activator 2", "touch Activator 3", "touch Activator 4", "frames 2", "wait 2.1");
 		Hold("MovementY", 1, 30);
 		player.transform.position = Get("Mirror Player(Clone)").transform.position - Vector3.forward;
-		Run("wait 3.1");
-		Assert.Equal(7, SideA);
-		Assert.Equal("MESSAGE", Application.loadedLevelName);
-		Assert.Equal(MessageEnum.endSideA, MessageLoadLevel.messageType);
-		NoErrors();
+		EndsSideA();
 	}
 
 	[Fact]
@@ -238,11 +244,7 @@ public class SideATests : GameTest
 		Hold("MovementY", 0, 1);
 		Assert.True(Eclipse);
 		Assert.True(Get<Ending>("Ending").end);
-		Run("wait 3.1");
-		Assert.Equal(7, SideA);
-		Assert.Equal("MESSAGE", Application.loadedLevelName);
-		Assert.Equal(MessageEnum.endSideA, MessageLoadLevel.messageType);
-		NoErrors();
+		EndsSideA();
 	}
 
 	[Fact]
