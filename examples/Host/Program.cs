@@ -11,11 +11,12 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
-		Scenes.Register();
+		Scenes.Register(args.Length > 0 ? args[0] : null);
 		StandIn.LoadScene(args.Length > 0 ? (object)args[0] : 0);
 		string line;
 		while (!StandIn.HasQuit && (line = Console.ReadLine()) != null)
 			Run(line);
+		StandIn.AwaitRequests();
 		return 0;
 	}
 
@@ -34,7 +35,7 @@ public static class Program
 			case "wait": Wait(F(w[1])); break;
 			case "frames": Frames(int.Parse(w[1])); break;
 			case "key": foreach (string k in w[1].Split('+')) StandIn.SetKey(k, true); Frames(1); StandIn.SetKey(w[1].Split('+').Last(), false); Frames(1); foreach (string k in w[1].Split('+')) StandIn.SetKey(k, false); break;
-			case "hold": StandIn.SetKey(w[1], true); Wait(F(w[2])); StandIn.SetKey(w[1], false); Frames(1); break;
+			case "hold": Hold(w[1], true); if (w.Length > 4) StandIn.SetAxis(w[3], F(w[4])); Wait(F(w[2])); Hold(w[1], false); if (w.Length > 4) StandIn.SetAxis(w[3], 0); Frames(1); break;
 			case "button": StandIn.SetButton(w[1], true); Frames(1); StandIn.SetButton(w[1], false); Frames(1); break;
 			case "axis": StandIn.SetAxis(w[1], F(w[2])); Wait(F(w[3])); StandIn.SetAxis(w[1], 0); Frames(1); break;
 			case "mouse": StandIn.SetMousePosition(new Vector3(F(w[1]), F(w[2]), 0)); Frames(1); break;
@@ -57,11 +58,22 @@ public static class Program
 		}
 	}
 
-	/// <summary>Sends contact messages with the player's collider to every component of the object so named.</summary>
+	/// <summary>Holds or lets go a key, a mouse button ("mouse1") or a virtual button.</summary>
+	static void Hold(string k, bool down)
+	{
+		if (k.StartsWith("mouse")) StandIn.SetMouseButton(int.Parse(k.Substring(5)), down);
+		else if (new[] { "Action", "Back", "SecondaryAction" }.Contains(k)) StandIn.SetButton(k, down);
+		else StandIn.SetKey(k, down);
+	}
+
+	/// <summary>Sends contact messages with the player's collider to every component of the object so named, where Unity would deliver them.</summary>
 	public static void Contact(string name, params string[] messages)
 	{
 		GameObject target = StandIn.Find(name);
 		if (target == null) { Console.WriteLine("no object: " + name); return; }
+		Collider collider = target.GetComponent<Collider>();
+		GUIElement element = target.GetComponent<GUIElement>();
+		if (!target.activeInHierarchy || (collider != null && !collider.enabled) || (element != null && !element.enabled)) { Console.WriteLine("no contact: " + name); return; }
 		GameObject player = StandIn.Find("Player");
 		Collider with = player != null ? player.GetComponent<Collider>() : null;
 		foreach (Component c in target.GetComponents<Component>())

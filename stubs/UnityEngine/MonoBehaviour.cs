@@ -9,14 +9,22 @@ namespace UnityEngine
 	{
 		internal bool started;
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return StandIn.StartRoutine(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Inactive() ? null : StandIn.StartRoutine(this, routine, null); }
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
+			if (Inactive()) return null;
 			MethodInfo m = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
 			return StandIn.StartRoutine(this, routine, methodName);
+		}
+		// As Unity: a coroutine on an inactive object starts nothing and logs an error.
+		bool Inactive()
+		{
+			if (gameObject.activeInHierarchy) return false;
+			Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
+			return true;
 		}
 		public void StopCoroutine(string methodName) { StandIn.routines.RemoveAll(r => r.owner == this && r.methodName == methodName); }
 		public void StopAllCoroutines() { StandIn.routines.RemoveAll(r => r.owner == this); }

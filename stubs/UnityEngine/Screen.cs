@@ -5,7 +5,11 @@ namespace UnityEngine
 	{
 		public static int width { get; private set; } = 1280;
 		public static int height { get; private set; } = 720;
-		public static bool fullScreen { get; set; }
+		// Kept from run to run beside the prefs, under the key Unity uses, and written on quit.
+		const string FullScreenKey = "Screenmanager Is Fullscreen mode";
+		internal static bool? full;
+		public static bool fullScreen { get { if (full == null) full = PlayerPrefs.GetInt(FullScreenKey) == 1; return full.Value; } set { full = value; } }
+		internal static void KeepFullScreen() { PlayerPrefs.SetInt(FullScreenKey, fullScreen ? 1 : 0); }
 		public static bool showCursor { get; set; } = true;
 		public static bool lockCursor { get; set; }
 

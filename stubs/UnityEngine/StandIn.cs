@@ -30,6 +30,9 @@ namespace UnityEngine
 		public static bool HasQuit { get; private set; }
 		public static IList<string> SceneNames { get { return scenes.Select(s => s.Key).ToList(); } }
 
+		/// <summary>Waits until no WWW or Ping is in flight: Mono can abort when it ends with one running.</summary>
+		public static void AwaitRequests() { while (inFlight > 0) System.Threading.Thread.Sleep(5); }
+
 		public static void RegisterScene(string name, Action builder) { scenes.Add(new KeyValuePair<string, Action>(name, builder)); }
 
 		/// <summary>Destroys every object and forgets time, routines and scenes: a fresh engine.</summary>
@@ -42,6 +45,7 @@ namespace UnityEngine
 			Time.Reset();
 			ResetInput();
 			AudioListener.pause = false;
+			Screen.full = null;
 		}
 
 		/// <summary>Loads a scene by name or index at once, as the player's start does.</summary>
@@ -117,7 +121,7 @@ namespace UnityEngine
 			{
 				quitRequested = quitCancelled = false;
 				foreach (GameObject go in objects.ToArray()) foreach (Component c in go.components.ToArray()) if (c is MonoBehaviour && c.awoken) Send(c, "OnApplicationQuit");
-				if (!quitCancelled) { PlayerPrefs.Save(); HasQuit = true; }
+				if (!quitCancelled) { Screen.KeepFullScreen(); PlayerPrefs.Save(); HasQuit = true; }
 			}
 		}
 

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class ExtrasTests : GameTest, IDisposable
 {
@@ -23,12 +24,20 @@ public class ExtrasTests : GameTest, IDisposable
 		Directory.Delete(work, true);
 	}
 
+	/// <summary>The expo build, as the host starts it on ATTRACTMODE: that scene is scene 0.</summary>
+	static void Expo()
+	{
+		StandIn.Reset();
+		Scenes.Register("ATTRACTMODE");
+		Load("ATTRACTMODE");
+	}
+
 	static T Get<T>(string name) where T : Component { return StandIn.Find(name).GetComponent<T>(); }
 
 	[Fact]
 	public void TheIntroMovieLoopsUntilAKeyThenLoadsTheMenu()
 	{
-		Load("ATTRACTMODE");
+		Expo();
 		MovieTexture movie = Get<MovieTexturePlay>("Intro Movie").movTexture;
 		AudioSource sound = Get<AudioSource>("Intro Movie");
 		Run("wait 2");
@@ -39,21 +48,24 @@ public class ExtrasTests : GameTest, IDisposable
 	}
 
 	[Fact]
-	public void F11OrTwoMinutesWithoutAKeyReturnToTheAttractMode()
+	public void F11OrTwoMinutesWithoutAKeyReturnToTheAttractModeWhereItStays()
 	{
-		Load("ATTRACTMODE");
+		Expo();
 		Run("key a", "key f11");
 		Assert.Equal("ATTRACTMODE", Application.loadedLevelName);
 		Run("key a", "wait 100", "key b", "wait 100");
 		Assert.Equal("MMEP_MENU", Application.loadedLevelName);
 		Run("wait 21");
 		Assert.Equal("ATTRACTMODE", Application.loadedLevelName);
+		int loads = Object.FindObjectsOfType(typeof(InputExpo)).Length;
+		Run("wait 121");
+		Assert.Equal(loads, Object.FindObjectsOfType(typeof(InputExpo)).Length);
 	}
 
 	[Fact]
 	public void OnlyQWithSpaceAndEscapeHeldQuitsTheExpoBuild()
 	{
-		Load("ATTRACTMODE");
+		Expo();
 		Run("quit", "key q", "key space+escape");
 		Assert.False(StandIn.HasQuit);
 		Run("key space+escape+q");
@@ -63,7 +75,7 @@ public class ExtrasTests : GameTest, IDisposable
 	[Fact]
 	public void CWritesNumberedScreenshotsIntoTheWorkingFolder()
 	{
-		Load("ATTRACTMODE");
+		Expo();
 		Run("key c", "key c");
 		byte[] png = File.ReadAllBytes(Path.Combine(work, "MMEP_BETA2.png"));
 		Assert.Equal(new byte[] { 137, 80, 78, 71 }, png.Take(4));
@@ -73,7 +85,7 @@ public class ExtrasTests : GameTest, IDisposable
 	[Fact]
 	public void RRecordsAFrameAFrameAt25FpsIntoANewTakeFolderAndKeepsTheScreenFull()
 	{
-		Load("ATTRACTMODE");
+		Expo();
 		Screen.fullScreen = false;
 		Run("key r");
 		Assert.True(Screen.fullScreen == false && Time.captureFramerate == 25 && Time.deltaTime == 0.04f);

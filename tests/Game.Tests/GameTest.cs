@@ -68,6 +68,17 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + serverPort);
 	}
 
+	/// <summary>Moves the cockpit's cursor onto the control with the mouse and clicks it: a pixel moves the cursor 0.1 × 0.015 of the view.</summary>
+	protected static void Click(string control)
+	{
+		Vector3 target = Camera.main.WorldToViewportPoint(StandIn.Find(control).transform.position);
+		Vector3 cursor = ((CursorManager)UnityEngine.Object.FindObjectOfType(typeof(CursorManager))).navigationMouse.transform.position;
+		Vector3 mouse = Input.mousePosition + (target - cursor) / 0.0015f;
+		Run(FormattableString.Invariant($"mouse {mouse.x} {mouse.y}"));
+		Assert.Equal(control, CursorManager.currentSelection.name);
+		Run("click 0");
+	}
+
 	protected static void Load(string scene) { StandIn.LoadScene(scene); }
 	protected static void Run(params string[] commands) { foreach (string c in commands) Program.Run(c); }
 	protected static string Show() { return Program.Show(); }

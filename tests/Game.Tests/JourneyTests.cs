@@ -37,9 +37,9 @@ public class JourneyTests : GameTest
 		PlayerPrefs.SetString("LeftNavigationTime", DateTime.Now.ToBinary().ToString());
 		Load("NAVIGATION");
 		Run("wait 0.6");
-		Press("Cartridge");
-		Press("FloppySide");
-		Press("LevelStarter");
+		Click("Cartridge");
+		Click("FloppySide");
+		Click("LevelStarter");
 		Until("SIDEB", 7);
 		Run("frames 2");
 		Assert.False(AudioListener.pause);

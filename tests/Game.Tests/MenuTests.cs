@@ -197,12 +197,18 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void QuitEndsTheGameAndSavesThePrefs()
+	public void QuitEndsTheGameAndSavesThePrefsAndTheFullScreenForTheNextRun()
 	{
 		Load("MMEP_MENU");
 		PlayerPrefs.SetString("GalaxySeed", "000022");
 		Run("wait 0.5", "gui QUIT");
 		Assert.True(StandIn.HasQuit);
 		Assert.Contains("GalaxySeed", File.ReadAllText(StandIn.PrefsFile));
+		StandIn.Reset();
+		StandIn.ReloadPrefs();
+		Scenes.Register();
+		Load("MMEP_MENU");
+		Run("wait 0.5", "gui OPTIONS");
+		Assert.Contains("FULL SCREEN ENABLED", Show());
 	}
 }

@@ -387,9 +387,7 @@ public class NavigationTests : GameTest
 		Assert.Equal(1, Control("LightsSwitch").output);
 
 		Run("wait 1");
-		StandIn.SetMouseButton(1, true);
-		Run("axis MouseX 20 0.5");
-		StandIn.SetMouseButton(1, false);
+		Run("hold mouse1 0.5 MouseX 20");
 		Assert.NotEqual(Quaternion.identity, camera.transform.localRotation);
 		Run("wait 1.5");
 		Assert.Equal(Quaternion.identity, camera.transform.localRotation);
@@ -490,7 +488,7 @@ public class NavigationTests : GameTest
 		Run("key escape", "frames 1");
 		Assert.Equal(1, Control("ExitLid").output);
 		Assert.True(Control("ExitButton").selector.selectorActive);
-		Press("ExitButton");
+		Click("ExitButton");
 		Run("wait 0.9");
 		Assert.True(AudioListener.pause);
 		Assert.Equal("NAVIGATION", Application.loadedLevelName);

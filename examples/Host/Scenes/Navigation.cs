@@ -210,10 +210,10 @@ public static partial class Scenes
 		Transform monitor = monitorSwitches.monitors[0].transform;
 		monitor.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.8f, 0.4f, 0.01f);
 
-		// Disc, cartridge, LEDs and the level starter.
-		InputMachine floppySide = Button("FloppySide", console, -0.3f, -0.95f);
-		InputMachine levelStarter = Button("LevelStarter", console, 0, -0.95f);
-		InputMachine cartridgeInput = Button("Cartridge", console, 0.3f, -0.95f);
+		// Disc, cartridge, LEDs and the level starter, in the row between the switches and the map controls, with the exit and online buttons.
+		InputMachine floppySide = Button("FloppySide", console, -0.3f, -0.575f);
+		InputMachine levelStarter = Button("LevelStarter", console, 0, -0.575f);
+		InputMachine cartridgeInput = Button("Cartridge", console, 0.3f, -0.575f);
 		var planet = Make("PlanetData", console, typeof(PlanetData)).GetComponent<PlanetData>();
 		planet.levelStarter = levelStarter; planet.floppySide = floppySide;
 		AnimationClip[] cartridgeClips = Animated(cartridgeInput.gameObject, "CartridgeLanded", "CartridgeLoad", "CartridgeRead", "CartridgeEject");
@@ -244,19 +244,19 @@ public static partial class Scenes
 		planet.loadManager = loader;
 
 		// The lid and the exit button that leave for the menu.
-		InputMachine exitLid = Switch("ExitLid", console, 1.2f, -0.95f, false);
-		InputMachine exitButton = Button("ExitButton", console, 0.9f, -0.95f, false);
+		InputMachine exitLid = Switch("ExitLid", console, 1.2f, -0.575f, false);
+		InputMachine exitButton = Button("ExitButton", console, 0.9f, -0.575f, false);
 		var exit = Make("ExitToMenuDevice", console, typeof(ExitToMenuDevice)).GetComponent<ExitToMenuDevice>();
 		exit.exitLidButton = exitLid; exit.exitButton = exitButton; exit.monitorSwitches = monitorSwitches; exit.systemOn = systemOn; exit.fade = Fade();
 
 		// The online indicator and the galaxy update button.
-		InputMachine checkButton = Button("CheckOnlineButton", console, -1.2f, -0.95f, false);
+		InputMachine checkButton = Button("CheckOnlineButton", console, -1.2f, -0.575f, false);
 		var online = Make("CheckOnline", console, typeof(CheckOnline)).GetComponent<CheckOnline>();
 		online.CheckOnlineButton = checkButton;
 		online.t = float.PositiveInfinity;
 		GameObject indicator = Visible("OnlineIndicator", console);
 		online.onlineIndicator = new OnlineIndicator { GFX = new[] { indicator.renderer }, animationClips = Animated(indicator, "OnlineStart", "Online", "Offline"), animationGFX = indicator.animation };
-		InputMachine updateButton = Button("GalaxyUpdateButton", console, -0.9f, -0.95f, false);
+		InputMachine updateButton = Button("GalaxyUpdateButton", console, -0.9f, -0.575f, false);
 		var addSelector = updateButton.gameObject.AddComponent<AddNewSelector>();
 		addSelector.playerPrefName = "GalaxyMaps"; addSelector.playerPrefType = playerPrefType.TextString; addSelector.playerPrefMatchToActivateString = "online";
 		addSelector.selector = updateButton.selector;
@@ -310,7 +310,7 @@ public static partial class Scenes
 		cursorManager.textureTypes = Enumerable.Range(0, 6).Select(i => new Texture2D(32, 32)).ToArray();
 		cursorManager.joypadTextureTypes = Enumerable.Range(0, 6).Select(i => new Texture2D(32, 32)).ToArray();
 		cursorManager.mouseTypes = Enumerable.Range(0, 7).Select(i => new Texture2D(32, 32)).ToArray();
-		cursorManager.selectors = consoleSelectors.Concat(new[] { cartridgeInput.selector, exitLid.selector, exitButton.selector, checkButton.selector, updateButton.selector, nameSelector }).ToArray();
+		cursorManager.selectors = consoleSelectors.Concat(new[] { exitLid.selector, exitButton.selector, checkButton.selector, updateButton.selector, nameSelector }).ToArray();
 		var systemSelector = cursor.GetComponent<SystemSelector>();
 		systemSelector.cursorManager = cursorManager; systemSelector.editTextMesh = naming;
 

@@ -1,14 +1,16 @@
 // The scene registry of the example host: the game's scenes in build order, each built by its builder.
 using System;
+using System.Linq;
 using UnityEngine;
 
 public static partial class Scenes
 {
 	public static readonly string[] BuildOrder = { "SPLASH", "MMEP_MENU", "MESSAGE", "NAVIGATION", "SIDEA", "SIDEB", "ATTRACTMODE", "BETA" };
 
-	public static void Register()
+	/// <summary>Registers the scenes; started on ATTRACTMODE, the expo build, that scene is scene 0.</summary>
+	public static void Register(string start = null)
 	{
-		foreach (string name in BuildOrder)
+		foreach (string name in BuildOrder.OrderBy(n => start == "ATTRACTMODE" && n == start ? 0 : 1))
 		{
 			string scene = name;
 			var builder = typeof(Scenes).GetMethod("Build" + scene.Replace("_", ""));
