@@ -49,7 +49,7 @@ public static class Program
 				break;
 			case "type": StandIn.TypeText(rest.Replace("\\n", "\n")); Frames(2); break;
 			case "touch": Contact(rest, "OnTriggerEnter", "OnCollisionEnter"); Frames(1); break;
-			case "hover": Contact(rest, "OnMouseEnter", "OnMouseOver"); Frames(1); Contact(rest, "OnMouseExit"); break;
+			case "hover": bool over = Contact(rest, "OnMouseEnter", "OnMouseOver"); Frames(1); if (over) Contact(rest, "OnMouseExit"); break;
 			case "show": Console.WriteLine(Show()); break;
 			case "prefs": foreach (var p in StandIn.Prefs.OrderBy(p => p.Key)) Console.WriteLine(p.Key + " = " + p.Value); break;
 			case "scene": Console.WriteLine(Application.loadedLevelName); break;
@@ -66,18 +66,19 @@ public static class Program
 		else StandIn.SetKey(k, down);
 	}
 
-	/// <summary>Sends contact messages with the player's collider to every component of the object so named, where Unity would deliver them.</summary>
-	public static void Contact(string name, params string[] messages)
+	/// <summary>Sends contact messages with the player's collider to every component of the object so named, where Unity would deliver them; false where it delivers nothing.</summary>
+	public static bool Contact(string name, params string[] messages)
 	{
 		GameObject target = StandIn.Find(name);
-		if (target == null) { Console.WriteLine("no object: " + name); return; }
+		if (target == null) { Console.WriteLine("no object: " + name); return false; }
 		Collider collider = target.GetComponent<Collider>();
 		GUIElement element = target.GetComponent<GUIElement>();
-		if (!target.activeInHierarchy || (collider != null && !collider.enabled) || (element != null && !element.enabled)) { Console.WriteLine("no contact: " + name); return; }
+		if (!target.activeInHierarchy || (collider != null && !collider.enabled) || (element != null && !element.enabled)) { Console.WriteLine("no contact: " + name); return false; }
 		GameObject player = StandIn.Find("Player");
 		Collider with = player != null ? player.GetComponent<Collider>() : null;
 		foreach (Component c in target.GetComponents<Component>())
 			foreach (string m in messages) StandIn.Send(c, m, with);
+		return true;
 	}
 
 	/// <summary>The GUI drawn last frame and the texts of the active GUIText and TextMesh objects.</summary>
