@@ -380,10 +380,7 @@ public class NavigationTests : GameTest
 		Load("NAVIGATION");
 		Run("frames 2");
 		Camera camera = Camera.main;
-		Vector3 target = camera.WorldToViewportPoint(StandIn.Find("LightsSwitch").transform.position);
-		Run(FormattableString.Invariant($"axis MouseX {(target.x - 0.5f) / 0.015f} 0.03"), FormattableString.Invariant($"axis MouseY {(target.y - 0.5f) / 0.015f} 0.03"));
-		Assert.Equal("LightsSwitch", CursorManager.currentSelection.name);
-		Run("click 0");
+		Click("LightsSwitch");
 		Assert.Equal(1, Control("LightsSwitch").output);
 
 		Run("wait 1");
