@@ -8,6 +8,7 @@ public class BetaLoadLevel : MonoBehaviour
 	public float waitTime= 10;
 	public string level= "NAVIGATION";
 	private float timer;
+	private bool loading;
 	
 	public string text;
 	public float letterPause= 0.03f;
@@ -24,6 +25,8 @@ public class BetaLoadLevel : MonoBehaviour
 	public virtual IEnumerator  LoadLevel (){
 		
 		yield return new WaitForSeconds(waitTime);
+		if (loading) yield break;
+		loading = true;
 		// Audio is paused before the async load so sound stops during the switch.
 		AudioListener.pause = true;
 		Application.LoadLevelAsync(level);
@@ -33,7 +36,8 @@ public class BetaLoadLevel : MonoBehaviour
 		// A key skips ahead only after half of waitTime, for example after 5 s when waitTime is
 		// 10.
 		if (Time.time - timer > waitTime/2){
-			if (Input.anyKeyDown){
+			if (Input.anyKeyDown && !loading){
+				loading = true;
 				AudioListener.pause = true;
 				Application.LoadLevelAsync(level);
 			}

@@ -274,7 +274,7 @@ public class InputMachine : MonoBehaviour {
 			if (this.outputType == outputType.pingPong){
 				startValueX = minX + (minX - valueToCheck);
 				stepValueXSign *= -1;
-				checkedValue = minX;
+				checkedValue = startValueX;
 			}
 			if (this.outputType == outputType.loop){
 				startValueX = maxX;

@@ -94,5 +94,8 @@ public class MaterialFromValue : MonoBehaviour {
 				currentColor = Color.Lerp(startColor, targetColor, Mathf.Abs(externalInputObject.output - threshold) / outputValueScale);
 			yield return null;
 		}
+		// A blending time of zero runs no step above, so the target is set at once.
+		if (SwappingToOverThreshold == isSwappingToOverThreshold)
+			currentColor = targetColor;
 	}
 }

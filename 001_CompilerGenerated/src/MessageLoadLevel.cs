@@ -58,6 +58,7 @@ public class MessageLoadLevel : MonoBehaviour {
 	};	
 	float t;
 	int creditsIndex;
+	bool loading;
 
 	// scale font based on resolution
 	public void Awake () {
@@ -98,13 +99,14 @@ public class MessageLoadLevel : MonoBehaviour {
 				else {
 					// Skipping only clears the text and forces t past waitTime, so the next Update
 					// types the next credit entry at once.
-					if(creditsIndex < credits.Length - 1) { // if credits are not over go to next message
+					if(creditsIndex <= credits.Length - 1) { // if credits are not over go to next message
 						myGuiText.text = string.Empty;
 						t = 10000;
 					}
 					else { // if credits are over go to menu
-						// On the last entry a key press ends the credits straight away rather than
-						// waiting for the scheduled load.
+						// The index stops at the last entry, so a key always shows the next one; once
+						// the last is shown playCredits is cleared, and a key loads the level above
+						// straight away rather than waiting for the scheduled load.
 						AudioListener.pause = true;
 						SideBComplete(0);
 					}
@@ -189,12 +191,15 @@ public class MessageLoadLevel : MonoBehaviour {
 	//auto load level wrapper
 	public bool stopTyping = false;
 	/// <summary>
-	/// Waits the given seconds, then loads the scene named in level; with an empty level name the
-	/// load is not valid.
+	/// Waits the given seconds, then loads the scene named in level, once however many of these
+	/// run; with an empty level name the load is not valid.
 	/// </summary>
 	public System.Collections.IEnumerator LoadLevel (float wait) {
 		yield return new WaitForSeconds(wait);
-		Application.LoadLevelAsync (level);
+		if (!loading) {
+			loading = true;
+			Application.LoadLevelAsync (level);
+		}
 	}
 	
 }

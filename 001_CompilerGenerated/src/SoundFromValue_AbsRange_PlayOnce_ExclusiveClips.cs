@@ -33,11 +33,13 @@ public class SoundFromValue : MonoBehaviour {
 	
 	public virtual void Update () {
 		bool doLoop = true;
+		bool inRange = false;
 		
 		// Every input writes the same AudioSource, so when several are in range the last one in
 		// the array decides the clip.
 		for (int index = 0; index < externalInputObject.Length; index++){
 			if ((externalInputObject[index].output > minRangeExclusive) && (externalInputObject[index].output <= maxRangeInclusive)){
+				inRange = true;
 				if (externalInputObject[index].output > threshold){
 					if (audio.clip != overThreshold.myClip)
 						audio.clip = overThreshold.myClip;
@@ -71,9 +73,9 @@ public class SoundFromValue : MonoBehaviour {
 							playOnStart = true;
 					}
 				}
-			} else {
-				underPlay = 0;
 			}
 		}
+		if (!inRange)
+			underPlay = 0;
 	}
 }

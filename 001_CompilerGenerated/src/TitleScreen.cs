@@ -498,10 +498,10 @@ public class TitleScreen : MonoBehaviour
 			{
 				this.cursorSensitivity += 0.0025f;
 			}
-			// A keyboard step past the top wraps to the bottom: 0.035 + 0.005 = 0.04 becomes 0.
+			// A keyboard step past the top wraps to the bottom: 0.035 + 0.005 = 0.04 becomes 0.005.
 			if (!(this.cursorSensitivity <= 0.035f))
 			{
-				this.cursorSensitivity = 0;
+				this.cursorSensitivity = 0.005f;
 			}
 			PlayerPrefs.SetFloat("MouseSensitivity", this.cursorSensitivity);
 			UnityEngine.GUI.Label(new UnityEngine.Rect((float)(this.whiteSpace + 100), (float)(10 * this.whiteSpace), (float)80, (float)this.buttonSlim), "SOUND VOLUME");

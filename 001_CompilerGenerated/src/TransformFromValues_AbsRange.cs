@@ -83,8 +83,8 @@ public class TransformFromValues : MonoBehaviour {
 			upAxis = transform.up;
 			forwardAxis = transform.forward;
 		} else {
-			rightAxis = Vector3.up;
-			upAxis = Vector3.right;
+			rightAxis = Vector3.right;
+			upAxis = Vector3.up;
 			forwardAxis = Vector3.forward;
 		}
 		// RotateAround about the object's own position should not move it; the saved local

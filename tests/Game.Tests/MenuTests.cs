@@ -147,6 +147,8 @@ public class MenuTests : GameTest
 		Assert.Equal(0, PlayerPrefs.GetInt("vsync"));
 		Assert.Equal(1f, PlayerPrefs.GetFloat("musicLevel", 0));
 		Assert.Equal(0.8f, Title.musicAS.volume, 3);
+		Run("gui 2_3_sensitivity 0.035", "axis MovementY -1 0.7", "button Action");
+		Assert.Equal(0.005f, PlayerPrefs.GetFloat("MouseSensitivity", 0), 3);
 	}
 
 	[Fact]

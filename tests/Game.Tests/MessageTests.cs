@@ -79,12 +79,14 @@ public class MessageTests : GameTest
 	}
 
 	[Fact]
-	public void AKeyOnTheLastEntriesEndsTheCreditsInTheMenu()
+	public void AKeyOnTheLastEntriesShowsTheThanksThenEndsTheCreditsInTheMenu()
 	{
 		UseServer();
 		LoadMessage(MessageEnum.endSideB);
 		Run("wait 5.1");
 		KeyUntilShown("© 2013");
+		Run("key space", "wait 1.5");
+		Assert.Contains("Thank you for playing!", Show());
 		Run("key space", "frames 1");
 		Assert.Equal("MMEP_MENU", Application.loadedLevelName);
 		Assert.Equal(8, PlayerPrefs.GetInt("SIDEA"));
