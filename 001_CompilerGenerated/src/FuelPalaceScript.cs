@@ -26,14 +26,17 @@ public class FuelPalaceScript : MonoBehaviour {
             buildingTop.renderer.enabled = false;
 
         } else if (fuelSize == FuelSize.small) {
+            buildingBottom.renderer.enabled = true;
             buildingMiddle.renderer.enabled = false;
             buildingTop.renderer.enabled = false;
 
         } else if (fuelSize == FuelSize.medium) {
+            buildingBottom.renderer.enabled = true;
             buildingMiddle.renderer.enabled = true;
             buildingTop.renderer.enabled = false;
 
         } else {
+            buildingBottom.renderer.enabled = true;
             buildingMiddle.renderer.enabled = true;
             buildingTop.renderer.enabled = true;
         }

@@ -42,9 +42,9 @@ public class Guides : MonoBehaviour
 		// around the planet at guidesHeight.
 		guide.transform.parent = pivot.transform;
 		pivot.transform.parent = planet;
-		pivot.transform.position = new Vector3( 0, 0, 0 );
+		pivot.transform.position = planet.position;
 		pivot.transform.rotation = Quaternion.identity;
-		guide.transform.position = new Vector3( 0, guidesHeight, 0 );
+		guide.transform.position = planet.position + new Vector3( 0, guidesHeight, 0 );
 		guide.transform.rotation = Quaternion.identity;
 		guide.AddComponent<TrailRenderer>();
 		TrailRenderer _guideRenderer = guide.GetComponent<TrailRenderer>();

@@ -96,7 +96,7 @@ public class LevelManager : MonoBehaviour {
 			((BeaconBehavior)beacon.GetComponent(typeof(BeaconBehavior))).c1 = beaconColor1;
 			((BeaconBehavior)beacon.GetComponent(typeof(BeaconBehavior))).c2 = beaconColor2;
 			
-			((LocalBeaconBehavior)localBeacon.GetComponent(typeof(LocalBeaconBehavior))).SetColors(beaconColor1, beaconColor1);
+			((LocalBeaconBehavior)localBeacon.GetComponent(typeof(LocalBeaconBehavior))).SetColors(beaconColor1, beaconColor2);
 			
 			// Ingame materials are overwritten from the masters on every load, so edits made to
 			// them at runtime do not build up.
@@ -343,7 +343,7 @@ public class LevelManager : MonoBehaviour {
 			// Input is cleared every frame so the player cannot act during the ending.
 			InputManager.ResetInput();
 			
-			moon.Translate(dir * Time.deltaTime * speed);
+			moon.Translate(dir * Time.deltaTime * speed, Space.World);
 
 			moonAtm.position = moon.position;
 			

@@ -13,6 +13,7 @@ public class LocalBeaconBehavior : MonoBehaviour {
 	public int maxAlpha = 170;
 	
 	private LineRenderer lineRenderer;
+	private Material lineMaterial;
 	
 	public AudioClip shootLocalAudio;
 	public float volume=1f;
@@ -33,7 +34,7 @@ public class LocalBeaconBehavior : MonoBehaviour {
 	public void Start() {
 		
 		lineRenderer = (LineRenderer)gameObject.AddComponent(typeof(LineRenderer));
-		lineRenderer.material = new Material(Shader.Find("Particles/Additive"));
+		lineRenderer.material = lineMaterial = new Material(Shader.Find("Particles/Additive"));
 		
 		lineRenderer.SetColors(c1, c2);
 		lineRenderer.SetVertexCount(3);
@@ -61,6 +62,7 @@ public class LocalBeaconBehavior : MonoBehaviour {
 			projRenderer.SetColors(c1, c2);
 			// The projectile line lives only 0.1 seconds.
 			Destroy(projObj,0.1f);
+			Destroy(projRenderer.sharedMaterial,0.1f);
 			
 		}
 		
@@ -72,6 +74,11 @@ public class LocalBeaconBehavior : MonoBehaviour {
 			shootAudio.volume = volume;
 			shootAudio.Play();
 		}
+	}
+	
+	// The line's material is made in Start, so it goes with the beacon.
+	public void OnDestroy() {
+		Destroy(lineMaterial);
 	}
 	
 	public virtual void SetColors(Color color1, Color color2) {

@@ -57,9 +57,7 @@ public class Rocks : MonoBehaviour {
 		for (int i=0;i<this.rockNum;i++) {
 			Transform tmpRock = null;
 			
-			// Random.value can return 1, which would make id equal to rockPrefabNum and index past
-			// the prefab array.
-			int id = (int)(UnityEngine.Random.value * rockPrefabNum);
+			int id = UnityEngine.Random.Range(0, rockPrefabNum);
 			
 			float a1 = UnityEngine.Random.value;
 			
@@ -71,7 +69,7 @@ public class Rocks : MonoBehaviour {
 			float phi = Mathf.Acos(2 * a2 - 1);
 			Vector3 newRock = new Vector3(r2 * Mathf.Cos(theta) * Mathf.Sin(phi), r2 * Mathf.Sin(theta) * Mathf.Sin(phi), r2 * Mathf.Cos(phi));
 			
-			tmpRock = (Transform)UnityEngine.Object.Instantiate(rockPrefabArray[id].transform, newRock, Quaternion.identity);
+			tmpRock = (Transform)UnityEngine.Object.Instantiate(rockPrefabArray[id].transform, thisTransform.position + newRock, Quaternion.identity);
 			
 			tmpRock.parent = thisTransform;
 			

@@ -1303,9 +1303,7 @@ public class SideBGenarator : MonoBehaviour {
 			int index = 0;
 			float decimals = 0;
 			foreach(int i in artefactsRarity[k]){
-				// Compares against the size of the matching extra rarity list, and index is never
-				// increased here.
-				if(index == artefactsRarity[k+3].length - 1) //per l'ultimo, così siamo sicuri di arrotondare per eccesso
+				if(index == artefactsRarity[k].length - 1) //per l'ultimo, così siamo sicuri di arrotondare per eccesso
 					decimals += 0.01f;
 				
 				perfOccurrency = Mathf.FloorToInt(singleOccurrency + decimals);
@@ -1324,6 +1322,7 @@ public class SideBGenarator : MonoBehaviour {
 				
 				tmpPuzzle.Add(artefact);
 				artefactSum += perfOccurrency;
+				index++;
 			}
 			
 			if(artefactSum < occurrency)

@@ -63,6 +63,17 @@ public class PlacementsTests : GameTest
 	}
 
 	[Fact]
+	public void TheRocksLieAllAroundAPlanetAwayFromTheOrigin()
+	{
+		Load("SIDEA");
+		Find("Planet").position = new Vector3(0, 0, 100);
+		Run("frames 1");
+		var rocks = Find("Rocks").Cast<Transform>().Select(r => r.position - Find("Planet").position).ToList();
+		Assert.Contains(rocks, r => r.z > 1);
+		Assert.Contains(rocks, r => r.z < -1);
+	}
+
+	[Fact]
 	public void AShotProjectileShrinksAwayInHalfASecond()
 	{
 		SideA();

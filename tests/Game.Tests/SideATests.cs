@@ -258,10 +258,15 @@ public class SideATests : GameTest
 		Assert.Equal(2, Object.FindObjectsOfType(typeof(LocalBeaconBehavior)).Length);
 		Assert.True(Get("Key Of Move").activeSelf);
 
+		var moon = Get("Moon").transform;
+		Hold("MovementX", 1, 15);
+		Hold("MovementX", 0, 1);
 		var music = Get<AudioSource>("Music");
 		Run("touch Reprisal Palace", "wait 2.1");
-		Assert.Null(Get("Moon").transform.parent);
+		Assert.Null(moon.parent);
+		Vector3 from = moon.position;
 		Run("wait 2.5");
+		Assert.True(Vector3.Angle(moon.position - from, from - Get("Planet").transform.position) < 1);
 		Assert.InRange(music.volume, 0.4f, 0.6f);
 		Assert.Equal("SIDEA", Application.loadedLevelName);
 		Run("wait 2.6");
