@@ -75,14 +75,15 @@ public class Constellations : MonoBehaviour
 
 		//MORE
 		var side = starDist / Mathf.Sqrt(2);
-		clusterPoints[6].transform.position = new Vector3(side, side, side);
-		clusterPoints[7].transform.position = new Vector3(-side, side, side);
-		clusterPoints[8].transform.position = new Vector3(side, -side, side);
-		clusterPoints[9].transform.position = new Vector3(side, side, -side);
-		clusterPoints[10].transform.position = new Vector3(-side, -side, side);
-		clusterPoints[11].transform.position = new Vector3(side, -side, -side);
-		clusterPoints[12].transform.position = new Vector3(-side, side, -side);
-		clusterPoints[13].transform.position = new Vector3(-side, -side, -side);
+		var corner = starDist / Mathf.Sqrt(3);
+		clusterPoints[6].transform.position = new Vector3(corner, corner, corner);
+		clusterPoints[7].transform.position = new Vector3(-corner, corner, corner);
+		clusterPoints[8].transform.position = new Vector3(corner, -corner, corner);
+		clusterPoints[9].transform.position = new Vector3(corner, corner, -corner);
+		clusterPoints[10].transform.position = new Vector3(-corner, -corner, corner);
+		clusterPoints[11].transform.position = new Vector3(corner, -corner, -corner);
+		clusterPoints[12].transform.position = new Vector3(-corner, corner, -corner);
+		clusterPoints[13].transform.position = new Vector3(-corner, -corner, -corner);
 
 		clusterPoints[14].transform.position = new Vector3(side, side, 0);
 		clusterPoints[15].transform.position = new Vector3(side, 0, side);

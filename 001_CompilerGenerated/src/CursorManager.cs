@@ -198,9 +198,12 @@ public class CursorManager : MonoBehaviour
 		if(currentSelectionIndex < 0)	
 			currentSelectionIndex = selectors.Length - 1;
 			
-		// Skips inactive selectors; if none is active this loop never ends.
+		// Skips inactive selectors; after a full round with none active the selection is left as it is.
+		int skipped = 0;
 		while(selectors[currentSelectionIndex].selectorActive == false)
 		{
+			if(++skipped >= selectors.Length)
+				return;
 			currentSelectionIndex = (int)(currentSelectionIndex + Mathf.Sign(InputManager.GetMovementX()));			
 			
 			if(currentSelectionIndex > selectors.Length - 1)

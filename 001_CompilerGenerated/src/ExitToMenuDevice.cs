@@ -31,11 +31,13 @@ public class ExitToMenuDevice : MonoBehaviour {
 			PlayerPrefs.SetString("exitLid", "open");
 		} else if ((InputManager.IsMenuBack()) && (exitLidButton.selector.selectorActive == selectorON) && (exitLidButton.output == 0))
 			exitLidButton.startValueX = 1;
-		else if ((InputManager.IsMenuBack()) && (exitLidButton.output == 1))
+		else if ((InputManager.IsMenuBack()) && (exitLidButton.output == 1) && !exitingToMenu){
 			StartCoroutine(ExitToMenu());
+			exitingToMenu = true;
+		}
 			
 		// exitingToMenu keeps the coroutine from starting again on later frames while exitButton
-		// stays at 1.
+		// stays at 1, or after menu back has started it.
 		if ((exitButton.output == 1) && !exitingToMenu){
 			StartCoroutine(ExitToMenu());
 			exitingToMenu = true;

@@ -227,7 +227,7 @@ public class MissionManager : MonoBehaviour{
 				}
 			}
 
-			for (int i=0; i<starsNumber; i++){
+			for (int i=0; i<outerStarsNumber; i++){
 
 				Vector3 pos = outerStars[i].GetComponent<StarData>().starPosition;
 				float tx = pos.x - 500;
@@ -245,7 +245,7 @@ public class MissionManager : MonoBehaviour{
 
 				OuterStarBillboard star = outerStars[i].GetComponent(typeof(OuterStarBillboard)) as OuterStarBillboard;
 				star.player = playerTransform;
-				star.scaleFactor = intensityDistribution.Evaluate(UnityEngine.Random.Range(0,1f));
+				star.scaleFactor = 0.5f * intensityDistribution.Evaluate(UnityEngine.Random.Range(0,1f));
 				star.UpdateScale();
 
 			}
@@ -683,7 +683,8 @@ public class MissionManager : MonoBehaviour{
 				maxZ = zLimit;
 				currentStar = starSystem[i];
 				currentPointer = pointerSystem[i];
-			}else if(maxZ > 0.0004f){
+			}
+			if(maxZ > 0.0004f){
 				currentStar = null;
 				currentPointer =null;
 			}
@@ -1088,7 +1089,7 @@ public class MissionManager : MonoBehaviour{
 		//Find out how close the numbers are to each other by
 		//how many power's of 10 smaller than the larger number
 		//the difference is.
-		float powerOfTen = Mathf.Floor(Mathf.Log10(Mathf.Abs(f1)));
+		float powerOfTen = f1 == 0 ? 0 : Mathf.Floor(Mathf.Log10(Mathf.Abs(f1)));
 		
 		//This is 4 because our 32 bit floating point decimal contains
 		//6 significant digits (we want to ignore 5~10 points difference err)

@@ -8,11 +8,11 @@ public class StarBillboard : MonoBehaviour
 	public bool staticStar;
 	
 	/// <summary>
-	/// Static stars are scaled once at start.
+	/// Static stars are scaled once at start, when a player is assigned.
 	/// </summary>
 	public virtual void Start()
 	{
-		if(staticStar)
+		if(staticStar && player)
 			UpdateScale();
 	}
 	

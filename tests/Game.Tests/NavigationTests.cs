@@ -77,6 +77,7 @@ public class NavigationTests : GameTest
 		var outer = Mission.outerStars[9].GetComponent<OuterStarBillboard>();
 		Assert.Same(Mission.playerTransform, outer.player);
 		Assert.Equal(Vector3.Distance(outer.transform.position, saved.transform.position) * outer.scaleFactor, outer.transform.localScale.x, 2);
+		Assert.All(Mission.outerStars, o => Assert.InRange(o.GetComponent<OuterStarBillboard>().scaleFactor, 0.0025f, 0.015f));
 		Assert.Same(saved, Mission.reachedStar);
 		Assert.Equal("*" + saved.name.Substring(6, 9), Shown("TravelSource"));
 
@@ -241,6 +242,22 @@ public class NavigationTests : GameTest
 		Assert.True(Logged("Reached the star!! " + star.name));
 		Run("wait 4");
 		Assert.Equal(Mission.baseFOV, Mission.myCamera.fieldOfView, 2);
+	}
+
+	[Fact]
+	public void AStarWithACoordinateOfZeroIsReachedToo()
+	{
+		NewGame(4, 4);
+		Load("NAVIGATION");
+		Run("frames 1");
+		GameObject star = Mission.starSystem.First(s => s.transform.position.x == 0 && s.transform.position.magnitude < 200);
+		PanTo(star);
+		Press("EnginePower");
+		Press("EnginePower");
+		Press("Starter");
+		Run(FormattableString.Invariant($"wait {star.transform.position.magnitude / 7.5f + 1}"));
+		Assert.False(Mission.spaceship.travelling);
+		Assert.Same(star, Mission.reachedStar);
 	}
 
 	[Fact]

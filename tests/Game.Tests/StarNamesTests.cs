@@ -177,6 +177,8 @@ public class StarNamesTests : GameTest
 	{
 		GameObject star = BackFromSideB("000033", false);
 		Until(CurrentState.textEditing);
+		// Every control is off while naming: a sideways press finds none to step to.
+		Run("axis MovementXDigital 1 0.03");
 		Run("wait 1");
 		Assert.Contains("GUIText Instructions: NAME YOUR STAR", Show());
 		Assert.NotNull(StandIn.Find("WHITE CAMERA"));
