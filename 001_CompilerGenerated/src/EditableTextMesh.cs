@@ -343,12 +343,14 @@ public class EditableTextMesh : MonoBehaviour
 						{
 							monitorSwitches.switches[x].startValueX = 1;
 						}
+						switchesToTurnBackOn[x] = false;
 					}
 					
 					if(systemOn.systemOn.output == 0 && switchesToTurnBackOn[5] == true)
 					{
 						systemOn.systemOn.startValueX = 1;
 					}
+					switchesToTurnBackOn[5] = false;
 				
 					planetData.cartStatus = CartridgeStatus.readyToTravel;	
 					// "|     " is the untouched initial text after padding and "      " is all
@@ -359,7 +361,7 @@ public class EditableTextMesh : MonoBehaviour
 						
 						if(CheckOnline.offlineMode == true)
 						{
-							var tempStarId =  "offline" + PlayerPrefs.GetString("GalaxySeed") + starSystem.reachedStar.name.Substring(6, 9);
+							var tempStarId =  "offline" + PlayerPrefs.GetString("GalaxySeed", "000022") + starSystem.reachedStar.name.Substring(6, 9);
 							// Writes the name plus the star's id suffix under the offline key,
 							// then reloads so the name shows up.
 							PlayerPrefs.SetString(tempStarId,  stringToEdit + starSystem.reachedStar.name.Substring(6, 9));
@@ -506,6 +508,7 @@ public class EditableTextMesh : MonoBehaviour
 	public virtual IEnumerator WhiteCamera(bool active)
 	{
 		float maxFadeOutTime = this.fadeOutTime;
+		float fadeTime = maxFadeOutTime;
 		
 		if(active == true)
 		{
@@ -535,14 +538,14 @@ public class EditableTextMesh : MonoBehaviour
 			wallPosition.z = (wallPosition.z) + 3;
 			wall.transform.localPosition = wallPosition;
 				
-			while(fadeOutTime > 0)
+			while(fadeTime > 0)
 			{
-				fadeOutTime -= Time.deltaTime;
+				fadeTime -= Time.deltaTime;
 				
 				if(wall != null)
 				{
 					// The fraction runs from 0 to 1 over fadeOutTime (0.2 s) and becomes alpha.
-					var alpha = Mathf.Lerp(0, 1f, (maxFadeOutTime - fadeOutTime) / maxFadeOutTime);
+					var alpha = Mathf.Lerp(0, 1f, (maxFadeOutTime - fadeTime) / maxFadeOutTime);
 					
 					var tempColor = wall.renderer.material.color;
 					
@@ -553,19 +556,16 @@ public class EditableTextMesh : MonoBehaviour
 				
 				yield return null;
 			}
-			
-			// The shared field is restored so the next fade lasts the full duration again.
-			fadeOutTime = maxFadeOutTime;
 		}
 		else if(cameraObject && wall)
 		{
-			while(fadeOutTime > 0)
+			while(fadeTime > 0)
 			{
-				fadeOutTime -= Time.deltaTime;
+				fadeTime -= Time.deltaTime;
 				
 				if(wall != null)
 				{
-					var alpha = Mathf.Lerp(1, 0, (maxFadeOutTime - fadeOutTime) / maxFadeOutTime);
+					var alpha = Mathf.Lerp(1, 0, (maxFadeOutTime - fadeTime) / maxFadeOutTime);
 					
 					var tempColor = wall.renderer.material.color;
 					
@@ -576,8 +576,6 @@ public class EditableTextMesh : MonoBehaviour
 				
 				yield return null;
 			}
-			
-			fadeOutTime = maxFadeOutTime;
 			
 			if(wall != null)
 			{

@@ -169,6 +169,7 @@ public class GalaxyUpdates : MonoBehaviour
     {
       Debug.Log("There was an error retrieving the galaxy: " + request.error);
       EditableTextMesh.currentState = CurrentState.textOff;
+      finishedUpdatingGalaxy = true;
     }
     else if (request.text != string.Empty)
     {
@@ -218,7 +219,7 @@ public class GalaxyUpdates : MonoBehaviour
       Debug.Log((object) "Update Offline in Online mode!");
       for (int i = 0; i < ((Array) missionManager.starSystem).Length; i++)
       {
-        string text = RuntimeServices.op_Addition(PlayerPrefs.GetString("GalaxySeed"), missionManager.starSystem[i].name.Substring(6, 9));
+        string text = RuntimeServices.op_Addition(PlayerPrefs.GetString("GalaxySeed", "000022"), missionManager.starSystem[i].name.Substring(6, 9));
         if (PlayerPrefs.GetString(text) != string.Empty)
         {
           missionManager.starSystem[i].name = PlayerPrefs.GetString(text);
@@ -231,7 +232,7 @@ public class GalaxyUpdates : MonoBehaviour
       Debug.Log((object) "Update Offline!");
       for (int i2 = 0; i2 < ((Array) missionManager.starSystem).Length; i2++)
       {
-        string text2 = RuntimeServices.op_Addition(RuntimeServices.op_Addition("offline", PlayerPrefs.GetString("GalaxySeed")), missionManager.starSystem[i2].name.Substring(6, 9));
+        string text2 = RuntimeServices.op_Addition(RuntimeServices.op_Addition("offline", PlayerPrefs.GetString("GalaxySeed", "000022")), missionManager.starSystem[i2].name.Substring(6, 9));
         if (PlayerPrefs.GetString(text2) != string.Empty)
         {
           missionManager.starSystem[i2].name = PlayerPrefs.GetString(text2);

@@ -17,8 +17,6 @@ public class MonitorSwitches : MonoBehaviour
 
   public int flickers;
 
-  private float t;
-
   [NonSerialized]
   public static bool[] activeMonitors = new bool[5];
 
@@ -68,7 +66,9 @@ public class MonitorSwitches : MonoBehaviour
   public virtual System.Collections.IEnumerator ActivateMonitor(Renderer monitor)
   {
     int i = 0;
-    while (i < flickers)
+    float t = 0;
+    int index = Array.IndexOf(monitors, monitor);
+    while (i < flickers && activeMonitors[index])
     {
       t += Time.deltaTime;
       if (!(t <= (flickerTime + UnityEngine.Random.Range(-0.1f, 0.1f))))
@@ -86,6 +86,7 @@ public class MonitorSwitches : MonoBehaviour
       }
       yield return null;
     }
-    monitor.sharedMaterial = activeMonitorMat;
+    if (activeMonitors[index])
+      monitor.sharedMaterial = activeMonitorMat;
   }
 }

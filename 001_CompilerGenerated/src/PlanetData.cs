@@ -260,7 +260,8 @@ public class PlanetData : MonoBehaviour
 		StartCoroutine(DiscMonitorMessageUpdate(false));
 		if(levelStarter.output > 0)
 		{
-			StartCoroutine(DiscMonitorMessageUpdate(true));
+			if(!startingLevel)
+				StartCoroutine(DiscMonitorMessageUpdate(true));
 			
 			// startingLevel guards against starting the load again on later frames while
 			// levelStarter stays on.

@@ -57,7 +57,7 @@ public class SystemOn : MonoBehaviour
 	public virtual IEnumerator ActivateMonitor()
 	{
 		int i = 0;
-		while(i < flickers)
+		while(i < flickers && systemIsOn)
 		{
 			t += Time.deltaTime;
 			// Each flicker waits flickerTime plus up to 0.1 s either way.
@@ -71,7 +71,8 @@ public class SystemOn : MonoBehaviour
 			}
 			yield return null;
 		}
-		// Ends on 0.4 whatever the toggle count left.
-		targetLight = 0.4f;
+		// Ends on 0.4 whatever the toggle count left, unless the system was switched off meanwhile.
+		if(systemIsOn)
+			targetLight = 0.4f;
 	}
 }

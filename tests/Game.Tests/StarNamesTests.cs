@@ -202,6 +202,19 @@ public class StarNamesTests : GameTest
 	}
 
 	[Fact]
+	public void OfflineWithNoSeedStoredTheNameIsKeptUnderTheDefaultSeed()
+	{
+		GameObject star = BackFromSideB("000022", false);
+		string coordinates = star.name.Substring(6, 9);
+		PlayerPrefs.DeleteKey("GalaxySeed");
+		Until(CurrentState.textEditing);
+		Run("type vega\\n");
+		Until(CurrentState.textOff);
+		Assert.Equal("VEGA  " + coordinates, PlayerPrefs.GetString("offline000022" + coordinates));
+		Assert.Equal("VEGA  " + coordinates, star.name);
+	}
+
+	[Fact]
 	public void OnlineTheNameIsPushedAndASecondRunLoadsItBackFromTheServer()
 	{
 		UseServer();
@@ -269,7 +282,15 @@ public class StarNamesTests : GameTest
 		Press("GalaxyUpdateButton");
 		Until(() => Logged("There was an error retrieving the galaxy: "));
 		Assert.Equal(CurrentState.textOff, EditableTextMesh.currentState);
-		Assert.False(Updates.finishedUpdatingGalaxy);
+		Assert.True(Updates.finishedUpdatingGalaxy);
+
+		// Cooled off and with the server back, the button loads the names again.
+		UseServer();
+		GameObject star = Mission.starSystem[42];
+		Assert.Equal("1", ServerGet("push_star.php?StarID=" + Id(star) + "&StarName=DENEB%20&hash=x"));
+		Run("wait 15");
+		Press("GalaxyUpdateButton");
+		Until(() => star.name.StartsWith("DENEB "));
 	}
 
 	[Fact]
