@@ -260,13 +260,11 @@ public class PlanetData : MonoBehaviour
 		StartCoroutine(DiscMonitorMessageUpdate(false));
 		if(levelStarter.output > 0)
 		{
-			if(!startingLevel)
-				StartCoroutine(DiscMonitorMessageUpdate(true));
-			
-			// startingLevel guards against starting the load again on later frames while
-			// levelStarter stays on.
+			// startingLevel guards against starting the scramble and the load again on later
+			// frames while levelStarter stays on.
 			if(!startingLevel)
 			{
+				StartCoroutine(DiscMonitorMessageUpdate(true));
 				startingLevel = true;
 				if(floppySide.output > 0)
 				{
