@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -80,7 +79,7 @@ public class GalaxyUpdates : MonoBehaviour
     }
     else
     {
-      ((Renderer) ((Component) updateButton).gameObject.GetComponentInChildren(typeof (Renderer))).enabled = false;
+      ((Renderer) updateButton.gameObject.GetComponentInChildren(typeof (Renderer))).enabled = false;
     }
   }
 
@@ -91,7 +90,7 @@ public class GalaxyUpdates : MonoBehaviour
     updateButton.selector.selectorActive = false;
     while (t < coolOffTimer)
     {
-      t = (float) (t + Time.deltaTime);
+      t += Time.deltaTime;
       updateButton.startValueX = 1;
       yield return null;
     }
@@ -115,13 +114,12 @@ public class GalaxyUpdates : MonoBehaviour
 
   public virtual void Update()
   {
-    bool flag = true;
     if (!CheckOnline.offlineMode)
     {
       if (pushStarDebug && Application.isEditor)
       {
-        string text = RuntimeServices.op_Addition(debugSeed, debugCoordinates);
-        StartCoroutine_Auto(Push(text, debugName));
+        string starID = debugSeed + debugCoordinates;
+        StartCoroutine_Auto(Push(starID, debugName));
         pushStarDebug = false;
       }
       if (updateGalaxyDebug && Application.isEditor)
@@ -129,32 +127,32 @@ public class GalaxyUpdates : MonoBehaviour
         StartCoroutine_Auto(Load(debugSeed));
         updateGalaxyDebug = false;
       }
-      if (!(updateButton.output <= 0) && finishedUpdatingGalaxy == flag && buttonCool)
+      if (!(updateButton.output <= 0) && finishedUpdatingGalaxy && buttonCool)
       {
         StartCoroutine_Auto(UpdateGalaxyOnStart());
         StartCoroutine_Auto(CoolOffButton());
       }
     }
-    seasonDiscoveredStars = ((Array) onlineGalaxyIDs).Length;
+    seasonDiscoveredStars = onlineGalaxyIDs.Length;
     debugSeasonDiscoveredStars = seasonDiscoveredStars;
   }
 
   public virtual System.Collections.IEnumerator Push(string StarID, string StarName)
   {
     pushReturn = string.Empty;
-    string text = Md5.Md5Sum(RuntimeServices.op_Addition(StarID, secretKey));
-    string text2 = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(PlayerPrefs.GetString("GlobalUrl"), PushStarUrl), "StarID="), StarID), "&StarName="), StarName.Replace(" ", "%20")), "&hash="), text);
-    WWW hs_post = new WWW(text2);
-    yield return (object) hs_post;
-    if (!string.IsNullOrEmpty(hs_post.error))
+    string hash = Md5.Md5Sum(StarID + secretKey);
+    string url = PlayerPrefs.GetString("GlobalUrl") + PushStarUrl + "StarID=" + StarID + "&StarName=" + StarName.Replace(" ", "%20") + "&hash=" + hash;
+    WWW request = new WWW(url);
+    yield return request;
+    if (!string.IsNullOrEmpty(request.error))
     {
       pushReturn = "0";
-      Debug.Log((object) RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("push returns: ", pushReturn), "There was an error pushing the star: "), hs_post.error));
+      Debug.Log("push returns: " + pushReturn + "There was an error pushing the star: " + request.error);
     }
     else
     {
-      pushReturn = hs_post.text;
-      Debug.Log((object) RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Push result: ", pushReturn), "Star"), StarID));
+      pushReturn = request.text;
+      Debug.Log("Push result: " + pushReturn + "Star" + StarID);
     }
   }
 
@@ -198,14 +196,14 @@ public class GalaxyUpdates : MonoBehaviour
 
   public virtual void UpdatePlayerPrefs()
   {
-    for (int i = 0; i < ((Array) onlineGalaxyIDs).Length; i++)
+    for (int i = 0; i < onlineGalaxyIDs.Length; i++)
     {
       PlayerPrefs.SetString(onlineGalaxyIDs[i], onlineGalaxyNames[i]);
-      for (int i2 = 0; i2 < ((Array) missionManager.starSystem).Length; i2++)
+      for (int j = 0; j < missionManager.starSystem.Length; j++)
       {
-        if (missionManager.starsIDs[i2] == onlineGalaxyIDs[i])
+        if (missionManager.starsIDs[j] == onlineGalaxyIDs[i])
         {
-          missionManager.starSystem[i2].name = PlayerPrefs.GetString(onlineGalaxyIDs[i]);
+          missionManager.starSystem[j].name = PlayerPrefs.GetString(onlineGalaxyIDs[i]);
         }
       }
     }
@@ -216,26 +214,26 @@ public class GalaxyUpdates : MonoBehaviour
   {
     if (!CheckOnline.offlineMode)
     {
-      Debug.Log((object) "Update Offline in Online mode!");
-      for (int i = 0; i < ((Array) missionManager.starSystem).Length; i++)
+      Debug.Log("Update Offline in Online mode!");
+      for (int i = 0; i < missionManager.starSystem.Length; i++)
       {
-        string text = RuntimeServices.op_Addition(PlayerPrefs.GetString("GalaxySeed", "000022"), missionManager.starSystem[i].name.Substring(6, 9));
-        if (PlayerPrefs.GetString(text) != string.Empty)
+        string starID = PlayerPrefs.GetString("GalaxySeed", "000022") + missionManager.starSystem[i].name.Substring(6, 9);
+        if (PlayerPrefs.GetString(starID) != string.Empty)
         {
-          missionManager.starSystem[i].name = PlayerPrefs.GetString(text);
+          missionManager.starSystem[i].name = PlayerPrefs.GetString(starID);
           seasonDiscoveredStars++;
         }
       }
     }
     else
     {
-      Debug.Log((object) "Update Offline!");
-      for (int i2 = 0; i2 < ((Array) missionManager.starSystem).Length; i2++)
+      Debug.Log("Update Offline!");
+      for (int i = 0; i < missionManager.starSystem.Length; i++)
       {
-        string text2 = RuntimeServices.op_Addition(RuntimeServices.op_Addition("offline", PlayerPrefs.GetString("GalaxySeed", "000022")), missionManager.starSystem[i2].name.Substring(6, 9));
-        if (PlayerPrefs.GetString(text2) != string.Empty)
+        string starID = "offline" + PlayerPrefs.GetString("GalaxySeed", "000022") + missionManager.starSystem[i].name.Substring(6, 9);
+        if (PlayerPrefs.GetString(starID) != string.Empty)
         {
-          missionManager.starSystem[i2].name = PlayerPrefs.GetString(text2);
+          missionManager.starSystem[i].name = PlayerPrefs.GetString(starID);
         }
       }
     }
