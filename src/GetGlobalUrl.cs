@@ -38,12 +38,11 @@ public class GetGlobalUrl : MonoBehaviour
 
   public virtual System.Collections.IEnumerator GetNotification()
   {
-    string my_url = NotificationUrl;
-    WWW hs_get = new WWW(my_url);
-    yield return (object) hs_get;
-    if (!string.IsNullOrEmpty(hs_get.error))
+    WWW request = new WWW(NotificationUrl);
+    yield return request;
+    if (!string.IsNullOrEmpty(request.error))
     {
-      Debug.Log((object) RuntimeServices.op_Addition("There was an error getting the notification: ", hs_get.error));
+      Debug.Log("There was an error getting the notification: " + request.error);
       notification = "Welcome to MirrorMoon";
       PlayerPrefs.SetString("GlobalUrl", "http://www.studio.example/mmphp/");
       GlobalUrlVolatile = PlayerPrefs.GetString("GlobalUrl");
@@ -58,10 +57,8 @@ public class GetGlobalUrl : MonoBehaviour
     }
     else
     {
-      Debug.Log((object) RuntimeServices.op_Addition("this is the text: ", hs_get.text));
-      string[] values = new string[1]{string.Empty};
-      string stringvalues = hs_get.text;
-      values = stringvalues.Split("\n"[0]);
+      Debug.Log("this is the text: " + request.text);
+      string[] values = request.text.Split('\n');
       notification = values[0];
       notificationLink = values[1];
       PlayerPrefs.SetString("GlobalUrl", values[2]);
@@ -81,7 +78,7 @@ public class GetGlobalUrl : MonoBehaviour
   {
     if (!CheckOnline.areWeOnline)
     {
-      t = (float) (t + Time.deltaTime);
+      t += Time.deltaTime;
       if (!(t <= 15f))
       {
         t = 0;
