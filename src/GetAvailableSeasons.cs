@@ -88,32 +88,29 @@ public class GetAvailableSeasons : MonoBehaviour
   {
     if (!RuntimeServices.EqualityOperator(seasonsSeeds, null))
     {
-      for (int i = 0; i < ((Array) seasonsSeeds).Length; i++)
+      for (int i = 0; i < seasonsSeeds.Length; i++)
       {
-        string text = "1";
-        string text2 = "000022";
-        string[] array = new string[2];
-        array = seasonsSeeds[i].Split("_"[0]);
-        text = array[0];
-        text2 = array[1];
-        PlayerPrefs.SetString(RuntimeServices.op_Addition("Season", text), text2);
+        string[] parts = seasonsSeeds[i].Split('_');
+        string season = parts[0];
+        string seed = parts[1];
+        PlayerPrefs.SetString("Season" + season, seed);
       }
-      TitleScreen.availableSeasonsNumber = ((Array) seasonsSeeds).Length;
-      titleScreen.selectedSeason = ((Array) seasonsSeeds).Length;
+      TitleScreen.availableSeasonsNumber = seasonsSeeds.Length;
+      titleScreen.selectedSeason = seasonsSeeds.Length;
       finishedUpdatingSeasons = true;
     }
   }
 
   public virtual void SetCurrentSeason()
   {
-    string @string = PlayerPrefs.GetString("Season", string.Empty);
-    string string2 = PlayerPrefs.GetString("GalaxySeed", string.Empty);
-    if (@string == string.Empty && string2 != string.Empty)
+    string season = PlayerPrefs.GetString("Season", string.Empty);
+    string galaxySeed = PlayerPrefs.GetString("GalaxySeed", string.Empty);
+    if (season == string.Empty && galaxySeed != string.Empty)
     {
       for (int i = 0; i < 40; i++)
       {
-        string text = PlayerPrefs.GetString("Season" + i, string.Empty);
-        if (string2 == text)
+        string seasonSeed = PlayerPrefs.GetString("Season" + i, string.Empty);
+        if (galaxySeed == seasonSeed)
         {
           PlayerPrefs.SetString("Season", i.ToString());
           break;
