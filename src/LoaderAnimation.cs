@@ -78,16 +78,13 @@ public class LoaderAnimation : MonoBehaviour {
 						elements[i].transform.localPosition = new Vector3(0, randomHeight, 0);
 						
 						if (overrideColor){
-							Color color = elements[i].renderer.material.color;
-							Color xClr = color;
+							Color xClr = elements[i].renderer.material.color;
 							xClr.r = 1f;
 							elements[i].renderer.material.color = xClr;
-							Color color2 = elements[i].renderer.material.color;
-							Color yClr = color2;
+							Color yClr = elements[i].renderer.material.color;
 							yClr.g = 1f;
 							elements[i].renderer.material.color = yClr;
-							Color color3 = elements[i].renderer.material.color;
-							Color zClr = color3;
+							Color zClr = elements[i].renderer.material.color;
 							zClr.b = 1f;
 							elements[i].renderer.material.color = zClr;
 						}
@@ -98,18 +95,15 @@ public class LoaderAnimation : MonoBehaviour {
 					else
 					{
 						if (overrideColor){
-							Color color4 = elements[i].renderer.material.color;
-							Color xClr2 = color4;
+							Color xClr2 = elements[i].renderer.material.color;
 							// Each step darkens the bar by variance per channel; with 0.2 it
 							// reaches black after five steps.
 							xClr2.r = elements[i].renderer.material.color.r - variance;
 							elements[i].renderer.material.color = xClr2;
-							Color color5 = elements[i].renderer.material.color;
-							Color yClr2 = color5;
+							Color yClr2 = elements[i].renderer.material.color;
 							yClr2.g = elements[i].renderer.material.color.g - variance;
 							elements[i].renderer.material.color = yClr2;
-							Color color6 = elements[i].renderer.material.color;
-							Color zClr2 = color6;
+							Color zClr2 = elements[i].renderer.material.color;
 							zClr2.b = elements[i].renderer.material.color.b - variance;
 							elements[i].renderer.material.color = zClr2;
 						}
@@ -117,13 +111,11 @@ public class LoaderAnimation : MonoBehaviour {
 						// bars end to end.
 						float newPosX = elements[i].transform.localPosition.x + (elements[i].transform.localScale.x - (stretchFactor / 2));
 						Vector3 newPosition = elements[i].transform.localPosition;
-						float posX = newPosX;
-						newPosition.x = posX;
+						newPosition.x = newPosX;
 						elements[i].transform.localPosition = newPosition;
 						float newScaleX = elements[i].transform.localScale.x - stretchFactor;
 						Vector3 newScale = elements[i].transform.localScale;
-						float scaleX = newScaleX;
-						newScale.x = scaleX;
+						newScale.x = newScaleX;
 						elements[i].transform.localScale = newScale;
 						// A bar past maxDistance wraps back to the start at full width, the
 						// current height and full brightness.
@@ -134,20 +126,17 @@ public class LoaderAnimation : MonoBehaviour {
 							
 							if (overrideColor){
 								float fullRed = 1f;
-								Color resetColor = elements[i].renderer.material.color;
-								Color bClr = resetColor;
+								Color bClr = elements[i].renderer.material.color;
 								bClr.r = fullRed;
 								elements[i].renderer.material.color = bClr;
 								
 								float fullGreen = 1f;
-								Color resetColor2 = elements[i].renderer.material.color;
-								Color bClr2 = resetColor2;
+								Color bClr2 = elements[i].renderer.material.color;
 								bClr2.g = fullGreen;
 								elements[i].renderer.material.color = bClr2;
 								
 								float fullBlue = 1f;
-								Color resetColor3 = elements[i].renderer.material.color;
-								Color bClr3 = resetColor3;
+								Color bClr3 = elements[i].renderer.material.color;
 								bClr3.b = fullBlue;
 								elements[i].renderer.material.color = bClr3;
 							}							
