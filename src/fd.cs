@@ -19,8 +19,7 @@ public class fd : MonoBehaviour
 		// This places 200 stars on a sphere of radius 8000, at scale 30, on layer 16, under one
 		// STARSET parent.
 		for (int k = 0;k < 200;k++){
-			Transform s = null;
-			s = (Transform)Instantiate(star, Random.onUnitSphere*8000, Quaternion.identity);
+			Transform s = (Transform)Instantiate(star, Random.onUnitSphere*8000, Quaternion.identity);
 			s.localScale = new Vector3(30, 30, 30);
 			s.parent = starSet.transform;
 			s.gameObject.layer = 16;
