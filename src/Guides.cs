@@ -32,10 +32,8 @@ public class Guides : MonoBehaviour
 
 	public virtual void  SpawnGuide( int  ID  )
 	{
-		GameObject guide = null;
-		GameObject pivot = null;
-		guide = new GameObject();
-		pivot = new GameObject();
+		GameObject guide = new GameObject();
+		GameObject pivot = new GameObject();
 		guide.name = "GUIDE" + ID;
 		pivot.name = "GUIDE_PIVOT" + ID;
 		// The guide sits on a pivot at the planet centre, so rotating the pivot swings the guide
