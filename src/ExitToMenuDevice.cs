@@ -18,7 +18,6 @@ public class ExitToMenuDevice : MonoBehaviour {
 	}
 	
 	public virtual void Update () {
-		bool selectorON = true;
 		if (exitLidButton.output == 1)
 			exitButton.selector.selectorActive = true;
 		else
@@ -29,7 +28,7 @@ public class ExitToMenuDevice : MonoBehaviour {
 	    if ((InputManager.IsMenuBack()) && !exitLidButton.selector.selectorActive){
 			exitLidButton.selector.selectorActive = true;
 			PlayerPrefs.SetString("exitLid", "open");
-		} else if ((InputManager.IsMenuBack()) && (exitLidButton.selector.selectorActive == selectorON) && (exitLidButton.output == 0))
+		} else if ((InputManager.IsMenuBack()) && (exitLidButton.selector.selectorActive) && (exitLidButton.output == 0))
 			exitLidButton.startValueX = 1;
 		else if ((InputManager.IsMenuBack()) && (exitLidButton.output == 1) && !exitingToMenu){
 			StartCoroutine(ExitToMenu());
