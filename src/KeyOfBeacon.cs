@@ -36,7 +36,7 @@ public class KeyOfBeacon : MonoBehaviour
 			// Set before the wait so touches during the swap delay start no second activation.
 			pickup = true;
 			// Waits out the weapon swap animation before the beacon weapon appears.
-			yield return new WaitForSeconds( (float) weaponSwap.swapDuration );
+			yield return new WaitForSeconds( weaponSwap.swapDuration );
 			shoot.SetBeaconType( beaconType );
 			keyOfBeconWeapon.gameObject.SetActive( true );
 			keyOfBeconWeapon.gameObject.renderer.enabled = true;

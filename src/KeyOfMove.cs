@@ -34,7 +34,7 @@ public class KeyOfMove : MonoBehaviour
 		{
 			// Set before the wait so repeat touches during the swap do nothing.
 			pickup = true;
-			yield return new WaitForSeconds( (float) weaponSwap.swapDuration );
+			yield return new WaitForSeconds( weaponSwap.swapDuration );
 			Renderer[] weaponRend = keyOfMoveWeapon.GetComponentsInChildren<Renderer>();
 			for (int index = 0; index < weaponRend.Length; ++index)
 			{

@@ -35,7 +35,7 @@ public class KeyOfRotation : MonoBehaviour
 		{
 			// Set before the wait so a second touch starts no second activation.
 			pickup = true;
-			yield return new WaitForSeconds( (float) weaponSwap.swapDuration );
+			yield return new WaitForSeconds( weaponSwap.swapDuration );
 			keyOfRotationWeapon.gameObject.renderer.enabled = true;
 			// Turning on MoonRotation is the ability this key grants.
 			mirrorRotate.enabled = true;
