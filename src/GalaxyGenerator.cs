@@ -76,10 +76,10 @@ public class GalaxyGenerator : MonoBehaviour
 				(starSystem[i].GetComponent(typeof(StarBillboard)) as StarBillboard).staticStar = true;
 				// Integer Random.Range excludes the maximum, so each axis is in [-500, 499] by
 				// default.
-				var r = Random.Range(-starsDistance, starsDistance);
 				var x = Random.Range(-starsDistance, starsDistance);
 				var y = Random.Range(-starsDistance, starsDistance);
-				starSystem[i].transform.position = transform.position + new Vector3(r, x, y);
+				var z = Random.Range(-starsDistance, starsDistance);
+				starSystem[i].transform.position = transform.position + new Vector3(x, y, z);
 				(starSystem[i].GetComponent(typeof(StarBillboard)) as StarBillboard).scaleFactor = intensityDistribution.Evaluate(Random.Range(0.0f, 1.0f));
 				StarName(starSystem[i], i);
 				starSystem[i].transform.parent = starCollector;
