@@ -111,8 +111,8 @@ public class LevelManager : MonoBehaviour {
 			musicBackgroundSideA.Play();
 
 			if(PlanetData.sideAReprisal) {
-				foreach(Transform o in reprisalPalaceNotVisible) ((Transform)o).gameObject.SetActive(false);
-				foreach(Transform o in reprisalPalaceVisible) ((Transform)o).gameObject.SetActive(true);
+				foreach(Transform o in reprisalPalaceNotVisible) o.gameObject.SetActive(false);
+				foreach(Transform o in reprisalPalaceVisible) o.gameObject.SetActive(true);
 			}
 		}
 
@@ -238,7 +238,7 @@ public class LevelManager : MonoBehaviour {
 	
 	public IEnumerator DeactivateBuildings() {
 		
-		foreach(Transform t in buildingsToDeactivate) ((Transform)t).gameObject.SetActive(false);
+		foreach(Transform t in buildingsToDeactivate) t.gameObject.SetActive(false);
 
 
 		// Thirty frames of sinking; each step lowers y by 0.2*deltaTime times y, so higher
@@ -252,7 +252,7 @@ public class LevelManager : MonoBehaviour {
 			yield return null; 
 		}
 		
-		foreach(Transform t in buildingsToSink) ((Transform)t).gameObject.SetActive(false);
+		foreach(Transform t in buildingsToSink) t.gameObject.SetActive(false);
 	}
 	
 	
