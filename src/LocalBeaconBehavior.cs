@@ -139,7 +139,7 @@ public class LocalBeaconBehavior : MonoBehaviour {
 			// With 5 segments the points sit at 0, 20, 40, 60 and 80 percent of the way, so the
 			// last never reaches the end.
 			for(float i = 0; i< projectileSegments; i += 1) {
-				float percent = ((float)i)/projectileSegments;
+				float percent = i/projectileSegments;
 				projRenderer.SetPosition((int)i, start + (direction*percent));
 			}
 			
