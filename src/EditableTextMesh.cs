@@ -319,9 +319,9 @@ public class EditableTextMesh : MonoBehaviour
 				// Blinks the text alpha from 0 to 1 and back with a 1 s period.
 				var t = Mathf.PingPong(Time.time, 0.5f) / 0.5f;
 				var increment = Mathf.Lerp(0, 1, t);
-				var colorAPlayer = renderer.material.color;
-				colorAPlayer.a = increment;
-				renderer.material.color = colorAPlayer;
+				var textColor = renderer.material.color;
+				textColor.a = increment;
+				renderer.material.color = textColor;
 				
 				instructionsGUIText.color = Color.black;
 				
@@ -486,13 +486,13 @@ public class EditableTextMesh : MonoBehaviour
 	/// <summary>
 	/// Shows the error text for one second, then moves to the given state.
 	/// </summary>
-	public virtual IEnumerator ShowError(CurrentState cS)
+	public virtual IEnumerator ShowError(CurrentState nextState)
 	{
 		textVisualizer.text = errorText;
 			
 		yield return new WaitForSeconds(1.0f);
 		
-		currentState = cS;
+		currentState = nextState;
 	}
 	
 	public virtual void SetAllSelectorActive(bool active)
