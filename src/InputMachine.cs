@@ -40,7 +40,7 @@ public class InputMachine : MonoBehaviour {
 	public AnimationCurve timeCurveX = new AnimationCurve(new Keyframe(0.0F, 0.0F), new Keyframe(1.0F, 1.0F));
 	
 	private bool LateExecute;
-	private float timer1;
+	private float stepTimer;
 
 	private float axisValue;
 	
@@ -66,7 +66,7 @@ public class InputMachine : MonoBehaviour {
 		}
 		
 		//Setup start variables
-		timer1 = 0;
+		stepTimer = 0;
 		// Keeps the sign at +1 or -1; 0 becomes +1 because Mathf.Sign returns 1 for zero.
 		stepValueXSign = (int)Mathf.Sign(stepValueXSign);
 		output = startValueX;
@@ -234,20 +234,20 @@ public class InputMachine : MonoBehaviour {
 			}
 		}
 		
-		timer1 += Time.deltaTime;
+		stepTimer += Time.deltaTime;
 		// The timer runs every call, so a non-zero stepValueX is added once each time the interval
 		// passes.
-		if (timer1 > seconds) {
+		if (stepTimer > seconds) {
 			startValueX += stepValueX * stepValueXSign * Mathf.Sign(axisValue);
 			authoredVariables.currentIndexAuthored = authoredVariables.currentIndexAuthored + (int)(stepValueXSign * Mathf.Sign(axisValue));
-			timer1 = 0;
+			stepTimer = 0;
 		}
 		return startValueX;
 	}
 	
 	public virtual float CheckLimits(float valueToCheck){
 		// Starts at 0, so a value out of limits with outputType infinite returns 0.
-		float checkedValue = new float();
+		float checkedValue = 0;
 		
 		if (valueToCheck > maxX){
 			if (this.outputType == outputType.clamp){
