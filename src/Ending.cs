@@ -26,10 +26,10 @@ public class Ending : MonoBehaviour
 
 	public virtual void Start () 
 	{
-		int sideAtmp = PlayerPrefs.GetInt("SIDEA", 0);
+		int sideAProgress = PlayerPrefs.GetInt("SIDEA", 0);
 		// A stored SIDEA of 0 or above 6 counts as a fresh run. Reload writes 7 after side A, so a
 		// replay after finishing also counts as fresh.
-		if(sideAtmp==0 || sideAtmp > 6) startedFromScratch = true;
+		if(sideAProgress==0 || sideAProgress > 6) startedFromScratch = true;
 	}
 
 	public virtual void Update ()
