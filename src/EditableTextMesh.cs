@@ -283,9 +283,9 @@ public class EditableTextMesh : MonoBehaviour
 				// forces the text-screen switch on.
 				for(var x = 0; x < monitorSwitches.switches.Length; x++)
 				{
-					var temp = monitorSwitches.switches[x].output;
+					var output = monitorSwitches.switches[x].output;
 
-					if(temp == 1)
+					if(output == 1)
 					{
 						switchesToTurnBackOn[x] = true;
 						monitorSwitches.switches[x].startValueX = 0;
@@ -337,9 +337,9 @@ public class EditableTextMesh : MonoBehaviour
 					
 					for(var x = 0; x < monitorSwitches.switches.Length; x++)
 					{
-						var temp = monitorSwitches.switches[x].output;
+						var output = monitorSwitches.switches[x].output;
 						
-						if(temp == 0 && switchesToTurnBackOn[x] == true)
+						if(output == 0 && switchesToTurnBackOn[x] == true)
 						{
 							monitorSwitches.switches[x].startValueX = 1;
 						}
