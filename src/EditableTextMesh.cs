@@ -283,9 +283,9 @@ public class EditableTextMesh : MonoBehaviour
 				// forces the text-screen switch on.
 				for(var x = 0; x < monitorSwitches.switches.Length; x++)
 				{
-					var temp = monitorSwitches.switches[x].output;
+					var output = monitorSwitches.switches[x].output;
 
-					if(temp == 1)
+					if(output == 1)
 					{
 						switchesToTurnBackOn[x] = true;
 						monitorSwitches.switches[x].startValueX = 0;
@@ -319,9 +319,9 @@ public class EditableTextMesh : MonoBehaviour
 				// Blinks the text alpha from 0 to 1 and back with a 1 s period.
 				var t = Mathf.PingPong(Time.time, 0.5f) / 0.5f;
 				var increment = Mathf.Lerp(0, 1, t);
-				var colorAPlayer = renderer.material.color;
-				colorAPlayer.a = increment;
-				renderer.material.color = colorAPlayer;
+				var textColor = renderer.material.color;
+				textColor.a = increment;
+				renderer.material.color = textColor;
 				
 				instructionsGUIText.color = Color.black;
 				
@@ -337,9 +337,9 @@ public class EditableTextMesh : MonoBehaviour
 					
 					for(var x = 0; x < monitorSwitches.switches.Length; x++)
 					{
-						var temp = monitorSwitches.switches[x].output;
+						var output = monitorSwitches.switches[x].output;
 						
-						if(temp == 0 && switchesToTurnBackOn[x] == true)
+						if(output == 0 && switchesToTurnBackOn[x] == true)
 						{
 							monitorSwitches.switches[x].startValueX = 1;
 						}
@@ -486,13 +486,13 @@ public class EditableTextMesh : MonoBehaviour
 	/// <summary>
 	/// Shows the error text for one second, then moves to the given state.
 	/// </summary>
-	public virtual IEnumerator ShowError(CurrentState cS)
+	public virtual IEnumerator ShowError(CurrentState nextState)
 	{
 		textVisualizer.text = errorText;
 			
 		yield return new WaitForSeconds(1.0f);
 		
-		currentState = cS;
+		currentState = nextState;
 	}
 	
 	public virtual void SetAllSelectorActive(bool active)
