@@ -152,7 +152,6 @@ public class MissionManager : MonoBehaviour{
 
 	public virtual void  GetStarSystem (){
 
-		bool init = true;
 		string hash = null;
 
 
@@ -163,7 +162,7 @@ public class MissionManager : MonoBehaviour{
 		// The stars are kept in static fields on StarsContainer. When the seed has not changed,
 		// the existing objects are reused instead of being rebuilt, and only their transforms,
 		// pointers and save match are redone.
-		if( (seed == StarsContainer.lastSeed) && StarsContainer.created == init){
+		if( (seed == StarsContainer.lastSeed) && StarsContainer.created){
 
 			starsContainer.transform.localPosition = Vector3.zero;
 			starsContainer.transform.localRotation = Quaternion.identity;
@@ -268,8 +267,6 @@ public class MissionManager : MonoBehaviour{
 			starSystem = new GameObject[starsNumber];
 			pointerSystem = new GameObject[starsNumber];
 			for (int i=0; i<starsNumber; i++){
-
-				Vector3 pos = transform.position;
 
 				starSystem[i] = (GameObject)Instantiate(star, transform.position, Quaternion.identity);
 				starSystem[i].GetComponent<StarBillboard> ().player = playerTransform;
@@ -694,7 +691,6 @@ public class MissionManager : MonoBehaviour{
 		//pallino mirino da "click"
 		if( currentStar && (currentStar != reachedStar) && (visibilitySwitch.output > 0 || debugButton) ){
 			selectedStarSkyPointer.transform.position = currentStar.transform.position;
-			StarBillboard star = currentStar.GetComponent(typeof(StarBillboard)) as StarBillboard;
 			float tempDist = Vector3.Distance(currentStar.transform.position, pPos );
 			float factor = tempDist / 100;
 			selectedStarSkyPointer.transform.localScale = new Vector3( factor , factor , factor );
@@ -998,8 +994,7 @@ public class MissionManager : MonoBehaviour{
 		}
 		
 		
-		float percentage = float.Parse(0.ToString());
-		percentage = (float)spaceship.fuel.units/(float)spaceship.fuel.max;
+		float percentage = (float)spaceship.fuel.units/spaceship.fuel.max;
 		fuelDescription[0].text = spaceship.fuel.units.ToString("0000") + "_" + percentage.ToString("0.0");
 		
 		// Shows the same fuel cost ConsumeFuel will subtract: units/4 (integer division) times the
