@@ -954,7 +954,7 @@ public class MissionManager : MonoBehaviour{
 			destinationDistance =  Vector3.Distance(playerTransform.position, destinationPosition);
 		}
 		
-		bool oil = false;
+		bool outOfRange = false;
 		if(currentStar) {
 			currentStarDistance = Vector3.Distance(playerTransform.position, currentStar.transform.position);
 			if ( PlayerPrefs.GetInt("SIDEB", 0) < 1) {
@@ -962,7 +962,7 @@ public class MissionManager : MonoBehaviour{
 				// cannot be selected, and the display shows question marks.
 				if ( (currentStarDistance/spaceship.engine.speed) > maxTimeDistance ) {
 					currentStar = null;
-					oil = true;
+					outOfRange = true;
 				}
 			}
 		}
@@ -978,7 +978,7 @@ public class MissionManager : MonoBehaviour{
 		}else{
 			travelDescription[0].text = "*" + (sourcePosition.x+500).ToString("000") + (sourcePosition.y+500).ToString("000") + (sourcePosition.z+500).ToString("000");
 			
-			if(oil){
+			if(outOfRange){
 				travelDescription[1].text = "°" + "?????????";
 				travelDescription[2].text = " " + "??????" + " PC";
 				travelDescription[3].text = " T " + "????:??";
@@ -1280,12 +1280,12 @@ public class MissionManager : MonoBehaviour{
 
 	}
 
-	float t;
+	float rechargeTimer;
 	public virtual void  RechargeFuel (){
-		t += Time.deltaTime;
+		rechargeTimer += Time.deltaTime;
 		// Adds one unit per rechargeTime while the game runs, never above max.
-		if (t > spaceship.fuel.rechargeTime && spaceship.fuel.units < spaceship.fuel.max ){	
-			t = 0;
+		if (rechargeTimer > spaceship.fuel.rechargeTime && spaceship.fuel.units < spaceship.fuel.max ){	
+			rechargeTimer = 0;
 			spaceship.fuel.units++;
 		}
 		
