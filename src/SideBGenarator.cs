@@ -237,12 +237,12 @@ public class SideBGenarator : MonoBehaviour {
 		int planetGenerationIndex = 0; // indice dei vari planetGeneration disponibili
 		int planetGenerationPercent = 0;
 		int totalPlanet = 0;
-		int num = 0; // numero di pianeti in cui deve comparire il planetGeneration attuale
+		int indexInGeneration = 0; // numero di pianeti in cui deve comparire il planetGeneration attuale
 		
 		// Walks the generation table, each entry covering percent*10 consecutive planet indices.
 		// Example: percents 30 and 20 give indices 0..299 to the first entry and 300..499 to the
-		// second; planetIndex 350 picks the second with num 50. If no entry covers the index, the
-		// last entry stays selected and num stays 0.
+		// second; planetIndex 350 picks the second with indexInGeneration 50. If no entry covers the index, the
+		// last entry stays selected and indexInGeneration stays 0.
 		foreach(PlanetGenerationPercentage i in PuzzleGenerator.planetGenerationPercentage){
 			planetGenerationPercent = (int)(i.percent * 10);
 			totalPlanet += planetGenerationPercent;
@@ -250,8 +250,8 @@ public class SideBGenarator : MonoBehaviour {
 
 			if(levelValues.planetIndex < totalPlanet){
 				if(planetGenerationIndex == 0)
-					num = levelValues.planetIndex;
-					else num = levelValues.planetIndex - (totalPlanet - planetGenerationPercent);
+					indexInGeneration = levelValues.planetIndex;
+					else indexInGeneration = levelValues.planetIndex - (totalPlanet - planetGenerationPercent);
 				break;
 			}
 			
@@ -313,8 +313,8 @@ public class SideBGenarator : MonoBehaviour {
 		Array m_moonSurfaceObjects = new Array((IEnumerable)moonSurfaceObjects);
 		
 		/** TAVOLE **/
-		int num1 = 0;
-		int num2 = 0;
+		int comboPlanets = 0;
+		int indexInCombo = 0;
 		
 		int totalPalace = 0;
 		
@@ -324,29 +324,29 @@ public class SideBGenarator : MonoBehaviour {
 		float comboPercent = 0;
 		
 		int[] availableCombo = PuzzleGenerator.availableCombo[planetGenerationIndex];
-		int timer;
+		int slot;
 		// Splits this generation's planets across the 12 combos by their percentages. Leftover
 		// fractions carry forward to the next combo so that the counts sum to the total. The extra
 		// 0.01 on the last combo makes a remainder such as 0.9999 round up instead of losing a
 		// planet. The same scheme must match the one in GenerateGalaxyElements, or planet indices
 		// will map to different puzzles there.
-		for(timer = 0; timer < 12; timer++ ){
+		for(slot = 0; slot < 12; slot++ ){
 			
-			float comboFloat = availableCombo[timer]* planetGenerationPercent/100f;
-			if(timer == 12-1)
+			float comboFloat = availableCombo[slot]* planetGenerationPercent/100f;
+			if(slot == 12-1)
 				comboPercent += 0.01f;
-			// num1 is reused below as the number of planets in the chosen combo; it is only that
+			// comboPlanets is reused below as the number of planets in the chosen combo; it is only that
 			// once the loop has broken.
-			num1 = Mathf.FloorToInt(comboFloat+comboPercent);
+			comboPlanets = Mathf.FloorToInt(comboFloat+comboPercent);
 			
-			comboPercent = comboPercent + comboFloat - num1;
-			totalPlanet += num1;
-			palaceCombo = (PalaceCombo)timer;
+			comboPercent = comboPercent + comboFloat - comboPlanets;
+			totalPlanet += comboPlanets;
+			palaceCombo = (PalaceCombo)slot;
 				
-			if(num < totalPlanet){
-				if(timer == 0)
-					num2 = num;
-				else num2 = num - (totalPlanet - num1);
+			if(indexInGeneration < totalPlanet){
+				if(slot == 0)
+					indexInCombo = indexInGeneration;
+				else indexInCombo = indexInGeneration - (totalPlanet - comboPlanets);
 				break;
 			}
 		}
@@ -386,22 +386,22 @@ public class SideBGenarator : MonoBehaviour {
 		PuzzlePercentage[] puzzles = PuzzleGenerator.puzzles[(int)palaceCombo];
 		totalPalace = 0;
 		int indexPuzzle = 0;
-		int index = 0;
+		int puzzlePlanets = 0;
 		float puzzleFloat = 0;
 		float puzzlePercent = 0;
-		// Same carry-forward split, this time across the puzzles of the chosen combo. num2 selects
-		// which puzzle this planet gets. If num2 is never reached, the last puzzle is used.
+		// Same carry-forward split, this time across the puzzles of the chosen combo. indexInCombo selects
+		// which puzzle this planet gets. If indexInCombo is never reached, the last puzzle is used.
 		for(int i = 0; i < puzzles.Length; i++){
-			puzzleFloat = puzzles[i].percent* num1/100f;
+			puzzleFloat = puzzles[i].percent* comboPlanets/100f;
 			if(i == puzzles.Length - 1)
 				puzzlePercent += 0.01f;
-			index = Mathf.FloorToInt(puzzleFloat+puzzlePercent);
-			puzzlePercent = puzzlePercent + puzzleFloat - index;
+			puzzlePlanets = Mathf.FloorToInt(puzzleFloat+puzzlePercent);
+			puzzlePercent = puzzlePercent + puzzleFloat - puzzlePlanets;
 			
-			totalPalace += index;
+			totalPalace += puzzlePlanets;
 
 			indexPuzzle = i;
-			if(num2 < totalPalace){
+			if(indexInCombo < totalPalace){
 				break; //ok
 			}
 		}
@@ -426,14 +426,14 @@ public class SideBGenarator : MonoBehaviour {
 		Detector detector;
 		Interaction interaction;
 		
-		timer = 0;
-		// timer is the slot index inside the puzzle and also the index into randomValues for this
+		slot = 0;
+		// slot is the index inside the puzzle and also the index into randomValues for this
 		// building's angle, visibility and detector. Empty slots still advance it, so slot
 		// positions stay tied to the same random values.
 		foreach(Palace palace in puzzle){ //ciclo sul puzzle palace
 			
 			if(palace == Palace.Empty){
-				timer++;
+				slot++;
 				continue; //non faccio nulla perche' sarà sempre disattivato
 			}
 			
@@ -478,7 +478,7 @@ public class SideBGenarator : MonoBehaviour {
 			// positiono il tutto su planet
 			houseToActivate.gameObject.SetActive(true);				
 			
-			float yRot = randomValues[timer]*360;
+			float yRot = randomValues[slot]*360;
 			Vector3 houseEulerAngles = houseToActivate.GetChild(0).transform.localEulerAngles;
 			houseEulerAngles.y = yRot;
 			houseToActivate.GetChild(0).transform.localEulerAngles = houseEulerAngles;
@@ -521,7 +521,7 @@ public class SideBGenarator : MonoBehaviour {
 			}
 			
 			/*** RANDOM VISIBILITY AND DETECTOR ***/
-			visibility = availableVisibility[RandomRange(0, availableVisibility.Count, timer)];
+			visibility = availableVisibility[RandomRange(0, availableVisibility.Count, slot)];
 			
 			
 			if(isSphere)
@@ -556,7 +556,7 @@ public class SideBGenarator : MonoBehaviour {
 
 			
 			// genero una posizione sulla palace
-			SetBuildingPositionOnPlanet(houseToActivate, timer); 
+			SetBuildingPositionOnPlanet(houseToActivate, slot); 
 			if(isMirror)
 				pointerToActivate.localEulerAngles = houseToActivate.localEulerAngles;
 
@@ -564,7 +564,7 @@ public class SideBGenarator : MonoBehaviour {
 			List<Detector> availableDetector = new List<Detector>();
 			
 			// Auto is offered only to the first slot, and at most once per level.
-			if(!hasAuto && timer == 0 && visibility != Visibility.Underground)
+			if(!hasAuto && slot == 0 && visibility != Visibility.Underground)
 				availableDetector.Add(Detector.Auto);
 			if(hasLocalBeacon){
 				// Local is added twice so that it is twice as likely to be chosen.
@@ -587,7 +587,7 @@ public class SideBGenarator : MonoBehaviour {
 				}
 			
 			// prendo dalla lista il detector
-			detector = availableDetector[RandomRange(0, availableDetector.Count, timer)];
+			detector = availableDetector[RandomRange(0, availableDetector.Count, slot)];
 
 
 			if(isSphere)
@@ -665,7 +665,7 @@ public class SideBGenarator : MonoBehaviour {
 				hasMove = true;
 			}
 			
-			timer++;
+			slot++;
 		}
 		
 		// The gun children are shown only if at least one of these interactive buildings was
