@@ -1452,15 +1452,13 @@ public class SideBGenarator : MonoBehaviour {
 		int tmpIndexExtra = 0;
 		int planetGenerationIndex = 0;
 		
-		float puzzleTmp;
-		puzzleTmp = 0;
+		float comboPercent = 0;
 		
-		float extraTmp;
-		extraTmp = 0;
+		float puzzlePercent = 0;
 	
 		
 		/* Scansione tra tutti i generation */
-		int num1, num2;
+		int comboPlanets, puzzlePlanets;
 		
 		List<int> commondistanceSpecial = new List<int>();
 		List<int> uncommondistanceSpecial = new List<int>();
@@ -1471,39 +1469,38 @@ public class SideBGenarator : MonoBehaviour {
 		// therefore equals the planetIndex that Awake will compute. Artefact slots 0..3 draw
 		// puzzle artefacts and later slots draw extra ones.
 		foreach(PlanetGenerationPercentage i in PuzzleGenerator.planetGenerationPercentage){
-			puzzleTmp = 0;
+			comboPercent = 0;
 			for(int k = 0; k < 12; k++){
-				float planetCombo;
-				planetCombo = i.percent*10f * PuzzleGenerator.availableCombo[planetGenerationIndex][k] / 100f;
+				float planetCombo = i.percent*10f * PuzzleGenerator.availableCombo[planetGenerationIndex][k] / 100f;
 				
 				if(k == 12-1)
-					puzzleTmp += 0.01f;
-				num1 = Mathf.FloorToInt(planetCombo + puzzleTmp);
-				if(num1 < 0)
-					num1 = 0;
-				if(num1 <= planetCombo)
-					puzzleTmp = planetCombo + puzzleTmp - num1;
+					comboPercent += 0.01f;
+				comboPlanets = Mathf.FloorToInt(planetCombo + comboPercent);
+				if(comboPlanets < 0)
+					comboPlanets = 0;
+				if(comboPlanets <= planetCombo)
+					comboPercent = planetCombo + comboPercent - comboPlanets;
 				else
-					puzzleTmp += planetCombo - num1;
+					comboPercent += planetCombo - comboPlanets;
 				
-				extraTmp = 0;
+				puzzlePercent = 0;
 				PuzzlePercentage[] puzzles = PuzzleGenerator.puzzles[k];
 				
 				for(int j = 0; j<puzzles.Length; j++){
 					int artefactIndex = ArrayUtil.IndexOf(puzzles[j].puzzle, Palace.Artefact);
-					float artefactNumber = (num1 * puzzles[j].percent/100f);
+					float artefactNumber = (comboPlanets * puzzles[j].percent/100f);
 					if(j == puzzles.Length - 1)
-						extraTmp += 0.01f;
-					num2 = Mathf.FloorToInt(artefactNumber + extraTmp);
-					if(num2 < 0)
-						num2 = 0;
-					if(num2 <= artefactNumber)
-						extraTmp = artefactNumber + extraTmp - num2;
+						puzzlePercent += 0.01f;
+					puzzlePlanets = Mathf.FloorToInt(artefactNumber + puzzlePercent);
+					if(puzzlePlanets < 0)
+						puzzlePlanets = 0;
+					if(puzzlePlanets <= artefactNumber)
+						puzzlePercent = artefactNumber + puzzlePercent - puzzlePlanets;
 					else
-						extraTmp += artefactNumber - num2;
+						puzzlePercent += artefactNumber - puzzlePlanets;
 						
 					if(artefactIndex != -1){
-						for(int n = 0; n < num2; n++){
+						for(int n = 0; n < puzzlePlanets; n++){
 							if(artefactIndex < 4){
 								indexToPuzzle.Add(tmpIndex, puzzleArtefactsIndex[tmpIndexPuzzle]);
 								tmpIndexPuzzle ++;
@@ -1547,7 +1544,7 @@ public class SideBGenarator : MonoBehaviour {
 							tmpIndex ++;
 						}
 					} else
-						tmpIndex += num2;
+						tmpIndex += puzzlePlanets;
 				}
 			}
 			planetGenerationIndex ++;
