@@ -1597,16 +1597,13 @@ public class SideBGenarator : MonoBehaviour {
 		
 		if(!isMirror){
 			Component[] meshComponent = mirrorMesh.GetComponentsInChildren(typeof(Renderer));
-			Color color;
-			int i1 = 2;
-			color = p.palette[i1];
+			Color color = p.palette[2];
 			foreach(Component i in meshComponent)
 				(i as Renderer).material.color = color;
 		}
 		
 		
-		int ind1 = 1 - index;
-		eclipseManager.skyColorDay = p.palette[ind1];
+		eclipseManager.skyColorDay = p.palette[1 - index];
 		// Random picks use entries from 2 to the end; isFixed uses set entries instead. Every
 		// palette must hold at least 5 colours.
 		atmoMirror.renderer.material.SetColor("_AtmoColor", p.palette[ !isFixed ? RandomRange(2, paletteLength, 4) : 3 ] );
