@@ -1122,7 +1122,7 @@ public class SideBGenarator : MonoBehaviour {
 		
 		int originalValue = randomValueIndex;
 		
-		bool put = false;
+		bool placed = false;
 		
 		int safeDist = 70;
 		
@@ -1134,28 +1134,28 @@ public class SideBGenarator : MonoBehaviour {
 				
 			SetRandomRotationOnPlanet(newBuilding, randomValueIndex);
 		
-			bool put1 = true;
+			bool fits = true;
 			
 			Vector3 randomRot = newBuilding.localEulerAngles;
 			Vector3 previousRot;
 			foreach(Transform t in otherBuilding){
 				previousRot = t.localEulerAngles;
 				
-				if(put1 && isOverlappingAngle(randomRot, previousRot, safeDist))
-					put1 = false;
+				if(fits && isOverlappingAngle(randomRot, previousRot, safeDist))
+					fits = false;
 				
-				if(!put1)
+				if(!fits)
 					break;
 			}
 			
 			randomValueIndex++;
-			if(put1){
-				put = true;
+			if(fits){
+				placed = true;
 				break;
 			}
 		}
 		
-		if(!put){
+		if(!placed){
 			
 			// Fallback sign pattern from the original index: odd index gives +x; index/2 odd gives
 			// +y. Example: index 3 gives parityX +1 and rix 1, so parityY is +1 and the building
@@ -1178,35 +1178,35 @@ public class SideBGenarator : MonoBehaviour {
 	/// </summary>
 	public bool isOverlappingAngle(Vector3 newPos, Vector3 oldPos, float dist){
 		
-		bool angle;
+		bool overlapping;
 		Vector3 tmpVector;
 		
-		angle = isOverlapping(newPos, oldPos, dist, dist);
+		overlapping = isOverlapping(newPos, oldPos, dist, dist);
 		
-		if(!angle && (oldPos.z - dist < 0)){
+		if(!overlapping && (oldPos.z - dist < 0)){
 			
 			tmpVector = oldPos;
 			tmpVector.z = tmpVector.z + 360;
-			angle = isOverlapping(newPos, tmpVector, dist, dist);
+			overlapping = isOverlapping(newPos, tmpVector, dist, dist);
 		}
-		if(!angle && (oldPos.z + dist > 360)){
+		if(!overlapping && (oldPos.z + dist > 360)){
 			tmpVector = oldPos;
 			tmpVector.z = tmpVector.z - 360;
-			angle = isOverlapping(newPos, tmpVector, dist, dist);
+			overlapping = isOverlapping(newPos, tmpVector, dist, dist);
 		}
 		
-		if(!angle)
+		if(!overlapping)
 			if( oldPos.x - dist < 0 || oldPos.x + dist > 180){
 			tmpVector = oldPos;
 			tmpVector.x = 0;
 			
 			// A width of 360 covers every possible x (0..180) for the z test, because tmpVector.x
 			// is 0. Only the z test against dist remains.
-			angle = isOverlapping(newPos, tmpVector, 2*180, dist);
+			overlapping = isOverlapping(newPos, tmpVector, 2*180, dist);
 		}
 		
 		
-		return angle;
+		return overlapping;
 		
 	}
 	
