@@ -839,11 +839,11 @@ public class SideBGenarator : MonoBehaviour {
 				float dist = (moonPivot.localPosition - planet.position).magnitude;
 				// Pulls the moon pullDistancePercent closer. Example: distance 100 at 20% gives
 				// 80.
-				float dist1 = dist - (dist/100)*pullDistancePercent;
+				float pulledDist = dist - (dist/100)*pullDistancePercent;
 
 				Vector3 direction = (moonPivot.localPosition - planet.position).normalized;
-				moonPivot.localPosition = planet.position + direction*dist1;
-				atmoMoonPivot.localPosition = planet.position + direction*dist1;
+				moonPivot.localPosition = planet.position + direction*pulledDist;
+				atmoMoonPivot.localPosition = planet.position + direction*pulledDist;
 				rocks.ActivateGravity();
 		}
 		
@@ -993,12 +993,12 @@ public class SideBGenarator : MonoBehaviour {
 				rippleScript.planet = planet;
 				//ripples random
 				
-				int num = RandomRange(1,4,5);
+				int rippleCount = RandomRange(1,4,5);
 				float length = RandomRange(1f, 1.5f, 4);
 				int timeToWait = RandomRange(0, 6, 6);
 
 				
-				rippleScript.ripples.rippleNum = num;
+				rippleScript.ripples.rippleNum = rippleCount;
 				rippleScript.ripples.lenght = length;
 				rippleScript.ripples.timeToWait = timeToWait;
 				
@@ -1006,7 +1006,7 @@ public class SideBGenarator : MonoBehaviour {
 					Transform ripplesMoon = moonPalace.transform.GetChild(0);
 					Ripples rippleScriptMoon = ripplesMoon.gameObject.AddComponent<Ripples>();
 					rippleScriptMoon.planet = moon;
-					rippleScriptMoon.ripples.rippleNum = num;
+					rippleScriptMoon.ripples.rippleNum = rippleCount;
 					rippleScriptMoon.ripples.timeToWait = timeToWait;
 					rippleScriptMoon.ripples.segments = 60;
 					rippleScriptMoon.ripples.lenght = length;
@@ -1337,14 +1337,14 @@ public class SideBGenarator : MonoBehaviour {
 		if(total < puzzleArtefact) //non dovrebbe capitare
 			tmpPuzzle[0].number += (puzzleArtefact - total);
 			
-		string s1;
+		string logText;
 		
 		if(Application.isEditor){
-			s1 = "PUZZLE ARTEFACT:\n";
+			logText = "PUZZLE ARTEFACT:\n";
 			foreach(ArtefactArity a1 in tmpPuzzle)
-				s1 += specialObject[a1.artefactIndex].name + " number " + a1.number + "\n";
+				logText += specialObject[a1.artefactIndex].name + " number " + a1.number + "\n";
 				
-			Debug.Log(s1);
+			Debug.Log(logText);
 		}	
 		
 		/** EXTRA ARAFEFACT **/
@@ -1397,11 +1397,11 @@ public class SideBGenarator : MonoBehaviour {
 			tmpExtra[0].number += (extraArtefact - total);
 		
 		if(Application.isEditor){
-			s1 = "EXTRA ARTEFACT:\n";
+			logText = "EXTRA ARTEFACT:\n";
 			foreach(ArtefactArity a2 in tmpExtra)
-				s1 += specialObject[a2.artefactIndex].name + " number " + a2.number + "\n";
+				logText += specialObject[a2.artefactIndex].name + " number " + a2.number + "\n";
 				
-			Debug.Log(s1);
+			Debug.Log(logText);
 		}
 		
 		/** MESCOLO INCOMBINAZIONI PROBABILI IN MODO CASUALE **/
@@ -1577,11 +1577,11 @@ public class SideBGenarator : MonoBehaviour {
 		}
 		
 		if(Application.isEditor){
-			s1 = "INDEX TO EXTRA:\n";
+			logText = "INDEX TO EXTRA:\n";
 			foreach(int planetIndex in indexToExtra.Keys)
-				s1 += specialObject[(int)indexToExtra[planetIndex]].name + " planetIndex " + planetIndex + "\n";
+				logText += specialObject[(int)indexToExtra[planetIndex]].name + " planetIndex " + planetIndex + "\n";
 				
-			Debug.Log(s1);
+			Debug.Log(logText);
 		}
 	}
 	
