@@ -1351,45 +1351,45 @@ public class SideBGenarator : MonoBehaviour {
 		List<ArtefactArity> tmpExtra = new List<ArtefactArity>();
 		total = 0;
 		for(int k = 0; k < 3 ; k++){
-			float occurrency1 = Mathf.Floor(extraArtefact * percent[k] / 100f);
+			float occurrency = Mathf.Floor(extraArtefact * percent[k] / 100f);
 			
 			
 			if(rarityCount[k + 3] != 0){
-				int artefactSum1 = 0;
-				int index1 = 0;
-				float decimals1 = 0;
+				int artefactSum = 0;
+				int index = 0;
+				float decimals = 0;
 				
-				float singleOccurrency1 = (occurrency1 / rarityCount[k+3]);//10/2
+				float singleOccurrency = (occurrency / rarityCount[k+3]);//10/2
 				
 				foreach(int i in artefactsRarity[k + 3]){
-					if(index1 == artefactsRarity[k+3].length - 1) //per l'ultimo, così siamo sicuri di arrotondare per eccesso
-						decimals1 += 0.01f;
+					if(index == artefactsRarity[k+3].length - 1) //per l'ultimo, così siamo sicuri di arrotondare per eccesso
+						decimals += 0.01f;
 					
-					int perfOccurrency1 = Mathf.FloorToInt(singleOccurrency1 + decimals1);
+					int perfOccurrency = Mathf.FloorToInt(singleOccurrency + decimals);
 					
-					if(perfOccurrency1 < 0)
-						perfOccurrency1 = 0;
+					if(perfOccurrency < 0)
+						perfOccurrency = 0;
 						
-					if(perfOccurrency1 <= singleOccurrency1)
-						decimals1 += singleOccurrency1 - perfOccurrency1;
+					if(perfOccurrency <= singleOccurrency)
+						decimals += singleOccurrency - perfOccurrency;
 					else
-						decimals1 = singleOccurrency1 + decimals1 - perfOccurrency1;
+						decimals = singleOccurrency + decimals - perfOccurrency;
 						
 
 					ArtefactArity artefact = new ArtefactArity();
 					artefact.artefactIndex = i;
-					artefact.number = perfOccurrency1;
+					artefact.number = perfOccurrency;
 					tmpExtra.Add(artefact);
 		
 					
-					artefactSum1 += perfOccurrency1;
-					index1++;
+					artefactSum += perfOccurrency;
+					index++;
 				}
 				
-				if(artefactSum1 < occurrency1 && tmpExtra.Count > 0)
-					tmpExtra[tmpExtra.Count - 1].number += (int)(occurrency1 - artefactSum1);
+				if(artefactSum < occurrency && tmpExtra.Count > 0)
+					tmpExtra[tmpExtra.Count - 1].number += (int)(occurrency - artefactSum);
 		
-				total += (int)occurrency1;
+				total += (int)occurrency;
 			}
 		}
 		
