@@ -152,7 +152,6 @@ public class MissionManager : MonoBehaviour{
 
 	public virtual void  GetStarSystem (){
 
-		bool init = true;
 		string hash = null;
 
 
@@ -163,7 +162,7 @@ public class MissionManager : MonoBehaviour{
 		// The stars are kept in static fields on StarsContainer. When the seed has not changed,
 		// the existing objects are reused instead of being rebuilt, and only their transforms,
 		// pointers and save match are redone.
-		if( (seed == StarsContainer.lastSeed) && StarsContainer.created == init){
+		if( (seed == StarsContainer.lastSeed) && StarsContainer.created){
 
 			starsContainer.transform.localPosition = Vector3.zero;
 			starsContainer.transform.localRotation = Quaternion.identity;
@@ -268,8 +267,6 @@ public class MissionManager : MonoBehaviour{
 			starSystem = new GameObject[starsNumber];
 			pointerSystem = new GameObject[starsNumber];
 			for (int i=0; i<starsNumber; i++){
-
-				Vector3 pos = transform.position;
 
 				starSystem[i] = (GameObject)Instantiate(star, transform.position, Quaternion.identity);
 				starSystem[i].GetComponent<StarBillboard> ().player = playerTransform;
@@ -694,7 +691,6 @@ public class MissionManager : MonoBehaviour{
 		//pallino mirino da "click"
 		if( currentStar && (currentStar != reachedStar) && (visibilitySwitch.output > 0 || debugButton) ){
 			selectedStarSkyPointer.transform.position = currentStar.transform.position;
-			StarBillboard star = currentStar.GetComponent(typeof(StarBillboard)) as StarBillboard;
 			float tempDist = Vector3.Distance(currentStar.transform.position, pPos );
 			float factor = tempDist / 100;
 			selectedStarSkyPointer.transform.localScale = new Vector3( factor , factor , factor );
@@ -958,7 +954,7 @@ public class MissionManager : MonoBehaviour{
 			destinationDistance =  Vector3.Distance(playerTransform.position, destinationPosition);
 		}
 		
-		bool oil = false;
+		bool outOfRange = false;
 		if(currentStar) {
 			currentStarDistance = Vector3.Distance(playerTransform.position, currentStar.transform.position);
 			if ( PlayerPrefs.GetInt("SIDEB", 0) < 1) {
@@ -966,7 +962,7 @@ public class MissionManager : MonoBehaviour{
 				// cannot be selected, and the display shows question marks.
 				if ( (currentStarDistance/spaceship.engine.speed) > maxTimeDistance ) {
 					currentStar = null;
-					oil = true;
+					outOfRange = true;
 				}
 			}
 		}
@@ -982,7 +978,7 @@ public class MissionManager : MonoBehaviour{
 		}else{
 			travelDescription[0].text = "*" + (sourcePosition.x+500).ToString("000") + (sourcePosition.y+500).ToString("000") + (sourcePosition.z+500).ToString("000");
 			
-			if(oil){
+			if(outOfRange){
 				travelDescription[1].text = "°" + "?????????";
 				travelDescription[2].text = " " + "??????" + " PC";
 				travelDescription[3].text = " T " + "????:??";
@@ -998,8 +994,7 @@ public class MissionManager : MonoBehaviour{
 		}
 		
 		
-		float percentage = float.Parse(0.ToString());
-		percentage = (float)spaceship.fuel.units/(float)spaceship.fuel.max;
+		float percentage = (float)spaceship.fuel.units/spaceship.fuel.max;
 		fuelDescription[0].text = spaceship.fuel.units.ToString("0000") + "_" + percentage.ToString("0.0");
 		
 		// Shows the same fuel cost ConsumeFuel will subtract: units/4 (integer division) times the
@@ -1285,12 +1280,12 @@ public class MissionManager : MonoBehaviour{
 
 	}
 
-	float t;
+	float rechargeTimer;
 	public virtual void  RechargeFuel (){
-		t += Time.deltaTime;
+		rechargeTimer += Time.deltaTime;
 		// Adds one unit per rechargeTime while the game runs, never above max.
-		if (t > spaceship.fuel.rechargeTime && spaceship.fuel.units < spaceship.fuel.max ){	
-			t = 0;
+		if (rechargeTimer > spaceship.fuel.rechargeTime && spaceship.fuel.units < spaceship.fuel.max ){	
+			rechargeTimer = 0;
 			spaceship.fuel.units++;
 		}
 		

@@ -237,12 +237,12 @@ public class SideBGenarator : MonoBehaviour {
 		int planetGenerationIndex = 0; // indice dei vari planetGeneration disponibili
 		int planetGenerationPercent = 0;
 		int totalPlanet = 0;
-		int num = 0; // numero di pianeti in cui deve comparire il planetGeneration attuale
+		int indexInGeneration = 0; // numero di pianeti in cui deve comparire il planetGeneration attuale
 		
 		// Walks the generation table, each entry covering percent*10 consecutive planet indices.
 		// Example: percents 30 and 20 give indices 0..299 to the first entry and 300..499 to the
-		// second; planetIndex 350 picks the second with num 50. If no entry covers the index, the
-		// last entry stays selected and num stays 0.
+		// second; planetIndex 350 picks the second with indexInGeneration 50. If no entry covers the index, the
+		// last entry stays selected and indexInGeneration stays 0.
 		foreach(PlanetGenerationPercentage i in PuzzleGenerator.planetGenerationPercentage){
 			planetGenerationPercent = (int)(i.percent * 10);
 			totalPlanet += planetGenerationPercent;
@@ -250,8 +250,8 @@ public class SideBGenarator : MonoBehaviour {
 
 			if(levelValues.planetIndex < totalPlanet){
 				if(planetGenerationIndex == 0)
-					num = levelValues.planetIndex;
-					else num = levelValues.planetIndex - (totalPlanet - planetGenerationPercent);
+					indexInGeneration = levelValues.planetIndex;
+					else indexInGeneration = levelValues.planetIndex - (totalPlanet - planetGenerationPercent);
 				break;
 			}
 			
@@ -313,8 +313,8 @@ public class SideBGenarator : MonoBehaviour {
 		Array m_moonSurfaceObjects = new Array((IEnumerable)moonSurfaceObjects);
 		
 		/** TAVOLE **/
-		int num1 = 0;
-		int num2 = 0;
+		int comboPlanets = 0;
+		int indexInCombo = 0;
 		
 		int totalPalace = 0;
 		
@@ -324,29 +324,29 @@ public class SideBGenarator : MonoBehaviour {
 		float comboPercent = 0;
 		
 		int[] availableCombo = PuzzleGenerator.availableCombo[planetGenerationIndex];
-		int timer;
+		int slot;
 		// Splits this generation's planets across the 12 combos by their percentages. Leftover
 		// fractions carry forward to the next combo so that the counts sum to the total. The extra
 		// 0.01 on the last combo makes a remainder such as 0.9999 round up instead of losing a
 		// planet. The same scheme must match the one in GenerateGalaxyElements, or planet indices
 		// will map to different puzzles there.
-		for(timer = 0; timer < 12; timer++ ){
+		for(slot = 0; slot < 12; slot++ ){
 			
-			float comboFloat = availableCombo[timer]* planetGenerationPercent/100f;
-			if(timer == 12-1)
+			float comboFloat = availableCombo[slot]* planetGenerationPercent/100f;
+			if(slot == 12-1)
 				comboPercent += 0.01f;
-			// num1 is reused below as the number of planets in the chosen combo; it is only that
+			// comboPlanets is reused below as the number of planets in the chosen combo; it is only that
 			// once the loop has broken.
-			num1 = Mathf.FloorToInt(comboFloat+comboPercent);
+			comboPlanets = Mathf.FloorToInt(comboFloat+comboPercent);
 			
-			comboPercent = comboPercent + comboFloat - num1;
-			totalPlanet += num1;
-			palaceCombo = (PalaceCombo)timer;
+			comboPercent = comboPercent + comboFloat - comboPlanets;
+			totalPlanet += comboPlanets;
+			palaceCombo = (PalaceCombo)slot;
 				
-			if(num < totalPlanet){
-				if(timer == 0)
-					num2 = num;
-				else num2 = num - (totalPlanet - num1);
+			if(indexInGeneration < totalPlanet){
+				if(slot == 0)
+					indexInCombo = indexInGeneration;
+				else indexInCombo = indexInGeneration - (totalPlanet - comboPlanets);
 				break;
 			}
 		}
@@ -386,22 +386,22 @@ public class SideBGenarator : MonoBehaviour {
 		PuzzlePercentage[] puzzles = PuzzleGenerator.puzzles[(int)palaceCombo];
 		totalPalace = 0;
 		int indexPuzzle = 0;
-		int index = 0;
+		int puzzlePlanets = 0;
 		float puzzleFloat = 0;
 		float puzzlePercent = 0;
-		// Same carry-forward split, this time across the puzzles of the chosen combo. num2 selects
-		// which puzzle this planet gets. If num2 is never reached, the last puzzle is used.
+		// Same carry-forward split, this time across the puzzles of the chosen combo. indexInCombo selects
+		// which puzzle this planet gets. If indexInCombo is never reached, the last puzzle is used.
 		for(int i = 0; i < puzzles.Length; i++){
-			puzzleFloat = puzzles[i].percent* num1/100f;
+			puzzleFloat = puzzles[i].percent* comboPlanets/100f;
 			if(i == puzzles.Length - 1)
 				puzzlePercent += 0.01f;
-			index = Mathf.FloorToInt(puzzleFloat+puzzlePercent);
-			puzzlePercent = puzzlePercent + puzzleFloat - index;
+			puzzlePlanets = Mathf.FloorToInt(puzzleFloat+puzzlePercent);
+			puzzlePercent = puzzlePercent + puzzleFloat - puzzlePlanets;
 			
-			totalPalace += index;
+			totalPalace += puzzlePlanets;
 
 			indexPuzzle = i;
-			if(num2 < totalPalace){
+			if(indexInCombo < totalPalace){
 				break; //ok
 			}
 		}
@@ -426,14 +426,14 @@ public class SideBGenarator : MonoBehaviour {
 		Detector detector;
 		Interaction interaction;
 		
-		timer = 0;
-		// timer is the slot index inside the puzzle and also the index into randomValues for this
+		slot = 0;
+		// slot is the index inside the puzzle and also the index into randomValues for this
 		// building's angle, visibility and detector. Empty slots still advance it, so slot
 		// positions stay tied to the same random values.
 		foreach(Palace palace in puzzle){ //ciclo sul puzzle palace
 			
 			if(palace == Palace.Empty){
-				timer++;
+				slot++;
 				continue; //non faccio nulla perche' sarà sempre disattivato
 			}
 			
@@ -478,7 +478,7 @@ public class SideBGenarator : MonoBehaviour {
 			// positiono il tutto su planet
 			houseToActivate.gameObject.SetActive(true);				
 			
-			float yRot = randomValues[timer]*360;
+			float yRot = randomValues[slot]*360;
 			Vector3 houseEulerAngles = houseToActivate.GetChild(0).transform.localEulerAngles;
 			houseEulerAngles.y = yRot;
 			houseToActivate.GetChild(0).transform.localEulerAngles = houseEulerAngles;
@@ -521,7 +521,7 @@ public class SideBGenarator : MonoBehaviour {
 			}
 			
 			/*** RANDOM VISIBILITY AND DETECTOR ***/
-			visibility = availableVisibility[RandomRange(0, availableVisibility.Count, timer)];
+			visibility = availableVisibility[RandomRange(0, availableVisibility.Count, slot)];
 			
 			
 			if(isSphere)
@@ -556,7 +556,7 @@ public class SideBGenarator : MonoBehaviour {
 
 			
 			// genero una posizione sulla palace
-			SetBuildingPositionOnPlanet(houseToActivate, timer); 
+			SetBuildingPositionOnPlanet(houseToActivate, slot); 
 			if(isMirror)
 				pointerToActivate.localEulerAngles = houseToActivate.localEulerAngles;
 
@@ -564,7 +564,7 @@ public class SideBGenarator : MonoBehaviour {
 			List<Detector> availableDetector = new List<Detector>();
 			
 			// Auto is offered only to the first slot, and at most once per level.
-			if(!hasAuto && timer == 0 && visibility != Visibility.Underground)
+			if(!hasAuto && slot == 0 && visibility != Visibility.Underground)
 				availableDetector.Add(Detector.Auto);
 			if(hasLocalBeacon){
 				// Local is added twice so that it is twice as likely to be chosen.
@@ -587,7 +587,7 @@ public class SideBGenarator : MonoBehaviour {
 				}
 			
 			// prendo dalla lista il detector
-			detector = availableDetector[RandomRange(0, availableDetector.Count, timer)];
+			detector = availableDetector[RandomRange(0, availableDetector.Count, slot)];
 
 
 			if(isSphere)
@@ -665,7 +665,7 @@ public class SideBGenarator : MonoBehaviour {
 				hasMove = true;
 			}
 			
-			timer++;
+			slot++;
 		}
 		
 		// The gun children are shown only if at least one of these interactive buildings was
@@ -839,11 +839,11 @@ public class SideBGenarator : MonoBehaviour {
 				float dist = (moonPivot.localPosition - planet.position).magnitude;
 				// Pulls the moon pullDistancePercent closer. Example: distance 100 at 20% gives
 				// 80.
-				float dist1 = dist - (dist/100)*pullDistancePercent;
+				float pulledDist = dist - (dist/100)*pullDistancePercent;
 
 				Vector3 direction = (moonPivot.localPosition - planet.position).normalized;
-				moonPivot.localPosition = planet.position + direction*dist1;
-				atmoMoonPivot.localPosition = planet.position + direction*dist1;
+				moonPivot.localPosition = planet.position + direction*pulledDist;
+				atmoMoonPivot.localPosition = planet.position + direction*pulledDist;
 				rocks.ActivateGravity();
 		}
 		
@@ -993,12 +993,12 @@ public class SideBGenarator : MonoBehaviour {
 				rippleScript.planet = planet;
 				//ripples random
 				
-				int num = RandomRange(1,4,5);
+				int rippleCount = RandomRange(1,4,5);
 				float length = RandomRange(1f, 1.5f, 4);
 				int timeToWait = RandomRange(0, 6, 6);
 
 				
-				rippleScript.ripples.rippleNum = num;
+				rippleScript.ripples.rippleNum = rippleCount;
 				rippleScript.ripples.lenght = length;
 				rippleScript.ripples.timeToWait = timeToWait;
 				
@@ -1006,7 +1006,7 @@ public class SideBGenarator : MonoBehaviour {
 					Transform ripplesMoon = moonPalace.transform.GetChild(0);
 					Ripples rippleScriptMoon = ripplesMoon.gameObject.AddComponent<Ripples>();
 					rippleScriptMoon.planet = moon;
-					rippleScriptMoon.ripples.rippleNum = num;
+					rippleScriptMoon.ripples.rippleNum = rippleCount;
 					rippleScriptMoon.ripples.timeToWait = timeToWait;
 					rippleScriptMoon.ripples.segments = 60;
 					rippleScriptMoon.ripples.lenght = length;
@@ -1122,7 +1122,7 @@ public class SideBGenarator : MonoBehaviour {
 		
 		int originalValue = randomValueIndex;
 		
-		bool put = false;
+		bool placed = false;
 		
 		int safeDist = 70;
 		
@@ -1134,28 +1134,28 @@ public class SideBGenarator : MonoBehaviour {
 				
 			SetRandomRotationOnPlanet(newBuilding, randomValueIndex);
 		
-			bool put1 = true;
+			bool fits = true;
 			
 			Vector3 randomRot = newBuilding.localEulerAngles;
 			Vector3 previousRot;
 			foreach(Transform t in otherBuilding){
 				previousRot = t.localEulerAngles;
 				
-				if(put1 && isOverlappingAngle(randomRot, previousRot, safeDist))
-					put1 = false;
+				if(fits && isOverlappingAngle(randomRot, previousRot, safeDist))
+					fits = false;
 				
-				if(!put1)
+				if(!fits)
 					break;
 			}
 			
 			randomValueIndex++;
-			if(put1){
-				put = true;
+			if(fits){
+				placed = true;
 				break;
 			}
 		}
 		
-		if(!put){
+		if(!placed){
 			
 			// Fallback sign pattern from the original index: odd index gives +x; index/2 odd gives
 			// +y. Example: index 3 gives parityX +1 and rix 1, so parityY is +1 and the building
@@ -1178,35 +1178,35 @@ public class SideBGenarator : MonoBehaviour {
 	/// </summary>
 	public bool isOverlappingAngle(Vector3 newPos, Vector3 oldPos, float dist){
 		
-		bool angle;
+		bool overlapping;
 		Vector3 tmpVector;
 		
-		angle = isOverlapping(newPos, oldPos, dist, dist);
+		overlapping = isOverlapping(newPos, oldPos, dist, dist);
 		
-		if(!angle && (oldPos.z - dist < 0)){
+		if(!overlapping && (oldPos.z - dist < 0)){
 			
 			tmpVector = oldPos;
 			tmpVector.z = tmpVector.z + 360;
-			angle = isOverlapping(newPos, tmpVector, dist, dist);
+			overlapping = isOverlapping(newPos, tmpVector, dist, dist);
 		}
-		if(!angle && (oldPos.z + dist > 360)){
+		if(!overlapping && (oldPos.z + dist > 360)){
 			tmpVector = oldPos;
 			tmpVector.z = tmpVector.z - 360;
-			angle = isOverlapping(newPos, tmpVector, dist, dist);
+			overlapping = isOverlapping(newPos, tmpVector, dist, dist);
 		}
 		
-		if(!angle)
+		if(!overlapping)
 			if( oldPos.x - dist < 0 || oldPos.x + dist > 180){
 			tmpVector = oldPos;
 			tmpVector.x = 0;
 			
 			// A width of 360 covers every possible x (0..180) for the z test, because tmpVector.x
 			// is 0. Only the z test against dist remains.
-			angle = isOverlapping(newPos, tmpVector, 2*180, dist);
+			overlapping = isOverlapping(newPos, tmpVector, 2*180, dist);
 		}
 		
 		
-		return angle;
+		return overlapping;
 		
 	}
 	
@@ -1337,59 +1337,59 @@ public class SideBGenarator : MonoBehaviour {
 		if(total < puzzleArtefact) //non dovrebbe capitare
 			tmpPuzzle[0].number += (puzzleArtefact - total);
 			
-		string s1;
+		string logText;
 		
 		if(Application.isEditor){
-			s1 = "PUZZLE ARTEFACT:\n";
+			logText = "PUZZLE ARTEFACT:\n";
 			foreach(ArtefactArity a1 in tmpPuzzle)
-				s1 += specialObject[a1.artefactIndex].name + " number " + a1.number + "\n";
+				logText += specialObject[a1.artefactIndex].name + " number " + a1.number + "\n";
 				
-			Debug.Log(s1);
+			Debug.Log(logText);
 		}	
 		
 		/** EXTRA ARAFEFACT **/
 		List<ArtefactArity> tmpExtra = new List<ArtefactArity>();
 		total = 0;
 		for(int k = 0; k < 3 ; k++){
-			float occurrency1 = Mathf.Floor(extraArtefact * percent[k] / 100f);
+			float occurrency = Mathf.Floor(extraArtefact * percent[k] / 100f);
 			
 			
 			if(rarityCount[k + 3] != 0){
-				int artefactSum1 = 0;
-				int index1 = 0;
-				float decimals1 = 0;
+				int artefactSum = 0;
+				int index = 0;
+				float decimals = 0;
 				
-				float singleOccurrency1 = (occurrency1 / rarityCount[k+3]);//10/2
+				float singleOccurrency = (occurrency / rarityCount[k+3]);//10/2
 				
 				foreach(int i in artefactsRarity[k + 3]){
-					if(index1 == artefactsRarity[k+3].length - 1) //per l'ultimo, così siamo sicuri di arrotondare per eccesso
-						decimals1 += 0.01f;
+					if(index == artefactsRarity[k+3].length - 1) //per l'ultimo, così siamo sicuri di arrotondare per eccesso
+						decimals += 0.01f;
 					
-					int perfOccurrency1 = Mathf.FloorToInt(singleOccurrency1 + decimals1);
+					int perfOccurrency = Mathf.FloorToInt(singleOccurrency + decimals);
 					
-					if(perfOccurrency1 < 0)
-						perfOccurrency1 = 0;
+					if(perfOccurrency < 0)
+						perfOccurrency = 0;
 						
-					if(perfOccurrency1 <= singleOccurrency1)
-						decimals1 += singleOccurrency1 - perfOccurrency1;
+					if(perfOccurrency <= singleOccurrency)
+						decimals += singleOccurrency - perfOccurrency;
 					else
-						decimals1 = singleOccurrency1 + decimals1 - perfOccurrency1;
+						decimals = singleOccurrency + decimals - perfOccurrency;
 						
 
 					ArtefactArity artefact = new ArtefactArity();
 					artefact.artefactIndex = i;
-					artefact.number = perfOccurrency1;
+					artefact.number = perfOccurrency;
 					tmpExtra.Add(artefact);
 		
 					
-					artefactSum1 += perfOccurrency1;
-					index1++;
+					artefactSum += perfOccurrency;
+					index++;
 				}
 				
-				if(artefactSum1 < occurrency1 && tmpExtra.Count > 0)
-					tmpExtra[tmpExtra.Count - 1].number += (int)(occurrency1 - artefactSum1);
+				if(artefactSum < occurrency && tmpExtra.Count > 0)
+					tmpExtra[tmpExtra.Count - 1].number += (int)(occurrency - artefactSum);
 		
-				total += (int)occurrency1;
+				total += (int)occurrency;
 			}
 		}
 		
@@ -1397,11 +1397,11 @@ public class SideBGenarator : MonoBehaviour {
 			tmpExtra[0].number += (extraArtefact - total);
 		
 		if(Application.isEditor){
-			s1 = "EXTRA ARTEFACT:\n";
+			logText = "EXTRA ARTEFACT:\n";
 			foreach(ArtefactArity a2 in tmpExtra)
-				s1 += specialObject[a2.artefactIndex].name + " number " + a2.number + "\n";
+				logText += specialObject[a2.artefactIndex].name + " number " + a2.number + "\n";
 				
-			Debug.Log(s1);
+			Debug.Log(logText);
 		}
 		
 		/** MESCOLO INCOMBINAZIONI PROBABILI IN MODO CASUALE **/
@@ -1452,15 +1452,13 @@ public class SideBGenarator : MonoBehaviour {
 		int tmpIndexExtra = 0;
 		int planetGenerationIndex = 0;
 		
-		float puzzleTmp;
-		puzzleTmp = 0;
+		float comboPercent = 0;
 		
-		float extraTmp;
-		extraTmp = 0;
+		float puzzlePercent = 0;
 	
 		
 		/* Scansione tra tutti i generation */
-		int num1, num2;
+		int comboPlanets, puzzlePlanets;
 		
 		List<int> commondistanceSpecial = new List<int>();
 		List<int> uncommondistanceSpecial = new List<int>();
@@ -1471,39 +1469,38 @@ public class SideBGenarator : MonoBehaviour {
 		// therefore equals the planetIndex that Awake will compute. Artefact slots 0..3 draw
 		// puzzle artefacts and later slots draw extra ones.
 		foreach(PlanetGenerationPercentage i in PuzzleGenerator.planetGenerationPercentage){
-			puzzleTmp = 0;
+			comboPercent = 0;
 			for(int k = 0; k < 12; k++){
-				float planetCombo;
-				planetCombo = i.percent*10f * PuzzleGenerator.availableCombo[planetGenerationIndex][k] / 100f;
+				float planetCombo = i.percent*10f * PuzzleGenerator.availableCombo[planetGenerationIndex][k] / 100f;
 				
 				if(k == 12-1)
-					puzzleTmp += 0.01f;
-				num1 = Mathf.FloorToInt(planetCombo + puzzleTmp);
-				if(num1 < 0)
-					num1 = 0;
-				if(num1 <= planetCombo)
-					puzzleTmp = planetCombo + puzzleTmp - num1;
+					comboPercent += 0.01f;
+				comboPlanets = Mathf.FloorToInt(planetCombo + comboPercent);
+				if(comboPlanets < 0)
+					comboPlanets = 0;
+				if(comboPlanets <= planetCombo)
+					comboPercent = planetCombo + comboPercent - comboPlanets;
 				else
-					puzzleTmp += planetCombo - num1;
+					comboPercent += planetCombo - comboPlanets;
 				
-				extraTmp = 0;
+				puzzlePercent = 0;
 				PuzzlePercentage[] puzzles = PuzzleGenerator.puzzles[k];
 				
 				for(int j = 0; j<puzzles.Length; j++){
 					int artefactIndex = ArrayUtil.IndexOf(puzzles[j].puzzle, Palace.Artefact);
-					float artefactNumber = (num1 * puzzles[j].percent/100f);
+					float artefactNumber = (comboPlanets * puzzles[j].percent/100f);
 					if(j == puzzles.Length - 1)
-						extraTmp += 0.01f;
-					num2 = Mathf.FloorToInt(artefactNumber + extraTmp);
-					if(num2 < 0)
-						num2 = 0;
-					if(num2 <= artefactNumber)
-						extraTmp = artefactNumber + extraTmp - num2;
+						puzzlePercent += 0.01f;
+					puzzlePlanets = Mathf.FloorToInt(artefactNumber + puzzlePercent);
+					if(puzzlePlanets < 0)
+						puzzlePlanets = 0;
+					if(puzzlePlanets <= artefactNumber)
+						puzzlePercent = artefactNumber + puzzlePercent - puzzlePlanets;
 					else
-						extraTmp += artefactNumber - num2;
+						puzzlePercent += artefactNumber - puzzlePlanets;
 						
 					if(artefactIndex != -1){
-						for(int n = 0; n < num2; n++){
+						for(int n = 0; n < puzzlePlanets; n++){
 							if(artefactIndex < 4){
 								indexToPuzzle.Add(tmpIndex, puzzleArtefactsIndex[tmpIndexPuzzle]);
 								tmpIndexPuzzle ++;
@@ -1547,7 +1544,7 @@ public class SideBGenarator : MonoBehaviour {
 							tmpIndex ++;
 						}
 					} else
-						tmpIndex += num2;
+						tmpIndex += puzzlePlanets;
 				}
 			}
 			planetGenerationIndex ++;
@@ -1580,11 +1577,11 @@ public class SideBGenarator : MonoBehaviour {
 		}
 		
 		if(Application.isEditor){
-			s1 = "INDEX TO EXTRA:\n";
+			logText = "INDEX TO EXTRA:\n";
 			foreach(int planetIndex in indexToExtra.Keys)
-				s1 += specialObject[(int)indexToExtra[planetIndex]].name + " planetIndex " + planetIndex + "\n";
+				logText += specialObject[(int)indexToExtra[planetIndex]].name + " planetIndex " + planetIndex + "\n";
 				
-			Debug.Log(s1);
+			Debug.Log(logText);
 		}
 	}
 	
@@ -1600,16 +1597,13 @@ public class SideBGenarator : MonoBehaviour {
 		
 		if(!isMirror){
 			Component[] meshComponent = mirrorMesh.GetComponentsInChildren(typeof(Renderer));
-			Color color;
-			int i1 = 2;
-			color = p.palette[i1];
+			Color color = p.palette[2];
 			foreach(Component i in meshComponent)
 				(i as Renderer).material.color = color;
 		}
 		
 		
-		int ind1 = 1 - index;
-		eclipseManager.skyColorDay = p.palette[ind1];
+		eclipseManager.skyColorDay = p.palette[1 - index];
 		// Random picks use entries from 2 to the end; isFixed uses set entries instead. Every
 		// palette must hold at least 5 colours.
 		atmoMirror.renderer.material.SetColor("_AtmoColor", p.palette[ !isFixed ? RandomRange(2, paletteLength, 4) : 3 ] );
