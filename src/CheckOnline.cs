@@ -32,12 +32,12 @@ public class CheckOnline : MonoBehaviour
   {
     if (PlayerPrefs.GetString("GalaxyMaps") == string.Empty)
     {
-      int num = 0;
+      int i = 0;
       Renderer[] gFX = onlineIndicator.GFX;
       int length;
-      for (length = ((Array) gFX).Length; num < length; num++)
+      for (length = gFX.Length; i < length; i++)
       {
-        gFX[num].enabled = false;
+        gFX[i].enabled = false;
       }
       offlineMode = true;
     }
@@ -70,7 +70,7 @@ public class CheckOnline : MonoBehaviour
       int animationStatus = onlineIndicator.animationStatus;
       if (animationStatus == 0)
       {
-        onlineIndicator.animationGFX.CrossFade(((UnityEngine.Object) onlineIndicator.animationClips[0]).name, 0.1f);
+        onlineIndicator.animationGFX.CrossFade(onlineIndicator.animationClips[0].name, 0.1f);
         if (SelectorsActivationManager.stage > 3)
         {
           CheckOnlineButton.selector.selectorActive = true;
@@ -86,12 +86,12 @@ public class CheckOnline : MonoBehaviour
       {
         if (onlineIndicator.animationFinished)
         {
-          onlineIndicator.animationGFX.CrossFade(((UnityEngine.Object) onlineIndicator.animationClips[1]).name, 0.1f);
+          onlineIndicator.animationGFX.CrossFade(onlineIndicator.animationClips[1].name, 0.1f);
         }
       }
       else if (animationStatus == 3)
       {
-        onlineIndicator.animationGFX.CrossFade(((UnityEngine.Object) onlineIndicator.animationClips[2]).name, 0.1f);
+        onlineIndicator.animationGFX.CrossFade(onlineIndicator.animationClips[2].name, 0.1f);
         CheckOnlineButton.selector.selectorActive = false;
         onlineIndicator.animationStatus = 4;
       }
@@ -137,7 +137,7 @@ public class CheckOnline : MonoBehaviour
     float tPinging = 0;
     while (!testPing.isDone)
     {
-      tPinging = (float) (tPinging + Time.deltaTime);
+      tPinging += Time.deltaTime;
       if (!(tPinging <= 3f))
       {
         areWeOnline = false;
