@@ -29,10 +29,10 @@ public class CursorManager : MonoBehaviour
 		Screen.showCursor = false;
 		Screen.lockCursor = true;
 		
-		GameObject temp = new GameObject("MouseCursor");
-		temp.AddComponent(typeof(GUITexture));
+		GameObject mouseCursor = new GameObject("MouseCursor");
+		mouseCursor.AddComponent(typeof(GUITexture));
 		
-		navigationMouse = temp.guiTexture;
+		navigationMouse = mouseCursor.guiTexture;
 		// The inset offsets the image so the cursor's hot spot sits near its top-left tip rather
 		// than its centre.
 		navigationMouse.pixelInset = new Rect(-4, -36, 32f, 32f);
@@ -70,15 +70,14 @@ public class CursorManager : MonoBehaviour
 			{
 				// Axis deltas are scaled into viewport units; with the default 0.015, an axis
 				// value of 10 moves the cursor 0.15 of the screen.
-				var a = PlayerPrefs.GetFloat("MouseSensitivity", 0.015f);
-				float b = 1f;
+				var sensitivity = PlayerPrefs.GetFloat("MouseSensitivity", 0.015f);
 				var tempColor = navigationMouse.color;
-				tempColor.a = b;
+				tempColor.a = 1f;
 				navigationMouse.color = tempColor;
 				
 				Vector3 mousePosition = navigationMouse.transform.position;
 				
-				mousePosition.x += Input.GetAxis("MouseX") * a;
+				mousePosition.x += Input.GetAxis("MouseX") * sensitivity;
 				// Clamped to 0..1 so the cursor can never leave the viewport.
 				if(mousePosition.x < 0)
 					mousePosition.x = 0;
@@ -86,7 +85,7 @@ public class CursorManager : MonoBehaviour
 				if(mousePosition.x > 1)
 					mousePosition.x = 1;
 				
-				mousePosition.y += Input.GetAxis("MouseY") * a;		
+				mousePosition.y += Input.GetAxis("MouseY") * sensitivity;		
 				if(mousePosition.y < 0)
 					mousePosition.y = 0;
 				
@@ -98,18 +97,14 @@ public class CursorManager : MonoBehaviour
 			else if(Input.GetMouseButton(0) && !Input.GetMouseButton(1))
 			{
 				
-				var c = 0.2f;
-				
 				var tempColor = navigationMouse.color;
-				tempColor.a = c;
+				tempColor.a = 0.2f;
 				navigationMouse.color = tempColor;
 			}
 			else if(Input.GetMouseButton(1))
 			{
-				var d = 0;
-				
 				var tempColor = navigationMouse.color;
-				tempColor.a = d;
+				tempColor.a = 0;
 				navigationMouse.color = tempColor;
 			}
 				
