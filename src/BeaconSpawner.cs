@@ -45,13 +45,12 @@ public class BeaconSpawner : MonoBehaviour {
 			// The curve ends at the landing point, with its last control point 10 units along the
 			// landing point's up, so the flight arrives along that axis.
 			var p3 = colliderPos + landingPoint.up * 10;
-			var tmp = new Vector3();
-			tmp = GetBezierPoint(time,p1,p2,p3,colliderPos);
-			transform.position = tmp;
+			var point = GetBezierPoint(time,p1,p2,p3,colliderPos);
+			transform.position = point;
 			// The beacon faces its direction of travel. On the first frame that direction is
 			// measured from the spawn position.
-			transform.up = tmp - prevVec;
-			prevVec = tmp;		
+			transform.up = point - prevVec;
+			prevVec = point;		
 			// time goes from 0 to 1 over travelTime seconds.
 			time += Time.deltaTime/travelTime;
 			if (time > 1) {time = 1;OnCollision();}
@@ -61,29 +60,27 @@ public class BeaconSpawner : MonoBehaviour {
 	}
 	
 	public virtual void OnCollision () {
-		var beacon1 = (GameObject)Instantiate(
+		var moonBeacon = (GameObject)Instantiate(
 			beacon, landingPoint.position, transform.rotation);
 
-		var mirrorT = beacon1.transform;
+		var mirrorT = moonBeacon.transform;
 		mirrorT.parent = mirror;
 		mirrorT.localScale = new Vector3(0.1f,0.1f,0.1f);
-		var mirrorBehaviour = (BeaconBehavior)beacon1.GetComponent(typeof(BeaconBehavior));
+		var mirrorBehaviour = (BeaconBehavior)moonBeacon.GetComponent(typeof(BeaconBehavior));
 		mirrorBehaviour.decaySpeed = decaySpeed;
 
-		var localPos = new Vector3();
-		var rot = new Quaternion();
 		// The moon beacon's local position is copied onto the planet beacon, so both sit at
 		// matching spots.
-		localPos = mirrorT.localPosition;
-		rot = mirrorT.rotation;
+		var localPos = mirrorT.localPosition;
+		var rot = mirrorT.rotation;
 		
-		var beacon2 = (GameObject)Instantiate(
+		var planetBeacon = (GameObject)Instantiate(
 			beacon, planet.transform.position, rot);
-		var planetT = beacon2.transform;
+		var planetT = planetBeacon.transform;
 		planetT.parent = planet;
 		planetT.localScale = new Vector3(0.1f, 0.1f, 0.1f);
 		planetT.localPosition = localPos;
-		var localBehaviour = (BeaconBehavior)beacon2.GetComponent(typeof(BeaconBehavior));
+		var localBehaviour = (BeaconBehavior)planetBeacon.GetComponent(typeof(BeaconBehavior));
 		localBehaviour.decaySpeed = decaySpeed;
 		
 		// The stored chain is kept only while its first beacon still exists and sits exactly where
@@ -96,14 +93,14 @@ public class BeaconSpawner : MonoBehaviour {
 			}
 		// The oldest pair is destroyed before pushing, which keeps three pairs.
 		if (planetBeaconArray.length >= 3){
-			var test = planetBeaconArray.Shift();
-			Destroy(test as GameObject);
-			test = moonBeaconArray.Shift();
-			Destroy(test as GameObject);
+			var oldBeacon = planetBeaconArray.Shift();
+			Destroy(oldBeacon as GameObject);
+			oldBeacon = moonBeaconArray.Shift();
+			Destroy(oldBeacon as GameObject);
 		}
 		
-		planetBeaconArray.Push(beacon2);
-		moonBeaconArray.Push(beacon1);
+		planetBeaconArray.Push(planetBeacon);
+		moonBeaconArray.Push(moonBeacon);
 		
 		// Landing ends the flight, removing this spawner and its landing point.
 		Destroy(this.gameObject,0.01f);
