@@ -62,30 +62,30 @@ public class AutoBeaconTrail : MonoBehaviour {
 	}
 	
 	public virtual void ShootBeacon () {
-		var localBeacon1 = (GameObject)Instantiate(localBeacon, carrier.transform.position, Quaternion.identity);
-		var transform = localBeacon1.transform;
-		var localBeaconPosition = transform.position;
+		var planetBeacon = (GameObject)Instantiate(localBeacon, carrier.transform.position, Quaternion.identity);
+		var planetBeaconT = planetBeacon.transform;
+		var localBeaconPosition = planetBeaconT.position;
 		var planetPosition = planet.transform.position;
-		transform.parent = planet;
+		planetBeaconT.parent = planet;
 		// The beacon is pushed along its direction from the planet centre to a radius of scale.x
 		// minus 0.3. For example, a scale of 10 gives 9.7.
-		transform.position = planetPosition + (localBeaconPosition - planetPosition).normalized * (planet.transform.localScale.x - 0.3f);
-		transform.localScale = new Vector3(0.1f,0.1f,0.1f);
-		var localBeaconBehavior = (LocalBeaconBehavior)localBeacon1.GetComponent(typeof(LocalBeaconBehavior));
+		planetBeaconT.position = planetPosition + (localBeaconPosition - planetPosition).normalized * (planet.transform.localScale.x - 0.3f);
+		planetBeaconT.localScale = new Vector3(0.1f,0.1f,0.1f);
+		var localBeaconBehavior = (LocalBeaconBehavior)planetBeacon.GetComponent(typeof(LocalBeaconBehavior));
 		localBeaconBehavior.decaySpeed = decaySpeed;
 		localBeaconBehavior.shootLocalAudio = shootLocalAudio;
 
 		if (levelManager.sideA || SideBGenarator.isMirror) {
-			var localBeacon2 = (GameObject)Instantiate(localBeacon, mirror.position, Quaternion.identity);
-			var transform2 = localBeacon2.transform;
-			transform2.parent = mirror;
-			transform2.localScale = new Vector3(0.1f,0.1f,0.1f);
+			var mirrorBeacon = (GameObject)Instantiate(localBeacon, mirror.position, Quaternion.identity);
+			var mirrorBeaconT = mirrorBeacon.transform;
+			mirrorBeaconT.parent = mirror;
+			mirrorBeaconT.localScale = new Vector3(0.1f,0.1f,0.1f);
 			// The planet-local position is reused in the mirror's space, so the copy sits at the
 			// same relative spot.
-			transform2.localPosition = transform.localPosition;
-			var localBeaconBehavior2 = (LocalBeaconBehavior)localBeacon2.GetComponent(typeof(LocalBeaconBehavior));
-			localBeaconBehavior2.decaySpeed = decaySpeed;
-			localBeaconBehavior2.onMoon = true;
+			mirrorBeaconT.localPosition = planetBeaconT.localPosition;
+			var mirrorBeaconBehavior = (LocalBeaconBehavior)mirrorBeacon.GetComponent(typeof(LocalBeaconBehavior));
+			mirrorBeaconBehavior.decaySpeed = decaySpeed;
+			mirrorBeaconBehavior.onMoon = true;
 		}
 	}
 	
