@@ -16,23 +16,23 @@ public class BooleanFromValues : MonoBehaviour
 	// Update is called once per frame
 	public virtual void Update ()
 	{
-		var swap = true;
+		var allWithinBounds = true;
 		
 		for(var x = 0; x < myValues.Length; x++)
 		{
 			// After the first out-of-bounds value, further checks are skipped, but every output is
 			// still copied.
-			if(swap)
+			if(allWithinBounds)
 			{
-				var temp = myValues[x].externalInputObject.output;
+				var input = myValues[x].externalInputObject.output;
 				
-				if(temp > myValues[x].maxThreshold || temp < myValues[x].minThreshold)
-					swap = false;				
+				if(input > myValues[x].maxThreshold || input < myValues[x].minThreshold)
+					allWithinBounds = false;				
 			}
 			
 			myValues[x].output = myValues[x].externalInputObject.output;
 		}
 		
-		thisBoolean = swap;
+		thisBoolean = allWithinBounds;
 	}
 }
