@@ -42,14 +42,13 @@ public class Activator : MonoBehaviour {
 	/// waitTime must be a boxed float, because a boxed int fails the cast.
 	/// </summary>
 	public virtual IEnumerator Deactivate (object waitTime) {
-		bool wasActive = true;
 		// The deactivating flag keeps overlapping deactivations from running together.
 		if (deactivating == false) {
 			activating = false;
 			deactivating = true;
 			yield return new WaitForSeconds((float)waitTime);
 			if (stayActive == false)
-				if (activated == wasActive) {
+				if (activated) {
 					activated = false;
 					// If this object's own clip, started 0.3 s after activation, is still playing,
 					// it is cut and the bad sound plays.
