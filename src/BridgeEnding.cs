@@ -14,13 +14,13 @@ public class BridgeEnding : MonoBehaviour {
   
   public virtual void Start () {
     for (int i = 0; i < activators.Length; i++) {
-      activators[i].GetComponent<AudioSource>().pitch += (float)i * pitchVariation;
+      activators[i].GetComponent<AudioSource>().pitch += i * pitchVariation;
     }
   }
 
   public virtual void Update () {
     if (!sequenceDone) {
-      bool doneDeactivating = true;
+      bool allActivated = true;
       for (int i = 0; i < activators.Length; i++) {
         // A switch lit while the one before it is unlit is switched off after one second, so only
         // in-order lighting survives.
@@ -28,12 +28,12 @@ public class BridgeEnding : MonoBehaviour {
           StartCoroutine(activators[i].Deactivate(1f));
         }
         if (!activators[i].activated) {
-          doneDeactivating = false;
+          allActivated = false;
         }
       }
       // Reached only when every activator is lit; sequenceDone keeps this from starting the bridge
       // twice.
-      if (doneDeactivating) {
+      if (allActivated) {
         foreach (Activator activator in activators) {
           activator.stayActive = true;
         }
