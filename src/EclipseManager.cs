@@ -150,18 +150,16 @@ public class EclipseManager : MonoBehaviour {
 					// This overrides the artefact alpha and also touches non-artefact materials,
 					// so these stay invisible though enabled.
 					if(!leaveMove.left){
-						float a = 0;
 						Color newColor = r.material.color;
-						newColor.a = a;
+						newColor.a = 0;
 						r.material.color = newColor;
 					}
 				}
 				foreach (Renderer r in moonLeaveMovePalace.GetComponentsInChildren<Renderer>()){
 					r.enabled = true;	
 					if(!leaveMove.left){
-						float a = 0;
 						Color newColor = r.material.color;
-						newColor.a = a;
+						newColor.a = 0;
 						r.material.color = newColor;
 					}
 				}
