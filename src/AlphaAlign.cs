@@ -6,9 +6,9 @@ public class AlphaAlign : MonoBehaviour {
 
 	public virtual void Update () {
 		// A GUITexture alpha of 0.25 gives a material alpha of 0.5.
-		float fFloat = 2*TX.color.a;
+		float alpha = 2*TX.color.a;
 		var c = renderer.material.color;
-		c.a = fFloat;
+		c.a = alpha;
 		renderer.material.color = c;
 	}
 	
