@@ -6,7 +6,7 @@ public class BeaconArtifactAnimate : MonoBehaviour {
 	/// Speed is re-rolled every frame, between 0 and 200 degrees per second.
 	/// </summary>
 	public virtual void Update () {
-		((Transform)transform).Rotate(Vector3.right * Time.deltaTime * (200f * Random.value));
+		transform.Rotate(Vector3.right * Time.deltaTime * (200f * Random.value));
 	}
 	
 	public virtual void Main () {
