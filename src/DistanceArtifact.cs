@@ -7,7 +7,7 @@ public class DistanceArtifact : MonoBehaviour {
 	public float maxDistance = 1000.0f;
 
 	public virtual void Start() {
-		float totalDistance = new Vector3 ((float)PlanetData.xDistance, (float)PlanetData.yDistance, (float)PlanetData.zDistance).magnitude;
+		float totalDistance = new Vector3 (PlanetData.xDistance, PlanetData.yDistance, PlanetData.zDistance).magnitude;
 		
 		// Number of indicators scaled by distance; for 4 indicators at 500 of 1000, the first 2
 		// are hidden and the rest shown.
