@@ -166,9 +166,9 @@ public class Constellations : MonoBehaviour
 					// The vicinity list includes prevStar and every chained star. At distance 0
 					// they are always too close, so they are never revisited while minStarDist is
 					// above 0.
-					foreach (var i_starVici in starListForVicinity)
+					foreach (var vicinityStar in starListForVicinity)
 					{
-						var starViciPos = (i_starVici as Transform).position;
+						var starViciPos = vicinityStar.position;
 						if (Vector3.SqrMagnitude((starViciPos - scanStarPos)) < minStarDist)
 						{
 							tooClose = true;
