@@ -15,7 +15,7 @@ namespace CompilerGenerated
 		/// <summary>
 		/// The window id passed by GUI is dropped, so every window runs the same callable.
 		/// </summary>
-		public void Invoke (int val)
+		public void Invoke (int windowID)
 		{
 			callable.Invoke ();
 		}
