@@ -196,41 +196,41 @@ public class TitleScreen : MonoBehaviour
 			this.showNewGameSettings = false;
 			this.scrollPosition = UnityEngine.Vector2.zero;
 			// Every state reuses window IDs 0 and 1, and only one state is drawn per pass.
-			UnityEngine.Rect rect_1 = UnityEngine.GUI.Window(0, this.leftWindowRect, delegate
+			UnityEngine.GUI.Window(0, this.leftWindowRect, delegate
 			{
 				this.MenuWindowLeft();
 			}, string.Empty);
-			UnityEngine.Rect rect_2 = UnityEngine.GUI.Window(1, this.rightWindowRect, delegate
+			UnityEngine.GUI.Window(1, this.rightWindowRect, delegate
 			{
 				this.MenuWindowRight();
 			}, RuntimeServices.op_Addition("MAIN MENU", this.message));
 			break;
 		case MenuState.credits:
-			UnityEngine.Rect rect_3 = UnityEngine.GUI.Window(0, this.leftWindowRect, delegate
+			UnityEngine.GUI.Window(0, this.leftWindowRect, delegate
 			{
 				this.CreditsWindowLeft();
 			}, string.Empty);
-			UnityEngine.Rect rect_4 = UnityEngine.GUI.Window(1, this.rightWindowRect, delegate
+			UnityEngine.GUI.Window(1, this.rightWindowRect, delegate
 			{
 				this.CreditsWindowRight();
 			}, "CREDITS");
 			break;
 		case MenuState.options:
-			UnityEngine.Rect rect_5 = UnityEngine.GUI.Window(0, this.leftWindowRect, delegate
+			UnityEngine.GUI.Window(0, this.leftWindowRect, delegate
 			{
 				this.OptionsWindowLeft();
 			}, string.Empty);
-			UnityEngine.Rect rect_6 = UnityEngine.GUI.Window(1, this.rightWindowRect, delegate
+			UnityEngine.GUI.Window(1, this.rightWindowRect, delegate
 			{
 				this.OptionsWindowRight();
 			}, "OPTIONS");
 			break;
 		case MenuState.start:
-			UnityEngine.Rect rect_7 = UnityEngine.GUI.Window(0, this.leftWindowRect, delegate
+			UnityEngine.GUI.Window(0, this.leftWindowRect, delegate
 			{
 				this.NewGameWindowLeft();
 			}, string.Empty);
-			UnityEngine.Rect rect_8 = UnityEngine.GUI.Window(1, this.rightWindowRect, delegate
+			UnityEngine.GUI.Window(1, this.rightWindowRect, delegate
 			{
 				this.NewGameWindowRight();
 			}, RuntimeServices.op_Addition("MIRRORMOON EP SEASON ", this.selectedSeason));
