@@ -246,14 +246,13 @@ public class TitleScreen : MonoBehaviour
 	
 	public virtual void MenuWindowLeft()
 	{
-		bool bool_ = true;
 		UnityEngine.GUI.TextArea(new UnityEngine.Rect((float)this.whiteSpace, (float)(this.logoSpace + this.whiteSpace), (float)this.buttonLength, (float)this.textThick), this.genericText);
 		UnityEngine.GUI.SetNextControlName(this.mainMenuNames[5]);
 		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "SEE MORE NEWS IN YOUR BROWSER") || this.KeyboardSelection(this.mainMenuNames[5]))
 		{
 			// Full screen is left before the browser opens so the browser can be seen. The
 			// resolution is kept so Update can restore it.
-			if (UnityEngine.Screen.fullScreen == bool_)
+			if (UnityEngine.Screen.fullScreen)
 			{
 				this.visitingLink = true;
 				this.sWidth = UnityEngine.Screen.width;
@@ -334,13 +333,12 @@ public class TitleScreen : MonoBehaviour
 	
 	public virtual void CreditsWindowLeft()
 	{
-		bool bool_ = true;
 		string string_ = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("\n\na game by", "\nLUNA FORGE\n"), "\nLORENZO VALDI"), "\nMATTEO CORTI"), "\nGIANNI FERRO\n"), "\nV."), this.version);
 		UnityEngine.GUI.TextArea(new UnityEngine.Rect((float)10, (float)this.logoSpace, (float)this.buttonLength, (float)this.textThick), string_);
 		UnityEngine.GUI.SetNextControlName(this.creditsNames[1]);
 		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "VISIT LUNA FORGE WEBSITE") || this.KeyboardSelection(this.creditsNames[1]))
 		{
-			if (UnityEngine.Screen.fullScreen == bool_)
+			if (UnityEngine.Screen.fullScreen)
 			{
 				this.visitingLink = true;
 				this.sWidth = UnityEngine.Screen.width;
@@ -603,7 +601,6 @@ public class TitleScreen : MonoBehaviour
 	
 	public virtual void NewGameWindowLeft()
 	{
-		bool bool_ = true;
 		// The default text is restored while settings are closed. Once they open,
 		// NewGameWindowRight writes startText, and this window shows it on the next pass.
 		if (!this.showNewGameSettings)
@@ -614,7 +611,7 @@ public class TitleScreen : MonoBehaviour
 		UnityEngine.GUI.SetNextControlName(this.newGameNames[8]);
 		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "TERMS AND CONDITIONS OF USE") || this.KeyboardSelection(this.newGameNames[8]))
 		{
-			if (UnityEngine.Screen.fullScreen == bool_)
+			if (UnityEngine.Screen.fullScreen)
 			{
 				this.visitingLink = true;
 				this.sWidth = UnityEngine.Screen.width;
