@@ -838,11 +838,11 @@ public class TitleScreen : MonoBehaviour
 		{
 			this.back = false;
 		}
-		bool bool_ = InputManager.IsUp();
-		bool bool_1 = InputManager.IsDown();
-		bool bool_2 = InputManager.IsRight();
-		bool bool_3 = InputManager.IsLeft();
-		bool bool_4 = false;
+		bool up = InputManager.IsUp();
+		bool down = InputManager.IsDown();
+		bool right = InputManager.IsRight();
+		bool left = InputManager.IsLeft();
+		bool step = false;
 		if (InputManager.IsMovingDirection())
 		{
 			Screen.showCursor = false;
@@ -859,7 +859,7 @@ public class TitleScreen : MonoBehaviour
 			this.t -= Time.deltaTime;
 			if (this.t < 0)
 			{
-				bool_4 = true;
+				step = true;
 				this.t = 0.3f;
 			}
 		}
@@ -868,28 +868,28 @@ public class TitleScreen : MonoBehaviour
 			this.t = 0;
 		}
 		int int_ = 0;
-		// Only up and down change index here. Left and right just leave bool_4 set; each menu's
+		// Only up and down change index here. Left and right just leave step set; each menu's
 		// map below uses it for sideways jumps and clears it once used, so one step makes at most
 		// one jump.
-		if (bool_4)
+		if (step)
 		{
 			this.season1 = false;
-			bool_4 = false;
-			if (bool_)
+			step = false;
+			if (up)
 			{
 				this.index--;
 			}
-			if (bool_1)
+			if (down)
 			{
 				this.index++;
 			}
-			if (bool_3)
+			if (left)
 			{
-				bool_4 = true;
+				step = true;
 			}
-			if (bool_2)
+			if (right)
 			{
-				bool_4 = true;
+				step = true;
 			}
 		}
 		// Each state below clamps index to its own name array, then skips controls that are not
@@ -915,23 +915,23 @@ public class TitleScreen : MonoBehaviour
 			// them.
 			if (this.index == 4)
 			{
-				if (bool_3)
+				if (left)
 				{
-					if (bool_4)
+					if (step)
 					{
 						this.index = 5;
-						bool_4 = false;
+						step = false;
 					}
 				}
 			}
 			if (this.index == 5)
 			{
-				if (bool_2)
+				if (right)
 				{
-					if (bool_4)
+					if (step)
 					{
 						this.index = 4;
-						bool_4 = false;
+						step = false;
 					}
 				}
 			}
@@ -949,23 +949,23 @@ public class TitleScreen : MonoBehaviour
 			}
 			if (this.index == 0)
 			{
-				if (bool_3)
+				if (left)
 				{
-					if (bool_4)
+					if (step)
 					{
 						this.index = 1;
-						bool_4 = false;
+						step = false;
 					}
 				}
 			}
 			if (this.index == 1)
 			{
-				if (bool_2)
+				if (right)
 				{
-					if (bool_4)
+					if (step)
 					{
 						this.index = 0;
-						bool_4 = false;
+						step = false;
 					}
 				}
 			}
@@ -989,37 +989,37 @@ public class TitleScreen : MonoBehaviour
 				if (this.index == 6)
 				{
 					this.index = 7;
-					if (bool_)
+					if (up)
 					{
 						this.index = 3;
 					}
 				}
 				else if (this.index == 7)
 				{
-					if (bool_2)
+					if (right)
 					{
-						if (bool_4)
+						if (step)
 						{
 							this.index = 8;
-							bool_4 = false;
+							step = false;
 						}
 					}
 				}
 				else if (this.index == 8)
 				{
-					if (bool_3)
+					if (left)
 					{
-						if (bool_4)
+						if (step)
 						{
 							this.index = 7;
-							bool_4 = false;
+							step = false;
 						}
 					}
-					if (bool_1)
+					if (down)
 					{
 						this.index = 9;
 					}
-					if (bool_)
+					if (up)
 					{
 						this.index = 7;
 					}
@@ -1031,7 +1031,7 @@ public class TitleScreen : MonoBehaviour
 				if (this.index == 6 || this.index == 7 || this.index == 8)
 				{
 					this.index = 9;
-					if (bool_)
+					if (up)
 					{
 						this.index = 3;
 					}
@@ -1043,7 +1043,7 @@ public class TitleScreen : MonoBehaviour
 				if (this.index == 7 || this.index == 8)
 				{
 					this.index = 9;
-					if (bool_)
+					if (up)
 					{
 						this.index = 6;
 					}
@@ -1052,73 +1052,73 @@ public class TitleScreen : MonoBehaviour
 			// The three sliders (3, 4, 5) sit in one row, and left and right step between them.
 			if (this.index == 3)
 			{
-				if (bool_2)
+				if (right)
 				{
-					if (bool_4)
+					if (step)
 					{
 						this.index = 4;
-						bool_4 = false;
+						step = false;
 					}
 				}
 			}
 			else if (this.index == 4)
 			{
-				if (bool_1)
+				if (down)
 				{
 					this.index = 6;
 				}
-				if (bool_3)
+				if (left)
 				{
-					if (bool_4)
+					if (step)
 					{
 						this.index = 3;
-						bool_4 = false;
+						step = false;
 					}
 				}
-				if (bool_2)
+				if (right)
 				{
-					if (bool_4)
+					if (step)
 					{
 						this.index = 5;
-						bool_4 = false;
+						step = false;
 					}
 				}
 			}
 			else if (this.index == 5)
 			{
-				if (bool_)
+				if (up)
 				{
 					this.index = 3;
 				}
-				if (bool_3)
+				if (left)
 				{
-					if (bool_4)
+					if (step)
 					{
 						this.index = 4;
-						bool_4 = false;
+						step = false;
 					}
 				}
 			}
 			// RESET (10) and BACK (9) share the bottom row.
 			if (this.index == 10)
 			{
-				if (bool_2)
+				if (right)
 				{
-					if (bool_4)
+					if (step)
 					{
 						this.index = 9;
-						bool_4 = false;
+						step = false;
 					}
 				}
 			}
 			else if (this.index == 9)
 			{
-				if (bool_3)
+				if (left)
 				{
-					if (bool_4)
+					if (step)
 					{
 						this.index = 10;
-						bool_4 = false;
+						step = false;
 					}
 				}
 			}
@@ -1140,7 +1140,7 @@ public class TitleScreen : MonoBehaviour
 				if (this.index == 1)
 				{
 					this.index = 2;
-					if (bool_)
+					if (up)
 					{
 						this.index = 0;
 					}
@@ -1155,7 +1155,7 @@ public class TitleScreen : MonoBehaviour
 					if (this.index < 7)
 					{
 						this.index = 7;
-						if (bool_)
+						if (up)
 						{
 							this.index = 1;
 						}
@@ -1168,7 +1168,7 @@ public class TitleScreen : MonoBehaviour
 				if (this.index == 6)
 				{
 					this.index = 7;
-					if (bool_)
+					if (up)
 					{
 						this.index = 5;
 					}
@@ -1182,7 +1182,7 @@ public class TitleScreen : MonoBehaviour
 					if (this.index == 4)
 					{
 						this.index = 3;
-						if (bool_1)
+						if (down)
 						{
 							this.index = 5;
 						}
@@ -1197,7 +1197,7 @@ public class TitleScreen : MonoBehaviour
 					if (this.index == 4)
 					{
 						this.index = 3;
-						if (bool_1)
+						if (down)
 						{
 							this.index = 5;
 						}
@@ -1210,11 +1210,11 @@ public class TitleScreen : MonoBehaviour
 				if (this.index == 3)
 				{
 					this.index = 4;
-					if (bool_)
+					if (up)
 					{
 						this.index = 2;
 					}
-					if (bool_1)
+					if (down)
 					{
 						// season1 records that this down press already moved focus from the hidden
 						// "<" (3) to ">" (4). Without it, the index 4 handler below would carry
@@ -1234,11 +1234,11 @@ public class TitleScreen : MonoBehaviour
 					{
 						if (this.index == 3 || this.index == 4)
 						{
-							if (bool_)
+							if (up)
 							{
 								this.index = 2;
 							}
-							if (bool_1)
+							if (down)
 							{
 								this.index = 5;
 							}
@@ -1248,47 +1248,47 @@ public class TitleScreen : MonoBehaviour
 			}
 			if (this.index == 6)
 			{
-				if (bool_1)
+				if (down)
 				{
 					this.index = 7;
 				}
-				if (bool_)
+				if (up)
 				{
 					this.index = 5;
 				}
-				if (bool_3)
+				if (left)
 				{
 					this.index = 5;
 				}
 			}
 			else if (this.index == 5)
 			{
-				if (bool_2)
+				if (right)
 				{
 					this.index = 6;
 				}
 			}
 			else if (this.index == 3)
 			{
-				if (bool_2)
+				if (right)
 				{
 					this.index = 4;
 				}
 			}
 			else if (this.index == 4)
 			{
-				if (bool_3)
+				if (left)
 				{
 					this.index = 3;
 				}
-				if (bool_)
+				if (up)
 				{
 					if (this.selectedSeason > 1)
 					{
 						this.index = 3;
 					}
 				}
-				if (bool_1)
+				if (down)
 				{
 					if (!this.season1)
 					{
@@ -1298,14 +1298,14 @@ public class TitleScreen : MonoBehaviour
 			}
 			else if (this.index == 7)
 			{
-				if (bool_3)
+				if (left)
 				{
 					this.index = 8;
 				}
 			}
 			else if (this.index == 8)
 			{
-				if (bool_2)
+				if (right)
 				{
 					this.index = 7;
 				}
