@@ -867,7 +867,6 @@ public class TitleScreen : MonoBehaviour
 		{
 			this.t = 0;
 		}
-		int int_ = 0;
 		// Only up and down change index here. Left and right just leave step set; each menu's
 		// map below uses it for sideways jumps and clears it once used, so one step makes at most
 		// one jump.
@@ -895,8 +894,7 @@ public class TitleScreen : MonoBehaviour
 		// Each state below clamps index to its own name array, then skips controls that are not
 		// drawn in the current sub-state and applies sideways links. indexString is what OnGUI
 		// focuses and what KeyboardSelection matches.
-		MenuState menuState_ = this.menuState;
-		if (menuState_ == MenuState.mainmenu)
+		if (this.menuState == MenuState.mainmenu)
 		{
 			if (this.index < 0)
 			{
@@ -937,7 +935,7 @@ public class TitleScreen : MonoBehaviour
 			}
 			this.indexString = this.mainMenuNames[this.index];
 		}
-		else if (menuState_ == MenuState.credits)
+		else if (this.menuState == MenuState.credits)
 		{
 			if (this.index < 0)
 			{
@@ -971,7 +969,7 @@ public class TitleScreen : MonoBehaviour
 			}
 			this.indexString = this.creditsNames[this.index];
 		}
-		else if (menuState_ == MenuState.options)
+		else if (this.menuState == MenuState.options)
 		{
 			if (this.index < 0)
 			{
@@ -1124,7 +1122,7 @@ public class TitleScreen : MonoBehaviour
 			}
 			this.indexString = this.optionsNames[this.index];
 		}
-		else if (menuState_ == MenuState.start)
+		else if (this.menuState == MenuState.start)
 		{
 			if (this.index < 0)
 			{
