@@ -269,14 +269,14 @@ public class TitleScreen : MonoBehaviour
 		if (PlayerPrefs.GetString("GalaxySeed") != string.Empty)
 		{
 			UnityEngine.GUI.SetNextControlName(this.mainMenuNames[0]);
-			string string_ = "–––  CONTINUE";
-			string string_1 = PlayerPrefs.GetString("Season", string.Empty);
-			if (string_1 != string.Empty)
+			string continueText = "–––  CONTINUE";
+			string season = PlayerPrefs.GetString("Season", string.Empty);
+			if (season != string.Empty)
 			{
-				string_ = RuntimeServices.op_Addition(string_, RuntimeServices.op_Addition(" SEASON ", string_1));
+				continueText = RuntimeServices.op_Addition(continueText, RuntimeServices.op_Addition(" SEASON ", season));
 			}
-			string_ = RuntimeServices.op_Addition(string_, "  –––");
-			if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(4 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonThick), string_) || this.KeyboardSelection(this.mainMenuNames[0]))
+			continueText = RuntimeServices.op_Addition(continueText, "  –––");
+			if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(4 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonThick), continueText) || this.KeyboardSelection(this.mainMenuNames[0]))
 			{
 				this.StartCoroutine(this.LoadLevel("NAVIGATION"));
 			}
@@ -333,8 +333,8 @@ public class TitleScreen : MonoBehaviour
 	
 	public virtual void CreditsWindowLeft()
 	{
-		string string_ = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("\n\na game by", "\nLUNA FORGE\n"), "\nLORENZO VALDI"), "\nMATTEO CORTI"), "\nGIANNI FERRO\n"), "\nV."), this.version);
-		UnityEngine.GUI.TextArea(new UnityEngine.Rect((float)10, (float)this.logoSpace, (float)this.buttonLength, (float)this.textThick), string_);
+		string creditsText = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("\n\na game by", "\nLUNA FORGE\n"), "\nLORENZO VALDI"), "\nMATTEO CORTI"), "\nGIANNI FERRO\n"), "\nV."), this.version);
+		UnityEngine.GUI.TextArea(new UnityEngine.Rect((float)10, (float)this.logoSpace, (float)this.buttonLength, (float)this.textThick), creditsText);
 		UnityEngine.GUI.SetNextControlName(this.creditsNames[1]);
 		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "VISIT LUNA FORGE WEBSITE") || this.KeyboardSelection(this.creditsNames[1]))
 		{
@@ -408,21 +408,21 @@ public class TitleScreen : MonoBehaviour
 	{
 		if (this.menuState == MenuState.options)
 		{
-			string string_ = string.Empty;
+			string fullScreenText = string.Empty;
 			if (UnityEngine.Screen.fullScreen)
 			{
 				this.fullScreen = true;
-				string_ = "FULL SCREEN ENABLED";
+				fullScreenText = "FULL SCREEN ENABLED";
 			}
 			else
 			{
 				this.fullScreen = false;
-				string_ = "FULL SCREEN OFF";
+				fullScreenText = "FULL SCREEN OFF";
 			}
 			UnityEngine.GUI.SetNextControlName(this.optionsNames[0]);
 			// This toggle starts from Screen.fullScreen rather than from a pref, so it follows
 			// changes made elsewhere, such as leaving full screen to open a link.
-			this.fullScreen = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)this.whiteSpace, (float)(4 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.fullScreen, string_);
+			this.fullScreen = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)this.whiteSpace, (float)(4 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.fullScreen, fullScreenText);
 			if (this.KeyboardSelection(this.optionsNames[0]))
 			{
 				this.fullScreen = !this.fullScreen;
@@ -435,19 +435,19 @@ public class TitleScreen : MonoBehaviour
 			{
 				UnityEngine.Screen.fullScreen = false;
 			}
-			string string_1 = string.Empty;
+			string vsyncText = string.Empty;
 			if (PlayerPrefs.GetInt("vsync", 0) == 0)
 			{
 				this.useVsync = false;
-				string_1 = "V-SYNC OFF";
+				vsyncText = "V-SYNC OFF";
 			}
 			else
 			{
 				this.useVsync = true;
-				string_1 = "V-SYNC ENABLED";
+				vsyncText = "V-SYNC ENABLED";
 			}
 			UnityEngine.GUI.SetNextControlName(this.optionsNames[1]);
-			this.useVsync = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)this.whiteSpace, (float)(6 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.useVsync, string_1);
+			this.useVsync = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)this.whiteSpace, (float)(6 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.useVsync, vsyncText);
 			if (this.KeyboardSelection(this.optionsNames[1]))
 			{
 				this.useVsync = !this.useVsync;
@@ -463,19 +463,19 @@ public class TitleScreen : MonoBehaviour
 				QualitySettings.vSyncCount = 0;
 				PlayerPrefs.SetInt("vsync", 0);
 			}
-			string string_2 = string.Empty;
+			string shadowsText = string.Empty;
 			if (PlayerPrefs.GetInt("shadows", 0) == 0)
 			{
 				this.useShadows = false;
-				string_2 = "SHADOWS OFF";
+				shadowsText = "SHADOWS OFF";
 			}
 			else
 			{
 				this.useShadows = true;
-				string_2 = "SHADOWS ENABLED";
+				shadowsText = "SHADOWS ENABLED";
 			}
 			UnityEngine.GUI.SetNextControlName(this.optionsNames[2]);
-			this.useShadows = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)this.whiteSpace, (float)(8 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.useShadows, string_2);
+			this.useShadows = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)this.whiteSpace, (float)(8 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.useShadows, shadowsText);
 			if (this.KeyboardSelection(this.optionsNames[2]))
 			{
 				this.useShadows = !this.useShadows;
@@ -626,7 +626,7 @@ public class TitleScreen : MonoBehaviour
 	{
 		if (this.showNewGameSettings)
 		{
-			string string_;
+			string seasonText;
 			UnityEngine.GUI.SetNextControlName(this.newGameNames[5]);
 			this.playWithFriends = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)this.whiteSpace, (float)(18 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.playWithFriends, "PRIVATE GAME");
 			// Switching to or from private by keyboard resets the season to 1, because private and
@@ -652,7 +652,7 @@ public class TitleScreen : MonoBehaviour
 				this.fromPlayWithFriends = false;
 				this.selectedSeason = 1;
 			}
-			string_ = RuntimeServices.op_Addition("Season ", this.selectedSeason.ToString());
+			seasonText = RuntimeServices.op_Addition("Season ", this.selectedSeason.ToString());
 			UnityEngine.GUI.SetNextControlName(this.newGameNames[2]);
 			this.useOnlineGalaxies = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)this.whiteSpace, (float)(12 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.useOnlineGalaxies, "USE ONLINE GALAXY MAPS");
 			if (this.KeyboardSelection(this.newGameNames[2]))
@@ -674,25 +674,25 @@ public class TitleScreen : MonoBehaviour
 				}
 				else if (this.selectedSeason == 1)
 				{
-					string_ = "First Season";
+					seasonText = "First Season";
 				}
 				else
 				{
-					string_ = "Latest*";
+					seasonText = "Latest*";
 					UnityEngine.GUI.Label(new UnityEngine.Rect((float)this.whiteSpace, (float)(12 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "* 'Latest' Season recommended for newcomers");
 				}
 				// seasonCompletion is zero-based, so season n reads entry n-1. The entry's last
 				// character is replaced by "%".
 				if (this.useOnlineGalaxies && !object.ReferenceEquals(GetAvailableSeasons.seasonCompletion, null))
 				{
-					string string_1 = GetAvailableSeasons.seasonCompletion[this.selectedSeason - 1];
-					string string_2 = RuntimeServices.op_Addition(RuntimeServices.op_Addition("\n", string_1.Substring(0, string_1.Length - 1)), "%");
-					string_ = RuntimeServices.op_Addition(string_, string_2);
+					string completion = GetAvailableSeasons.seasonCompletion[this.selectedSeason - 1];
+					string completionText = RuntimeServices.op_Addition(RuntimeServices.op_Addition("\n", completion.Substring(0, completion.Length - 1)), "%");
+					seasonText = RuntimeServices.op_Addition(seasonText, completionText);
 				}
 			}
 			else
 			{
-				string_ = RuntimeServices.op_Addition(RuntimeServices.op_Addition("Season ", this.selectedSeason.ToString()), "*");
+				seasonText = RuntimeServices.op_Addition(RuntimeServices.op_Addition("Season ", this.selectedSeason.ToString()), "*");
 				this.startText = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("If you choose to play with Online Galaxy Maps, the Star Systems will be named by you and your friends. ", "You will only be able to name stars while you are online. "), "Playing without Online Galaxy Maps will let you save names for Star Systems locally. "), "You can't switch to playing with or without Online Galaxy Maps once you start your game.");
 				UnityEngine.GUI.Label(new UnityEngine.Rect((float)this.whiteSpace, (float)(12 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "* Private seasons based on the custom galaxy seed");
 				// Private seasons run from 1 to 10.
@@ -713,7 +713,7 @@ public class TitleScreen : MonoBehaviour
 					this.selectedSeason--;
 				}
 			}
-			UnityEngine.GUI.Label(new UnityEngine.Rect((float)(this.whiteSpace + this.buttonHalfLength), (float)(14 * this.whiteSpace), (float)(4 * this.whiteSpace), (float)this.buttonSlim), string_);
+			UnityEngine.GUI.Label(new UnityEngine.Rect((float)(this.whiteSpace + this.buttonHalfLength), (float)(14 * this.whiteSpace), (float)(4 * this.whiteSpace), (float)this.buttonSlim), seasonText);
 		}
 		UnityEngine.GUI.SetNextControlName(this.newGameNames[0]);
 		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(4 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonThick), "START NEW GAME") || this.KeyboardSelection(this.newGameNames[0]))
@@ -721,10 +721,10 @@ public class TitleScreen : MonoBehaviour
 			// For public games the galaxy seed comes from the pref Season<n>, with "000022" as the
 			// fallback. Private games store the derived custom seed as six digits and save Season
 			// as "0".
-			string string_3 = PlayerPrefs.GetString(RuntimeServices.op_Addition("Season", this.selectedSeason.ToString()), "000022");
+			string galaxySeed = PlayerPrefs.GetString(RuntimeServices.op_Addition("Season", this.selectedSeason.ToString()), "000022");
 			if (!this.playWithFriends)
 			{
-				PlayerPrefs.SetString("GalaxySeed", string_3);
+				PlayerPrefs.SetString("GalaxySeed", galaxySeed);
 				PlayerPrefs.SetString("Season", this.selectedSeason.ToString());
 			}
 			else
@@ -804,14 +804,14 @@ public class TitleScreen : MonoBehaviour
 		}
 		if (this.playWithFriends)
 		{
-			string string_ = this.selectedSeason.ToString("0");
+			string season = this.selectedSeason.ToString("0");
 			// The private seed is built as "9", then four digits taken from the hash of the typed
 			// seed text, then the last digit of the season. For example, a hash whose absolute
 			// value formats as "1234567" gives Substring(2,4) = "3456", and season 3 then makes
 			// "934563". The "000000" format pads short hashes so Substring(2,4) always has six
 			// characters to read. The seed is rebuilt every frame while private is on, so it
 			// always matches the current text and season.
-			this.customSeed = UnityBuiltins.parseInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition("9", Mathf.Abs(this.seedString.GetHashCode()).ToString("000000").Substring(2, 4)), string_.Substring(string_.Length - 1, 1)));
+			this.customSeed = UnityBuiltins.parseInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition("9", Mathf.Abs(this.seedString.GetHashCode()).ToString("000000").Substring(2, 4)), season.Substring(season.Length - 1, 1)));
 		}
 		if (this.menuState == MenuState.credits)
 		{
@@ -1338,24 +1338,24 @@ public class TitleScreen : MonoBehaviour
 	/// </summary>
 	public virtual bool KeyboardSelection(string mName)
 	{
-		int int_;
+		int selected;
 		if (this.indexString == mName)
 		{
 			if (this.action)
 			{
 				this.action = false;
-				int_ = 1;
+				selected = 1;
 			}
 			else
 			{
-				int_ = 0;
+				selected = 0;
 			}
 		}
 		else
 		{
-			int_ = 0;
+			selected = 0;
 		}
-		return int_ != 0;
+		return selected != 0;
 	}
 	
 	public virtual void Main()
