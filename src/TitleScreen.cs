@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Runtime.CompilerServices;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityScript.Lang;
 using Array = System.Array;
 
@@ -203,7 +202,7 @@ public class TitleScreen : MonoBehaviour
 			UnityEngine.GUI.Window(1, this.rightWindowRect, delegate
 			{
 				this.MenuWindowRight();
-			}, RuntimeServices.op_Addition("MAIN MENU", this.message));
+			}, "MAIN MENU" + this.message);
 			break;
 		case MenuState.credits:
 			UnityEngine.GUI.Window(0, this.leftWindowRect, delegate
@@ -233,7 +232,7 @@ public class TitleScreen : MonoBehaviour
 			UnityEngine.GUI.Window(1, this.rightWindowRect, delegate
 			{
 				this.NewGameWindowRight();
-			}, RuntimeServices.op_Addition("MIRRORMOON EP SEASON ", this.selectedSeason));
+			}, "MIRRORMOON EP SEASON " + this.selectedSeason);
 			break;
 		}
 		// Focus is set again after all controls have been named, so keyboard focus follows
@@ -273,9 +272,9 @@ public class TitleScreen : MonoBehaviour
 			string season = PlayerPrefs.GetString("Season", string.Empty);
 			if (season != string.Empty)
 			{
-				continueText = RuntimeServices.op_Addition(continueText, RuntimeServices.op_Addition(" SEASON ", season));
+				continueText = continueText + " SEASON " + season;
 			}
-			continueText = RuntimeServices.op_Addition(continueText, "  –––");
+			continueText = continueText + "  –––";
 			if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(4 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonThick), continueText) || this.KeyboardSelection(this.mainMenuNames[0]))
 			{
 				this.StartCoroutine(this.LoadLevel("NAVIGATION"));
@@ -306,7 +305,7 @@ public class TitleScreen : MonoBehaviour
 		{
 			// This text is set only on entering options; the left window then shows it for as long
 			// as options stay open.
-			this.genericText = RuntimeServices.op_Addition("If you are playing Offline, with Online Galaxy Maps deactivated, the game will only save Star Systems' names locally. ", "Local Star Systems names will be deleted if you delete saved states.");
+			this.genericText = "If you are playing Offline, with Online Galaxy Maps deactivated, the game will only save Star Systems' names locally. " + "Local Star Systems names will be deleted if you delete saved states.";
 			this.menuState = MenuState.options;
 			if (this.keyboardControls)
 			{
@@ -333,7 +332,7 @@ public class TitleScreen : MonoBehaviour
 	
 	public virtual void CreditsWindowLeft()
 	{
-		string creditsText = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("\n\na game by", "\nLUNA FORGE\n"), "\nLORENZO VALDI"), "\nMATTEO CORTI"), "\nGIANNI FERRO\n"), "\nV."), this.version);
+		string creditsText = "\n\na game by" + "\nLUNA FORGE\n" + "\nLORENZO VALDI" + "\nMATTEO CORTI" + "\nGIANNI FERRO\n" + "\nV." + this.version;
 		UnityEngine.GUI.TextArea(new UnityEngine.Rect((float)10, (float)this.logoSpace, (float)this.buttonLength, (float)this.textThick), creditsText);
 		UnityEngine.GUI.SetNextControlName(this.creditsNames[1]);
 		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "VISIT LUNA FORGE WEBSITE") || this.KeyboardSelection(this.creditsNames[1]))
@@ -605,7 +604,7 @@ public class TitleScreen : MonoBehaviour
 		// NewGameWindowRight writes startText, and this window shows it on the next pass.
 		if (!this.showNewGameSettings)
 		{
-			this.startText = RuntimeServices.op_Addition("During the game, Star Systems will be named by you and players from all over the World. ", "You will only be able to name stars while you are online.");
+			this.startText = "During the game, Star Systems will be named by you and players from all over the World. " + "You will only be able to name stars while you are online.";
 		}
 		UnityEngine.GUI.TextArea(new UnityEngine.Rect((float)this.whiteSpace, (float)(this.logoSpace + this.whiteSpace), (float)this.buttonLength, (float)this.textThick), this.startText);
 		UnityEngine.GUI.SetNextControlName(this.newGameNames[8]);
@@ -652,7 +651,7 @@ public class TitleScreen : MonoBehaviour
 				this.fromPlayWithFriends = false;
 				this.selectedSeason = 1;
 			}
-			seasonText = RuntimeServices.op_Addition("Season ", this.selectedSeason.ToString());
+			seasonText = "Season " + this.selectedSeason.ToString();
 			UnityEngine.GUI.SetNextControlName(this.newGameNames[2]);
 			this.useOnlineGalaxies = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)this.whiteSpace, (float)(12 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.useOnlineGalaxies, "USE ONLINE GALAXY MAPS");
 			if (this.KeyboardSelection(this.newGameNames[2]))
@@ -661,10 +660,10 @@ public class TitleScreen : MonoBehaviour
 			}
 			if (!this.playWithFriends)
 			{
-				this.startText = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("If you choose to play with Online Galaxy Maps, the Star Systems will be named by you and players from all over the World. ", "You will only be able to name stars while you are online. "), "Playing without Online Galaxy Maps will let you save names for Star Systems locally. "), "You can't switch to playing with or without Online Galaxy Maps once you start your game.");
+				this.startText = "If you choose to play with Online Galaxy Maps, the Star Systems will be named by you and players from all over the World. " + "You will only be able to name stars while you are online. " + "Playing without Online Galaxy Maps will let you save names for Star Systems locally. " + "You can't switch to playing with or without Online Galaxy Maps once you start your game.";
 				// A next public season exists when the pref Season<n+1> holds a value. The last
 				// available season is labelled "Latest*", and season 1 alone is "First Season".
-				if (PlayerPrefs.GetString(RuntimeServices.op_Addition("Season", (this.selectedSeason + 1).ToString())) != string.Empty)
+				if (PlayerPrefs.GetString("Season" + (this.selectedSeason + 1).ToString()) != string.Empty)
 				{
 					UnityEngine.GUI.SetNextControlName(this.newGameNames[4]);
 					if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)(5 * this.whiteSpace + this.buttonHalfLength), (float)(14 * this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), ">") || this.KeyboardSelection(this.newGameNames[4]))
@@ -686,14 +685,14 @@ public class TitleScreen : MonoBehaviour
 				if (this.useOnlineGalaxies && !object.ReferenceEquals(GetAvailableSeasons.seasonCompletion, null))
 				{
 					string completion = GetAvailableSeasons.seasonCompletion[this.selectedSeason - 1];
-					string completionText = RuntimeServices.op_Addition(RuntimeServices.op_Addition("\n", completion.Substring(0, completion.Length - 1)), "%");
-					seasonText = RuntimeServices.op_Addition(seasonText, completionText);
+					string completionText = "\n" + completion.Substring(0, completion.Length - 1) + "%";
+					seasonText = seasonText + completionText;
 				}
 			}
 			else
 			{
-				seasonText = RuntimeServices.op_Addition(RuntimeServices.op_Addition("Season ", this.selectedSeason.ToString()), "*");
-				this.startText = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("If you choose to play with Online Galaxy Maps, the Star Systems will be named by you and your friends. ", "You will only be able to name stars while you are online. "), "Playing without Online Galaxy Maps will let you save names for Star Systems locally. "), "You can't switch to playing with or without Online Galaxy Maps once you start your game.");
+				seasonText = "Season " + this.selectedSeason.ToString() + "*";
+				this.startText = "If you choose to play with Online Galaxy Maps, the Star Systems will be named by you and your friends. " + "You will only be able to name stars while you are online. " + "Playing without Online Galaxy Maps will let you save names for Star Systems locally. " + "You can't switch to playing with or without Online Galaxy Maps once you start your game.";
 				UnityEngine.GUI.Label(new UnityEngine.Rect((float)this.whiteSpace, (float)(12 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "* Private seasons based on the custom galaxy seed");
 				// Private seasons run from 1 to 10.
 				if (this.selectedSeason < 10)
@@ -721,7 +720,7 @@ public class TitleScreen : MonoBehaviour
 			// For public games the galaxy seed comes from the pref Season<n>, with "000022" as the
 			// fallback. Private games store the derived custom seed as six digits and save Season
 			// as "0".
-			string galaxySeed = PlayerPrefs.GetString(RuntimeServices.op_Addition("Season", this.selectedSeason.ToString()), "000022");
+			string galaxySeed = PlayerPrefs.GetString("Season" + this.selectedSeason.ToString(), "000022");
 			if (!this.playWithFriends)
 			{
 				PlayerPrefs.SetString("GalaxySeed", galaxySeed);
@@ -811,7 +810,7 @@ public class TitleScreen : MonoBehaviour
 			// "934563". The "000000" format pads short hashes so Substring(2,4) always has six
 			// characters to read. The seed is rebuilt every frame while private is on, so it
 			// always matches the current text and season.
-			this.customSeed = UnityBuiltins.parseInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition("9", Mathf.Abs(this.seedString.GetHashCode()).ToString("000000").Substring(2, 4)), season.Substring(season.Length - 1, 1)));
+			this.customSeed = UnityBuiltins.parseInt("9" + Mathf.Abs(this.seedString.GetHashCode()).ToString("000000").Substring(2, 4) + season.Substring(season.Length - 1, 1));
 		}
 		if (this.menuState == MenuState.credits)
 		{
@@ -1175,7 +1174,7 @@ public class TitleScreen : MonoBehaviour
 			// A public ">" (4) is drawn only when a pref for the next season is set.
 			if (!this.playWithFriends)
 			{
-				if (PlayerPrefs.GetString(RuntimeServices.op_Addition("Season", (this.selectedSeason + 1).ToString())) == string.Empty)
+				if (PlayerPrefs.GetString("Season" + (this.selectedSeason + 1).ToString()) == string.Empty)
 				{
 					if (this.index == 4)
 					{
@@ -1228,7 +1227,7 @@ public class TitleScreen : MonoBehaviour
 			{
 				if (this.selectedSeason < 2)
 				{
-					if (PlayerPrefs.GetString(RuntimeServices.op_Addition("Season", (this.selectedSeason + 1).ToString())) == string.Empty)
+					if (PlayerPrefs.GetString("Season" + (this.selectedSeason + 1).ToString()) == string.Empty)
 					{
 						if (this.index == 3 || this.index == 4)
 						{
