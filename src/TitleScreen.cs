@@ -3,7 +3,6 @@ using System;
 using System.Runtime.CompilerServices;
 using System.Collections;
 using UnityScript.Lang;
-using Array = System.Array;
 
 [Serializable]
 public class TitleScreen : MonoBehaviour
@@ -901,7 +900,7 @@ public class TitleScreen : MonoBehaviour
 			}
 			if (this.index > this.mainMenuNames.Length - 1)
 			{
-				this.index = ((Array)this.mainMenuNames).Length - 1;
+				this.index = this.mainMenuNames.Length - 1;
 			}
 			// Continue is drawn only when a GalaxySeed is saved, so focus moves on to New Game.
 			if (PlayerPrefs.GetString("GalaxySeed") == string.Empty && this.index == 0)
@@ -942,7 +941,7 @@ public class TitleScreen : MonoBehaviour
 			}
 			if (this.index > this.creditsNames.Length - 1)
 			{
-				this.index = ((Array)this.creditsNames).Length - 1;
+				this.index = this.creditsNames.Length - 1;
 			}
 			if (this.index == 0)
 			{
@@ -976,7 +975,7 @@ public class TitleScreen : MonoBehaviour
 			}
 			if (this.index > this.optionsNames.Length - 1)
 			{
-				this.index = ((Array)this.optionsNames).Length - 1;
+				this.index = this.optionsNames.Length - 1;
 			}
 			// While deletion is being confirmed, the delete button (6) is replaced by DELETE (7)
 			// and NO! (8). Focus on 6 is sent to 7, or to the sensitivity slider (3) when moving
@@ -1129,7 +1128,7 @@ public class TitleScreen : MonoBehaviour
 			}
 			if (this.index > this.newGameNames.Length - 1)
 			{
-				this.index = ((Array)this.newGameNames).Length - 1;
+				this.index = this.newGameNames.Length - 1;
 			}
 			// With settings shown, NEW GAME SETTINGS (1) is only a label, so focus skips it.
 			if (this.showNewGameSettings)
