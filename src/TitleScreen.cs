@@ -10,8 +10,8 @@ public class TitleScreen : MonoBehaviour
 	public string version;
 	private int sWidth;
 	private int sHeight;
-	private UnityEngine.Rect leftWindowRect;
-	private UnityEngine.Rect rightWindowRect;
+	private Rect leftWindowRect;
+	private Rect rightWindowRect;
 	private int logoSpace;
 	private int textThick;
 	private int buttonThick;
@@ -19,7 +19,7 @@ public class TitleScreen : MonoBehaviour
 	private int buttonLength;
 	private int whiteSpace;
 	private int buttonHalfLength;
-	public UnityEngine.GUISkin VHSGUISkin;
+	public GUISkin VHSGUISkin;
 	public MenuState menuState;
 	public string genericText;
 	public string startText;
@@ -29,7 +29,7 @@ public class TitleScreen : MonoBehaviour
 	public float cursorSensitivity;
 	public float soundLevel;
 	public float musicLevel;
-	public UnityEngine.AudioSource musicAS;
+	public AudioSource musicAS;
 	private float baseMusicVolume;
 	public bool fullScreen;
 	public bool useVsync;
@@ -42,14 +42,14 @@ public class TitleScreen : MonoBehaviour
 	private bool visitingLink;
 	private int deleting;
 	public bool useOnlineGalaxies;
-	public UnityEngine.Texture2D lineTexture;
-	public UnityEngine.Texture2D logo;
+	public Texture2D lineTexture;
+	public Texture2D logo;
 	private bool showNewGameSettings;
 	private string[] mainMenuNames;
 	private string[] newGameNames;
 	private string[] optionsNames;
 	private string[] creditsNames;
-	public UnityEngine.Vector2 scrollPosition;
+	public Vector2 scrollPosition;
 	public bool keyboardControls;
 	private float t;
 	public int index;
@@ -66,8 +66,8 @@ public class TitleScreen : MonoBehaviour
 	public TitleScreen()
 	{
 		this.version = "1.1";
-		this.leftWindowRect = new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 320), (float)(UnityEngine.Screen.height / 2 - 240), (float)320, (float)480);
-		this.rightWindowRect = new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2), (float)(UnityEngine.Screen.height / 2 - 240), (float)320, (float)480);
+		this.leftWindowRect = new Rect((float)(Screen.width / 2 - 320), (float)(Screen.height / 2 - 240), (float)320, (float)480);
+		this.rightWindowRect = new Rect((float)(Screen.width / 2), (float)(Screen.height / 2 - 240), (float)320, (float)480);
 		this.logoSpace = 200;
 		this.textThick = 180;
 		this.buttonThick = 80;
@@ -124,7 +124,7 @@ public class TitleScreen : MonoBehaviour
 			"3_0_back",
 			"3_1_website"
 		};
-		this.scrollPosition = UnityEngine.Vector2.zero;
+		this.scrollPosition = Vector2.zero;
 		this.indexString = string.Empty;
 	}
 	
@@ -169,20 +169,20 @@ public class TitleScreen : MonoBehaviour
 		this.menuState = MenuState.mainmenu;
 		this.index = 0;
 		this.indexString = this.mainMenuNames[0];
-		UnityEngine.GUI.FocusControl(this.mainMenuNames[0]);
+		GUI.FocusControl(this.mainMenuNames[0]);
 	}
 	
 	public virtual void OnGUI()
 	{
 		// These rects are recomputed every pass so the two 320x480 windows stay centred after a
 		// resolution change.
-		this.leftWindowRect = new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 320), (float)(UnityEngine.Screen.height / 2 - 240), (float)320, (float)480);
-		this.rightWindowRect = new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2), (float)(UnityEngine.Screen.height / 2 - 240), (float)320, (float)480);
-		UnityEngine.GUI.depth = 1;
-		UnityEngine.GUI.skin = this.VHSGUISkin;
-		UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 295 + this.whiteSpace), (float)(UnityEngine.Screen.height / 2 - 250), (float)260, (float)260), this.logo, UnityEngine.ScaleMode.ScaleToFit);
-		UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 + this.whiteSpace), (float)(UnityEngine.Screen.height / 2 - 200), (float)280, (float)20), this.lineTexture);
-		UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 300), (float)(UnityEngine.Screen.height / 2 + 140), (float)600, (float)20), this.lineTexture);
+		this.leftWindowRect = new Rect((float)(Screen.width / 2 - 320), (float)(Screen.height / 2 - 240), (float)320, (float)480);
+		this.rightWindowRect = new Rect((float)(Screen.width / 2), (float)(Screen.height / 2 - 240), (float)320, (float)480);
+		GUI.depth = 1;
+		GUI.skin = this.VHSGUISkin;
+		GUI.DrawTexture(new Rect((float)(Screen.width / 2 - 295 + this.whiteSpace), (float)(Screen.height / 2 - 250), (float)260, (float)260), this.logo, ScaleMode.ScaleToFit);
+		GUI.DrawTexture(new Rect((float)(Screen.width / 2 + this.whiteSpace), (float)(Screen.height / 2 - 200), (float)280, (float)20), this.lineTexture);
+		GUI.DrawTexture(new Rect((float)(Screen.width / 2 - 300), (float)(Screen.height / 2 + 140), (float)600, (float)20), this.lineTexture);
 		switch (this.menuState)
 		{
 		case MenuState.mainmenu:
@@ -192,43 +192,43 @@ public class TitleScreen : MonoBehaviour
 			this.deleting = 0;
 			this.playWithFriends = false;
 			this.showNewGameSettings = false;
-			this.scrollPosition = UnityEngine.Vector2.zero;
+			this.scrollPosition = Vector2.zero;
 			// Every state reuses window IDs 0 and 1, and only one state is drawn per pass.
-			UnityEngine.GUI.Window(0, this.leftWindowRect, delegate
+			GUI.Window(0, this.leftWindowRect, delegate
 			{
 				this.MenuWindowLeft();
 			}, string.Empty);
-			UnityEngine.GUI.Window(1, this.rightWindowRect, delegate
+			GUI.Window(1, this.rightWindowRect, delegate
 			{
 				this.MenuWindowRight();
 			}, "MAIN MENU" + this.message);
 			break;
 		case MenuState.credits:
-			UnityEngine.GUI.Window(0, this.leftWindowRect, delegate
+			GUI.Window(0, this.leftWindowRect, delegate
 			{
 				this.CreditsWindowLeft();
 			}, string.Empty);
-			UnityEngine.GUI.Window(1, this.rightWindowRect, delegate
+			GUI.Window(1, this.rightWindowRect, delegate
 			{
 				this.CreditsWindowRight();
 			}, "CREDITS");
 			break;
 		case MenuState.options:
-			UnityEngine.GUI.Window(0, this.leftWindowRect, delegate
+			GUI.Window(0, this.leftWindowRect, delegate
 			{
 				this.OptionsWindowLeft();
 			}, string.Empty);
-			UnityEngine.GUI.Window(1, this.rightWindowRect, delegate
+			GUI.Window(1, this.rightWindowRect, delegate
 			{
 				this.OptionsWindowRight();
 			}, "OPTIONS");
 			break;
 		case MenuState.start:
-			UnityEngine.GUI.Window(0, this.leftWindowRect, delegate
+			GUI.Window(0, this.leftWindowRect, delegate
 			{
 				this.NewGameWindowLeft();
 			}, string.Empty);
-			UnityEngine.GUI.Window(1, this.rightWindowRect, delegate
+			GUI.Window(1, this.rightWindowRect, delegate
 			{
 				this.NewGameWindowRight();
 			}, "MIRRORMOON EP SEASON " + this.selectedSeason);
@@ -238,26 +238,26 @@ public class TitleScreen : MonoBehaviour
 		// indexString.
 		if (this.keyboardControls)
 		{
-			UnityEngine.GUI.FocusControl(this.indexString);
+			GUI.FocusControl(this.indexString);
 		}
 	}
 	
 	public virtual void MenuWindowLeft()
 	{
-		UnityEngine.GUI.TextArea(new UnityEngine.Rect((float)this.whiteSpace, (float)(this.logoSpace + this.whiteSpace), (float)this.buttonLength, (float)this.textThick), this.genericText);
-		UnityEngine.GUI.SetNextControlName(this.mainMenuNames[5]);
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "SEE MORE NEWS IN YOUR BROWSER") || this.KeyboardSelection(this.mainMenuNames[5]))
+		GUI.TextArea(new Rect((float)this.whiteSpace, (float)(this.logoSpace + this.whiteSpace), (float)this.buttonLength, (float)this.textThick), this.genericText);
+		GUI.SetNextControlName(this.mainMenuNames[5]);
+		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "SEE MORE NEWS IN YOUR BROWSER") || this.KeyboardSelection(this.mainMenuNames[5]))
 		{
 			// Full screen is left before the browser opens so the browser can be seen. The
 			// resolution is kept so Update can restore it.
-			if (UnityEngine.Screen.fullScreen)
+			if (Screen.fullScreen)
 			{
 				this.visitingLink = true;
-				this.sWidth = UnityEngine.Screen.width;
-				this.sHeight = UnityEngine.Screen.height;
-				UnityEngine.Screen.fullScreen = false;
+				this.sWidth = Screen.width;
+				this.sHeight = Screen.height;
+				Screen.fullScreen = false;
 			}
-			UnityEngine.Application.OpenURL(this.getGlobalUrl.notificationLink);
+			Application.OpenURL(this.getGlobalUrl.notificationLink);
 		}
 	}
 	
@@ -266,7 +266,7 @@ public class TitleScreen : MonoBehaviour
 		// Continue appears only after a game has been started and its GalaxySeed saved.
 		if (PlayerPrefs.GetString("GalaxySeed") != string.Empty)
 		{
-			UnityEngine.GUI.SetNextControlName(this.mainMenuNames[0]);
+			GUI.SetNextControlName(this.mainMenuNames[0]);
 			string continueText = "–––  CONTINUE";
 			string season = PlayerPrefs.GetString("Season", string.Empty);
 			if (season != string.Empty)
@@ -274,17 +274,17 @@ public class TitleScreen : MonoBehaviour
 				continueText = continueText + " SEASON " + season;
 			}
 			continueText = continueText + "  –––";
-			if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(4 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonThick), continueText) || this.KeyboardSelection(this.mainMenuNames[0]))
+			if (GUI.Button(new Rect((float)this.whiteSpace, (float)(4 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonThick), continueText) || this.KeyboardSelection(this.mainMenuNames[0]))
 			{
 				this.StartCoroutine(this.LoadLevel("NAVIGATION"));
 			}
 		}
 		else
 		{
-			UnityEngine.GUI.Label(new UnityEngine.Rect((float)this.whiteSpace, (float)(4 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonThick), "WELCOME TO MIRRORMOON EP");
+			GUI.Label(new Rect((float)this.whiteSpace, (float)(4 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonThick), "WELCOME TO MIRRORMOON EP");
 		}
-		UnityEngine.GUI.SetNextControlName(this.mainMenuNames[1]);
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(5 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonThick), "NEW GAME") || this.KeyboardSelection(this.mainMenuNames[1]))
+		GUI.SetNextControlName(this.mainMenuNames[1]);
+		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(5 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonThick), "NEW GAME") || this.KeyboardSelection(this.mainMenuNames[1]))
 		{
 			// New Game refreshes the notification and the season list, then starts from
 			// availableSeasonsNumber, which begins at 1.
@@ -295,12 +295,12 @@ public class TitleScreen : MonoBehaviour
 			this.menuState = MenuState.start;
 			if (this.keyboardControls)
 			{
-				UnityEngine.GUI.FocusControl(this.newGameNames[0]);
+				GUI.FocusControl(this.newGameNames[0]);
 				this.index = 0;
 			}
 		}
-		UnityEngine.GUI.SetNextControlName(this.mainMenuNames[2]);
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(6 * this.whiteSpace + 2 * this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "OPTIONS") || this.KeyboardSelection(this.mainMenuNames[2]))
+		GUI.SetNextControlName(this.mainMenuNames[2]);
+		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(6 * this.whiteSpace + 2 * this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "OPTIONS") || this.KeyboardSelection(this.mainMenuNames[2]))
 		{
 			// This text is set only on entering options; the left window then shows it for as long
 			// as options stay open.
@@ -308,42 +308,42 @@ public class TitleScreen : MonoBehaviour
 			this.menuState = MenuState.options;
 			if (this.keyboardControls)
 			{
-				UnityEngine.GUI.FocusControl(this.optionsNames[0]);
+				GUI.FocusControl(this.optionsNames[0]);
 				this.index = 0;
 			}
 		}
-		UnityEngine.GUI.SetNextControlName(this.mainMenuNames[3]);
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(7 * this.whiteSpace + 2 * this.buttonThick + this.buttonSlim), (float)this.buttonLength, (float)this.buttonSlim), "CREDITS") || this.KeyboardSelection(this.mainMenuNames[3]))
+		GUI.SetNextControlName(this.mainMenuNames[3]);
+		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(7 * this.whiteSpace + 2 * this.buttonThick + this.buttonSlim), (float)this.buttonLength, (float)this.buttonSlim), "CREDITS") || this.KeyboardSelection(this.mainMenuNames[3]))
 		{
 			this.menuState = MenuState.credits;
 			if (this.keyboardControls)
 			{
-				UnityEngine.GUI.FocusControl(this.creditsNames[0]);
+				GUI.FocusControl(this.creditsNames[0]);
 				this.index = 0;
 			}
 		}
-		UnityEngine.GUI.SetNextControlName(this.mainMenuNames[4]);
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "QUIT") || this.KeyboardSelection(this.mainMenuNames[4]))
+		GUI.SetNextControlName(this.mainMenuNames[4]);
+		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "QUIT") || this.KeyboardSelection(this.mainMenuNames[4]))
 		{
-			UnityEngine.Application.Quit();
+			Application.Quit();
 		}
 	}
 	
 	public virtual void CreditsWindowLeft()
 	{
 		string creditsText = "\n\na game by" + "\nLUNA FORGE\n" + "\nLORENZO VALDI" + "\nMATTEO CORTI" + "\nGIANNI FERRO\n" + "\nV." + this.version;
-		UnityEngine.GUI.TextArea(new UnityEngine.Rect((float)10, (float)this.logoSpace, (float)this.buttonLength, (float)this.textThick), creditsText);
-		UnityEngine.GUI.SetNextControlName(this.creditsNames[1]);
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "VISIT LUNA FORGE WEBSITE") || this.KeyboardSelection(this.creditsNames[1]))
+		GUI.TextArea(new Rect((float)10, (float)this.logoSpace, (float)this.buttonLength, (float)this.textThick), creditsText);
+		GUI.SetNextControlName(this.creditsNames[1]);
+		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "VISIT LUNA FORGE WEBSITE") || this.KeyboardSelection(this.creditsNames[1]))
 		{
-			if (UnityEngine.Screen.fullScreen)
+			if (Screen.fullScreen)
 			{
 				this.visitingLink = true;
-				this.sWidth = UnityEngine.Screen.width;
-				this.sHeight = UnityEngine.Screen.height;
-				UnityEngine.Screen.fullScreen = false;
+				this.sWidth = Screen.width;
+				this.sHeight = Screen.height;
+				Screen.fullScreen = false;
 			}
-			UnityEngine.Application.OpenURL("http://www.studio-site.example/");
+			Application.OpenURL("http://www.studio-site.example/");
 		}
 	}
 	
@@ -367,17 +367,17 @@ public class TitleScreen : MonoBehaviour
 				+ "\n\nMOLENGO font by   " + "\n ÉMILE DURAND "
 				+ "\n\nExtra sounds by   " + "\n HOWARD J. MERRICK, QTX, RUUD VAN LEER, MISTRAL K  " + "\n SONORO, VELMORN, GARY PIKE, TOMRAKE  "
 				+ "\n\n © 2013 Luna Forge  " + "\n\nThank you for playing!   ";
-			this.scrollPosition = UnityEngine.GUI.BeginScrollView(new UnityEngine.Rect((float)20, (float)60, (float)280, (float)340), this.scrollPosition, new UnityEngine.Rect((float)0, (float)0, (float)260, (float)2300));
-			UnityEngine.GUI.Label(new UnityEngine.Rect((float)0, (float)0, (float)260, (float)2300), this.genericText);
-			UnityEngine.GUI.EndScrollView();
+			this.scrollPosition = GUI.BeginScrollView(new Rect((float)20, (float)60, (float)280, (float)340), this.scrollPosition, new Rect((float)0, (float)0, (float)260, (float)2300));
+			GUI.Label(new Rect((float)0, (float)0, (float)260, (float)2300), this.genericText);
+			GUI.EndScrollView();
 		}
-		UnityEngine.GUI.SetNextControlName(this.creditsNames[0]);
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "BACK") || this.KeyboardSelection(this.creditsNames[0]) || this.back)
+		GUI.SetNextControlName(this.creditsNames[0]);
+		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "BACK") || this.KeyboardSelection(this.creditsNames[0]) || this.back)
 		{
 			this.menuState = MenuState.mainmenu;
 			if (this.keyboardControls)
 			{
-				UnityEngine.GUI.FocusControl(this.mainMenuNames[0]);
+				GUI.FocusControl(this.mainMenuNames[0]);
 				this.index = 0;
 			}
 		}
@@ -385,11 +385,11 @@ public class TitleScreen : MonoBehaviour
 	
 	public virtual void OptionsWindowLeft()
 	{
-		UnityEngine.GUI.TextArea(new UnityEngine.Rect((float)this.whiteSpace, (float)(this.logoSpace + this.whiteSpace), (float)this.buttonLength, (float)this.textThick), this.genericText);
-		UnityEngine.GUI.SetNextControlName(this.optionsNames[10]);
+		GUI.TextArea(new Rect((float)this.whiteSpace, (float)(this.logoSpace + this.whiteSpace), (float)this.buttonLength, (float)this.textThick), this.genericText);
+		GUI.SetNextControlName(this.optionsNames[10]);
 		// The controls pick up these defaults on the next pass because each one reads its pref
 		// first.
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "RESET DEFAULT SETTINGS") || this.KeyboardSelection(this.optionsNames[10]))
+		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "RESET DEFAULT SETTINGS") || this.KeyboardSelection(this.optionsNames[10]))
 		{
 			PlayerPrefs.SetInt("shadows", 0);
 			PlayerPrefs.SetInt("vsync", 0);
@@ -407,7 +407,7 @@ public class TitleScreen : MonoBehaviour
 		if (this.menuState == MenuState.options)
 		{
 			string fullScreenText = string.Empty;
-			if (UnityEngine.Screen.fullScreen)
+			if (Screen.fullScreen)
 			{
 				this.fullScreen = true;
 				fullScreenText = "FULL SCREEN ENABLED";
@@ -417,21 +417,21 @@ public class TitleScreen : MonoBehaviour
 				this.fullScreen = false;
 				fullScreenText = "FULL SCREEN OFF";
 			}
-			UnityEngine.GUI.SetNextControlName(this.optionsNames[0]);
+			GUI.SetNextControlName(this.optionsNames[0]);
 			// This toggle starts from Screen.fullScreen rather than from a pref, so it follows
 			// changes made elsewhere, such as leaving full screen to open a link.
-			this.fullScreen = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)this.whiteSpace, (float)(4 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.fullScreen, fullScreenText);
+			this.fullScreen = GUI.Toggle(new Rect((float)this.whiteSpace, (float)(4 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.fullScreen, fullScreenText);
 			if (this.KeyboardSelection(this.optionsNames[0]))
 			{
 				this.fullScreen = !this.fullScreen;
 			}
 			if (this.fullScreen)
 			{
-				UnityEngine.Screen.fullScreen = true;
+				Screen.fullScreen = true;
 			}
 			else
 			{
-				UnityEngine.Screen.fullScreen = false;
+				Screen.fullScreen = false;
 			}
 			string vsyncText = string.Empty;
 			if (PlayerPrefs.GetInt("vsync", 0) == 0)
@@ -444,8 +444,8 @@ public class TitleScreen : MonoBehaviour
 				this.useVsync = true;
 				vsyncText = "V-SYNC ENABLED";
 			}
-			UnityEngine.GUI.SetNextControlName(this.optionsNames[1]);
-			this.useVsync = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)this.whiteSpace, (float)(6 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.useVsync, vsyncText);
+			GUI.SetNextControlName(this.optionsNames[1]);
+			this.useVsync = GUI.Toggle(new Rect((float)this.whiteSpace, (float)(6 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.useVsync, vsyncText);
 			if (this.KeyboardSelection(this.optionsNames[1]))
 			{
 				this.useVsync = !this.useVsync;
@@ -472,20 +472,20 @@ public class TitleScreen : MonoBehaviour
 				this.useShadows = true;
 				shadowsText = "SHADOWS ENABLED";
 			}
-			UnityEngine.GUI.SetNextControlName(this.optionsNames[2]);
-			this.useShadows = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)this.whiteSpace, (float)(8 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.useShadows, shadowsText);
+			GUI.SetNextControlName(this.optionsNames[2]);
+			this.useShadows = GUI.Toggle(new Rect((float)this.whiteSpace, (float)(8 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.useShadows, shadowsText);
 			if (this.KeyboardSelection(this.optionsNames[2]))
 			{
 				this.useShadows = !this.useShadows;
 				this.index = 2;
 			}
 			if (this.useShadows) PlayerPrefs.SetInt("shadows", 1); else PlayerPrefs.SetInt("shadows", 0);
-			UnityEngine.GUI.Label(new UnityEngine.Rect((float)this.whiteSpace, (float)(10 * this.whiteSpace), (float)80, (float)this.buttonSlim), "CURSOR SENSITIVITY");
+			GUI.Label(new Rect((float)this.whiteSpace, (float)(10 * this.whiteSpace), (float)80, (float)this.buttonSlim), "CURSOR SENSITIVITY");
 			// Each pass reads the saved value, lets the slider change it, then writes it back, so
 			// PlayerPrefs stays the single source of truth through BACK and reset.
 			this.cursorSensitivity = PlayerPrefs.GetFloat("MouseSensitivity", 0.017f);
-			UnityEngine.GUI.SetNextControlName(this.optionsNames[3]);
-			this.cursorSensitivity = UnityEngine.GUI.HorizontalSlider(new UnityEngine.Rect((float)this.whiteSpace, (float)(12 * this.whiteSpace), (float)80, (float)this.whiteSpace), this.cursorSensitivity, 0.005f, 0.035f);
+			GUI.SetNextControlName(this.optionsNames[3]);
+			this.cursorSensitivity = GUI.HorizontalSlider(new Rect((float)this.whiteSpace, (float)(12 * this.whiteSpace), (float)80, (float)this.whiteSpace), this.cursorSensitivity, 0.005f, 0.035f);
 			if (this.KeyboardSelection(this.optionsNames[3]))
 			{
 				this.cursorSensitivity += 0.005f;
@@ -500,10 +500,10 @@ public class TitleScreen : MonoBehaviour
 				this.cursorSensitivity = 0.005f;
 			}
 			PlayerPrefs.SetFloat("MouseSensitivity", this.cursorSensitivity);
-			UnityEngine.GUI.Label(new UnityEngine.Rect((float)(this.whiteSpace + 100), (float)(10 * this.whiteSpace), (float)80, (float)this.buttonSlim), "SOUND VOLUME");
+			GUI.Label(new Rect((float)(this.whiteSpace + 100), (float)(10 * this.whiteSpace), (float)80, (float)this.buttonSlim), "SOUND VOLUME");
 			this.soundLevel = PlayerPrefs.GetFloat("soundLevel", 1f);
-			UnityEngine.GUI.SetNextControlName(this.optionsNames[4]);
-			this.soundLevel = UnityEngine.GUI.HorizontalSlider(new UnityEngine.Rect((float)(this.whiteSpace + 100), (float)(12 * this.whiteSpace), (float)80, (float)this.whiteSpace), this.soundLevel, 0.01f, 1f);
+			GUI.SetNextControlName(this.optionsNames[4]);
+			this.soundLevel = GUI.HorizontalSlider(new Rect((float)(this.whiteSpace + 100), (float)(12 * this.whiteSpace), (float)80, (float)this.whiteSpace), this.soundLevel, 0.01f, 1f);
 			if (this.KeyboardSelection(this.optionsNames[4]))
 			{
 				this.soundLevel += 0.2f;
@@ -524,10 +524,10 @@ public class TitleScreen : MonoBehaviour
 				this.soundLevel = 1f;
 			}
 			PlayerPrefs.SetFloat("soundLevel", this.soundLevel);
-			UnityEngine.GUI.Label(new UnityEngine.Rect((float)(this.whiteSpace + 200), (float)(10 * this.whiteSpace), (float)80, (float)this.buttonSlim), "MUSIC VOLUME");
+			GUI.Label(new Rect((float)(this.whiteSpace + 200), (float)(10 * this.whiteSpace), (float)80, (float)this.buttonSlim), "MUSIC VOLUME");
 			this.musicLevel = PlayerPrefs.GetFloat("musicLevel", 1f);
-			UnityEngine.GUI.SetNextControlName(this.optionsNames[5]);
-			this.musicLevel = UnityEngine.GUI.HorizontalSlider(new UnityEngine.Rect((float)(this.whiteSpace + 200), (float)(12 * this.whiteSpace), (float)80, (float)this.whiteSpace), this.musicLevel, 0.01f, 1f);
+			GUI.SetNextControlName(this.optionsNames[5]);
+			this.musicLevel = GUI.HorizontalSlider(new Rect((float)(this.whiteSpace + 200), (float)(12 * this.whiteSpace), (float)80, (float)this.whiteSpace), this.musicLevel, 0.01f, 1f);
 			// Volume is applied before the keyboard step below, so a step reaches the AudioSource
 			// on the next pass after being read back from the pref. baseMusicVolume is the level
 			// that a musicLevel of 1 stands for.
@@ -553,17 +553,17 @@ public class TitleScreen : MonoBehaviour
 			// result. It returns to 0 whenever the main menu is drawn.
 			if (this.deleting == 0)
 			{
-				UnityEngine.GUI.SetNextControlName(this.optionsNames[6]);
-				if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(14 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "DELETE SAVED STATES") || this.KeyboardSelection(this.optionsNames[6]))
+				GUI.SetNextControlName(this.optionsNames[6]);
+				if (GUI.Button(new Rect((float)this.whiteSpace, (float)(14 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "DELETE SAVED STATES") || this.KeyboardSelection(this.optionsNames[6]))
 				{
 					this.deleting = 1;
 				}
 			}
 			else if (this.deleting == 1)
 			{
-				UnityEngine.GUI.Label(new UnityEngine.Rect((float)this.whiteSpace, (float)(14 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "CONFIRM DELETION ?");
-				UnityEngine.GUI.SetNextControlName(this.optionsNames[7]);
-				if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(17 * this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "DELETE") || this.KeyboardSelection(this.optionsNames[7]))
+				GUI.Label(new Rect((float)this.whiteSpace, (float)(14 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "CONFIRM DELETION ?");
+				GUI.SetNextControlName(this.optionsNames[7]);
+				if (GUI.Button(new Rect((float)this.whiteSpace, (float)(17 * this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "DELETE") || this.KeyboardSelection(this.optionsNames[7]))
 				{
 					// DeleteAll removes every pref, settings included. SetPlayerPrefsSeasons then
 					// rewrites the season keys that the New Game screen reads as Season<n>. The
@@ -574,24 +574,24 @@ public class TitleScreen : MonoBehaviour
 					this.useShadows = false;
 					this.deleting = 2;
 				}
-				UnityEngine.GUI.SetNextControlName(this.optionsNames[8]);
-				if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)(2 * this.whiteSpace + this.buttonHalfLength), (float)(17 * this.whiteSpace), (float)(3 * this.whiteSpace + this.buttonHalfLength), (float)this.buttonSlim), "NO!") || this.KeyboardSelection(this.optionsNames[8]))
+				GUI.SetNextControlName(this.optionsNames[8]);
+				if (GUI.Button(new Rect((float)(2 * this.whiteSpace + this.buttonHalfLength), (float)(17 * this.whiteSpace), (float)(3 * this.whiteSpace + this.buttonHalfLength), (float)this.buttonSlim), "NO!") || this.KeyboardSelection(this.optionsNames[8]))
 				{
 					this.deleting = 0;
 				}
 			}
 			else if (this.deleting == 2)
 			{
-				UnityEngine.GUI.Label(new UnityEngine.Rect((float)this.whiteSpace, (float)(14 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "SAVE STATES DELETED");
+				GUI.Label(new Rect((float)this.whiteSpace, (float)(14 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "SAVE STATES DELETED");
 			}
 		}
-		UnityEngine.GUI.SetNextControlName(this.optionsNames[9]);
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "BACK") || this.KeyboardSelection(this.optionsNames[9]) || this.back)
+		GUI.SetNextControlName(this.optionsNames[9]);
+		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "BACK") || this.KeyboardSelection(this.optionsNames[9]) || this.back)
 		{
 			this.menuState = MenuState.mainmenu;
 			if (this.keyboardControls)
 			{
-				UnityEngine.GUI.FocusControl(this.mainMenuNames[0]);
+				GUI.FocusControl(this.mainMenuNames[0]);
 				this.index = 0;
 			}
 		}
@@ -605,18 +605,18 @@ public class TitleScreen : MonoBehaviour
 		{
 			this.startText = "During the game, Star Systems will be named by you and players from all over the World. " + "You will only be able to name stars while you are online.";
 		}
-		UnityEngine.GUI.TextArea(new UnityEngine.Rect((float)this.whiteSpace, (float)(this.logoSpace + this.whiteSpace), (float)this.buttonLength, (float)this.textThick), this.startText);
-		UnityEngine.GUI.SetNextControlName(this.newGameNames[8]);
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "TERMS AND CONDITIONS OF USE") || this.KeyboardSelection(this.newGameNames[8]))
+		GUI.TextArea(new Rect((float)this.whiteSpace, (float)(this.logoSpace + this.whiteSpace), (float)this.buttonLength, (float)this.textThick), this.startText);
+		GUI.SetNextControlName(this.newGameNames[8]);
+		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "TERMS AND CONDITIONS OF USE") || this.KeyboardSelection(this.newGameNames[8]))
 		{
-			if (UnityEngine.Screen.fullScreen)
+			if (Screen.fullScreen)
 			{
 				this.visitingLink = true;
-				this.sWidth = UnityEngine.Screen.width;
-				this.sHeight = UnityEngine.Screen.height;
-				UnityEngine.Screen.fullScreen = false;
+				this.sWidth = Screen.width;
+				this.sHeight = Screen.height;
+				Screen.fullScreen = false;
 			}
-			UnityEngine.Application.OpenURL("http://www.game-site.example/tacou_mmep.html");
+			Application.OpenURL("http://www.game-site.example/tacou_mmep.html");
 		}
 	}
 	
@@ -625,8 +625,8 @@ public class TitleScreen : MonoBehaviour
 		if (this.showNewGameSettings)
 		{
 			string seasonText;
-			UnityEngine.GUI.SetNextControlName(this.newGameNames[5]);
-			this.playWithFriends = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)this.whiteSpace, (float)(18 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.playWithFriends, "PRIVATE GAME");
+			GUI.SetNextControlName(this.newGameNames[5]);
+			this.playWithFriends = GUI.Toggle(new Rect((float)this.whiteSpace, (float)(18 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.playWithFriends, "PRIVATE GAME");
 			// Switching to or from private by keyboard resets the season to 1, because private and
 			// public seasons have different ranges.
 			if (this.KeyboardSelection(this.newGameNames[5]))
@@ -640,8 +640,8 @@ public class TitleScreen : MonoBehaviour
 				// default prompt is what Update hashes into the seed. Input is limited to 16
 				// characters.
 				this.seedString = PlayerPrefs.GetString("CustomSeed", "TYPE GALAXY SEED");
-				UnityEngine.GUI.SetNextControlName(this.newGameNames[6]);
-				this.seedString = UnityEngine.GUI.TextField(new UnityEngine.Rect((float)(10 * this.whiteSpace), (float)(18 * this.whiteSpace), (float)(5 * this.whiteSpace), (float)this.buttonSlim), this.seedString, 16);
+				GUI.SetNextControlName(this.newGameNames[6]);
+				this.seedString = GUI.TextField(new Rect((float)(10 * this.whiteSpace), (float)(18 * this.whiteSpace), (float)(5 * this.whiteSpace), (float)this.buttonSlim), this.seedString, 16);
 				PlayerPrefs.SetString("CustomSeed", this.seedString);
 				this.fromPlayWithFriends = true;
 			}
@@ -651,8 +651,8 @@ public class TitleScreen : MonoBehaviour
 				this.selectedSeason = 1;
 			}
 			seasonText = "Season " + this.selectedSeason.ToString();
-			UnityEngine.GUI.SetNextControlName(this.newGameNames[2]);
-			this.useOnlineGalaxies = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)this.whiteSpace, (float)(12 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.useOnlineGalaxies, "USE ONLINE GALAXY MAPS");
+			GUI.SetNextControlName(this.newGameNames[2]);
+			this.useOnlineGalaxies = GUI.Toggle(new Rect((float)this.whiteSpace, (float)(12 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.useOnlineGalaxies, "USE ONLINE GALAXY MAPS");
 			if (this.KeyboardSelection(this.newGameNames[2]))
 			{
 				this.useOnlineGalaxies = !this.useOnlineGalaxies;
@@ -664,8 +664,8 @@ public class TitleScreen : MonoBehaviour
 				// available season is labelled "Latest*", and season 1 alone is "First Season".
 				if (PlayerPrefs.GetString("Season" + (this.selectedSeason + 1).ToString()) != string.Empty)
 				{
-					UnityEngine.GUI.SetNextControlName(this.newGameNames[4]);
-					if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)(5 * this.whiteSpace + this.buttonHalfLength), (float)(14 * this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), ">") || this.KeyboardSelection(this.newGameNames[4]))
+					GUI.SetNextControlName(this.newGameNames[4]);
+					if (GUI.Button(new Rect((float)(5 * this.whiteSpace + this.buttonHalfLength), (float)(14 * this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), ">") || this.KeyboardSelection(this.newGameNames[4]))
 					{
 						this.selectedSeason++;
 					}
@@ -677,7 +677,7 @@ public class TitleScreen : MonoBehaviour
 				else
 				{
 					seasonText = "Latest*";
-					UnityEngine.GUI.Label(new UnityEngine.Rect((float)this.whiteSpace, (float)(12 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "* 'Latest' Season recommended for newcomers");
+					GUI.Label(new Rect((float)this.whiteSpace, (float)(12 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "* 'Latest' Season recommended for newcomers");
 				}
 				// seasonCompletion is zero-based, so season n reads entry n-1. The entry's last
 				// character is replaced by "%".
@@ -692,12 +692,12 @@ public class TitleScreen : MonoBehaviour
 			{
 				seasonText = "Season " + this.selectedSeason.ToString() + "*";
 				this.startText = "If you choose to play with Online Galaxy Maps, the Star Systems will be named by you and your friends. " + "You will only be able to name stars while you are online. " + "Playing without Online Galaxy Maps will let you save names for Star Systems locally. " + "You can't switch to playing with or without Online Galaxy Maps once you start your game.";
-				UnityEngine.GUI.Label(new UnityEngine.Rect((float)this.whiteSpace, (float)(12 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "* Private seasons based on the custom galaxy seed");
+				GUI.Label(new Rect((float)this.whiteSpace, (float)(12 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "* Private seasons based on the custom galaxy seed");
 				// Private seasons run from 1 to 10.
 				if (this.selectedSeason < 10)
 				{
-					UnityEngine.GUI.SetNextControlName(this.newGameNames[4]);
-					if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)(5 * this.whiteSpace + this.buttonHalfLength), (float)(14 * this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), ">") || this.KeyboardSelection(this.newGameNames[4]))
+					GUI.SetNextControlName(this.newGameNames[4]);
+					if (GUI.Button(new Rect((float)(5 * this.whiteSpace + this.buttonHalfLength), (float)(14 * this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), ">") || this.KeyboardSelection(this.newGameNames[4]))
 					{
 						this.selectedSeason++;
 					}
@@ -705,16 +705,16 @@ public class TitleScreen : MonoBehaviour
 			}
 			if (this.selectedSeason > 1)
 			{
-				UnityEngine.GUI.SetNextControlName(this.newGameNames[3]);
-				if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(14 * this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "<") || this.KeyboardSelection(this.newGameNames[3]))
+				GUI.SetNextControlName(this.newGameNames[3]);
+				if (GUI.Button(new Rect((float)this.whiteSpace, (float)(14 * this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "<") || this.KeyboardSelection(this.newGameNames[3]))
 				{
 					this.selectedSeason--;
 				}
 			}
-			UnityEngine.GUI.Label(new UnityEngine.Rect((float)(this.whiteSpace + this.buttonHalfLength), (float)(14 * this.whiteSpace), (float)(4 * this.whiteSpace), (float)this.buttonSlim), seasonText);
+			GUI.Label(new Rect((float)(this.whiteSpace + this.buttonHalfLength), (float)(14 * this.whiteSpace), (float)(4 * this.whiteSpace), (float)this.buttonSlim), seasonText);
 		}
-		UnityEngine.GUI.SetNextControlName(this.newGameNames[0]);
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(4 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonThick), "START NEW GAME") || this.KeyboardSelection(this.newGameNames[0]))
+		GUI.SetNextControlName(this.newGameNames[0]);
+		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(4 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonThick), "START NEW GAME") || this.KeyboardSelection(this.newGameNames[0]))
 		{
 			// For public games the galaxy seed comes from the pref Season<n>, with "000022" as the
 			// fallback. Private games store the derived custom seed as six digits and save Season
@@ -767,25 +767,25 @@ public class TitleScreen : MonoBehaviour
 		}
 		// The name is set before the branch so it applies to whichever of the button or the label
 		// is drawn.
-		UnityEngine.GUI.SetNextControlName(this.newGameNames[1]);
+		GUI.SetNextControlName(this.newGameNames[1]);
 		if (!this.showNewGameSettings)
 		{
-			if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(5 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "NEW GAME SETTINGS") || this.KeyboardSelection(this.newGameNames[1]))
+			if (GUI.Button(new Rect((float)this.whiteSpace, (float)(5 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "NEW GAME SETTINGS") || this.KeyboardSelection(this.newGameNames[1]))
 			{
 				this.showNewGameSettings = true;
 			}
 		}
 		else
 		{
-			UnityEngine.GUI.Label(new UnityEngine.Rect((float)this.whiteSpace, (float)(5 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "NEW GAME SETTINGS");
+			GUI.Label(new Rect((float)this.whiteSpace, (float)(5 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "NEW GAME SETTINGS");
 		}
-		UnityEngine.GUI.SetNextControlName(this.newGameNames[7]);
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "BACK") || this.KeyboardSelection(this.newGameNames[7]) || this.back)
+		GUI.SetNextControlName(this.newGameNames[7]);
+		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "BACK") || this.KeyboardSelection(this.newGameNames[7]) || this.back)
 		{
 			this.menuState = MenuState.mainmenu;
 			if (this.keyboardControls)
 			{
-				UnityEngine.GUI.FocusControl(this.mainMenuNames[0]);
+				GUI.FocusControl(this.mainMenuNames[0]);
 				this.index = 0;
 			}
 		}
@@ -795,10 +795,10 @@ public class TitleScreen : MonoBehaviour
 	{
 		// Full screen comes back, at the saved resolution, on the first left click once the window
 		// is no longer full screen.
-		if (InputManager.IsMouseButtonLeftDown() && this.visitingLink && !UnityEngine.Screen.fullScreen)
+		if (InputManager.IsMouseButtonLeftDown() && this.visitingLink && !Screen.fullScreen)
 		{
 			this.visitingLink = false;
-			UnityEngine.Screen.SetResolution(this.sWidth, this.sHeight, true);
+			Screen.SetResolution(this.sWidth, this.sHeight, true);
 		}
 		if (this.playWithFriends)
 		{
@@ -822,7 +822,7 @@ public class TitleScreen : MonoBehaviour
 		if (InputManager.IsMenuAction())
 		{
 			this.action = true;
-			UnityEngine.Debug.Log("Action!");
+			Debug.Log("Action!");
 		}
 		else
 		{
@@ -1309,7 +1309,7 @@ public class TitleScreen : MonoBehaviour
 			this.indexString = this.newGameNames[this.index];
 		}
 		// Any mouse movement hands control back to the mouse and shows the cursor again.
-		if (UnityEngine.Input.GetAxis("MouseX") != 0 || UnityEngine.Input.GetAxis("MouseY") != 0)
+		if (Input.GetAxis("MouseX") != 0 || Input.GetAxis("MouseY") != 0)
 		{
 			this.keyboardControls = false;
 			Screen.showCursor = true;
@@ -1324,9 +1324,9 @@ public class TitleScreen : MonoBehaviour
 	public virtual IEnumerator LoadLevel(string level)
 	{
 		this.fade.fadeOut();
-		UnityEngine.AudioListener.pause = true;
-		yield return new UnityEngine.WaitForSeconds(1f);
-		UnityEngine.Application.LoadLevelAsync(level);
+		AudioListener.pause = true;
+		yield return new WaitForSeconds(1f);
+		Application.LoadLevelAsync(level);
 	}
 	
 	/// <summary>
