@@ -66,8 +66,8 @@ public class TitleScreen : MonoBehaviour
 	public TitleScreen()
 	{
 		this.version = "1.1";
-		this.leftWindowRect = new Rect((float)(Screen.width / 2 - 320), (float)(Screen.height / 2 - 240), (float)320, (float)480);
-		this.rightWindowRect = new Rect((float)(Screen.width / 2), (float)(Screen.height / 2 - 240), (float)320, (float)480);
+		this.leftWindowRect = new Rect(Screen.width / 2 - 320, Screen.height / 2 - 240, 320, 480);
+		this.rightWindowRect = new Rect(Screen.width / 2, Screen.height / 2 - 240, 320, 480);
 		this.logoSpace = 200;
 		this.textThick = 180;
 		this.buttonThick = 80;
@@ -176,13 +176,13 @@ public class TitleScreen : MonoBehaviour
 	{
 		// These rects are recomputed every pass so the two 320x480 windows stay centred after a
 		// resolution change.
-		this.leftWindowRect = new Rect((float)(Screen.width / 2 - 320), (float)(Screen.height / 2 - 240), (float)320, (float)480);
-		this.rightWindowRect = new Rect((float)(Screen.width / 2), (float)(Screen.height / 2 - 240), (float)320, (float)480);
+		this.leftWindowRect = new Rect(Screen.width / 2 - 320, Screen.height / 2 - 240, 320, 480);
+		this.rightWindowRect = new Rect(Screen.width / 2, Screen.height / 2 - 240, 320, 480);
 		GUI.depth = 1;
 		GUI.skin = this.VHSGUISkin;
-		GUI.DrawTexture(new Rect((float)(Screen.width / 2 - 295 + this.whiteSpace), (float)(Screen.height / 2 - 250), (float)260, (float)260), this.logo, ScaleMode.ScaleToFit);
-		GUI.DrawTexture(new Rect((float)(Screen.width / 2 + this.whiteSpace), (float)(Screen.height / 2 - 200), (float)280, (float)20), this.lineTexture);
-		GUI.DrawTexture(new Rect((float)(Screen.width / 2 - 300), (float)(Screen.height / 2 + 140), (float)600, (float)20), this.lineTexture);
+		GUI.DrawTexture(new Rect(Screen.width / 2 - 295 + this.whiteSpace, Screen.height / 2 - 250, 260, 260), this.logo, ScaleMode.ScaleToFit);
+		GUI.DrawTexture(new Rect(Screen.width / 2 + this.whiteSpace, Screen.height / 2 - 200, 280, 20), this.lineTexture);
+		GUI.DrawTexture(new Rect(Screen.width / 2 - 300, Screen.height / 2 + 140, 600, 20), this.lineTexture);
 		switch (this.menuState)
 		{
 		case MenuState.mainmenu:
@@ -244,9 +244,9 @@ public class TitleScreen : MonoBehaviour
 	
 	public virtual void MenuWindowLeft()
 	{
-		GUI.TextArea(new Rect((float)this.whiteSpace, (float)(this.logoSpace + this.whiteSpace), (float)this.buttonLength, (float)this.textThick), this.genericText);
+		GUI.TextArea(new Rect(this.whiteSpace, this.logoSpace + this.whiteSpace, this.buttonLength, this.textThick), this.genericText);
 		GUI.SetNextControlName(this.mainMenuNames[5]);
-		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "SEE MORE NEWS IN YOUR BROWSER") || this.KeyboardSelection(this.mainMenuNames[5]))
+		if (GUI.Button(new Rect(this.whiteSpace, 400 + this.whiteSpace, this.buttonLength, this.buttonSlim), "SEE MORE NEWS IN YOUR BROWSER") || this.KeyboardSelection(this.mainMenuNames[5]))
 		{
 			// Full screen is left before the browser opens so the browser can be seen. The
 			// resolution is kept so Update can restore it.
@@ -274,17 +274,17 @@ public class TitleScreen : MonoBehaviour
 				continueText = continueText + " SEASON " + season;
 			}
 			continueText = continueText + "  –––";
-			if (GUI.Button(new Rect((float)this.whiteSpace, (float)(4 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonThick), continueText) || this.KeyboardSelection(this.mainMenuNames[0]))
+			if (GUI.Button(new Rect(this.whiteSpace, 4 * this.whiteSpace, this.buttonLength, this.buttonThick), continueText) || this.KeyboardSelection(this.mainMenuNames[0]))
 			{
 				this.StartCoroutine(this.LoadLevel("NAVIGATION"));
 			}
 		}
 		else
 		{
-			GUI.Label(new Rect((float)this.whiteSpace, (float)(4 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonThick), "WELCOME TO MIRRORMOON EP");
+			GUI.Label(new Rect(this.whiteSpace, 4 * this.whiteSpace, this.buttonLength, this.buttonThick), "WELCOME TO MIRRORMOON EP");
 		}
 		GUI.SetNextControlName(this.mainMenuNames[1]);
-		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(5 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonThick), "NEW GAME") || this.KeyboardSelection(this.mainMenuNames[1]))
+		if (GUI.Button(new Rect(this.whiteSpace, 5 * this.whiteSpace + this.buttonThick, this.buttonLength, this.buttonThick), "NEW GAME") || this.KeyboardSelection(this.mainMenuNames[1]))
 		{
 			// New Game refreshes the notification and the season list, then starts from
 			// availableSeasonsNumber, which begins at 1.
@@ -300,7 +300,7 @@ public class TitleScreen : MonoBehaviour
 			}
 		}
 		GUI.SetNextControlName(this.mainMenuNames[2]);
-		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(6 * this.whiteSpace + 2 * this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "OPTIONS") || this.KeyboardSelection(this.mainMenuNames[2]))
+		if (GUI.Button(new Rect(this.whiteSpace, 6 * this.whiteSpace + 2 * this.buttonThick, this.buttonLength, this.buttonSlim), "OPTIONS") || this.KeyboardSelection(this.mainMenuNames[2]))
 		{
 			// This text is set only on entering options; the left window then shows it for as long
 			// as options stay open.
@@ -313,7 +313,7 @@ public class TitleScreen : MonoBehaviour
 			}
 		}
 		GUI.SetNextControlName(this.mainMenuNames[3]);
-		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(7 * this.whiteSpace + 2 * this.buttonThick + this.buttonSlim), (float)this.buttonLength, (float)this.buttonSlim), "CREDITS") || this.KeyboardSelection(this.mainMenuNames[3]))
+		if (GUI.Button(new Rect(this.whiteSpace, 7 * this.whiteSpace + 2 * this.buttonThick + this.buttonSlim, this.buttonLength, this.buttonSlim), "CREDITS") || this.KeyboardSelection(this.mainMenuNames[3]))
 		{
 			this.menuState = MenuState.credits;
 			if (this.keyboardControls)
@@ -323,7 +323,7 @@ public class TitleScreen : MonoBehaviour
 			}
 		}
 		GUI.SetNextControlName(this.mainMenuNames[4]);
-		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "QUIT") || this.KeyboardSelection(this.mainMenuNames[4]))
+		if (GUI.Button(new Rect(this.whiteSpace, 400 + this.whiteSpace, this.buttonHalfLength, this.buttonSlim), "QUIT") || this.KeyboardSelection(this.mainMenuNames[4]))
 		{
 			Application.Quit();
 		}
@@ -332,9 +332,9 @@ public class TitleScreen : MonoBehaviour
 	public virtual void CreditsWindowLeft()
 	{
 		string creditsText = "\n\na game by" + "\nLUNA FORGE\n" + "\nLORENZO VALDI" + "\nMATTEO CORTI" + "\nGIANNI FERRO\n" + "\nV." + this.version;
-		GUI.TextArea(new Rect((float)10, (float)this.logoSpace, (float)this.buttonLength, (float)this.textThick), creditsText);
+		GUI.TextArea(new Rect(10, this.logoSpace, this.buttonLength, this.textThick), creditsText);
 		GUI.SetNextControlName(this.creditsNames[1]);
-		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "VISIT LUNA FORGE WEBSITE") || this.KeyboardSelection(this.creditsNames[1]))
+		if (GUI.Button(new Rect(this.whiteSpace, 400 + this.whiteSpace, this.buttonLength, this.buttonSlim), "VISIT LUNA FORGE WEBSITE") || this.KeyboardSelection(this.creditsNames[1]))
 		{
 			if (Screen.fullScreen)
 			{
@@ -367,12 +367,12 @@ public class TitleScreen : MonoBehaviour
 				+ "\n\nMOLENGO font by   " + "\n ÉMILE DURAND "
 				+ "\n\nExtra sounds by   " + "\n HOWARD J. MERRICK, QTX, RUUD VAN LEER, MISTRAL K  " + "\n SONORO, VELMORN, GARY PIKE, TOMRAKE  "
 				+ "\n\n © 2013 Luna Forge  " + "\n\nThank you for playing!   ";
-			this.scrollPosition = GUI.BeginScrollView(new Rect((float)20, (float)60, (float)280, (float)340), this.scrollPosition, new Rect((float)0, (float)0, (float)260, (float)2300));
-			GUI.Label(new Rect((float)0, (float)0, (float)260, (float)2300), this.genericText);
+			this.scrollPosition = GUI.BeginScrollView(new Rect(20, 60, 280, 340), this.scrollPosition, new Rect(0, 0, 260, 2300));
+			GUI.Label(new Rect(0, 0, 260, 2300), this.genericText);
 			GUI.EndScrollView();
 		}
 		GUI.SetNextControlName(this.creditsNames[0]);
-		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "BACK") || this.KeyboardSelection(this.creditsNames[0]) || this.back)
+		if (GUI.Button(new Rect(this.whiteSpace, 400 + this.whiteSpace, this.buttonHalfLength, this.buttonSlim), "BACK") || this.KeyboardSelection(this.creditsNames[0]) || this.back)
 		{
 			this.menuState = MenuState.mainmenu;
 			if (this.keyboardControls)
@@ -385,11 +385,11 @@ public class TitleScreen : MonoBehaviour
 	
 	public virtual void OptionsWindowLeft()
 	{
-		GUI.TextArea(new Rect((float)this.whiteSpace, (float)(this.logoSpace + this.whiteSpace), (float)this.buttonLength, (float)this.textThick), this.genericText);
+		GUI.TextArea(new Rect(this.whiteSpace, this.logoSpace + this.whiteSpace, this.buttonLength, this.textThick), this.genericText);
 		GUI.SetNextControlName(this.optionsNames[10]);
 		// The controls pick up these defaults on the next pass because each one reads its pref
 		// first.
-		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "RESET DEFAULT SETTINGS") || this.KeyboardSelection(this.optionsNames[10]))
+		if (GUI.Button(new Rect(this.whiteSpace, 400 + this.whiteSpace, this.buttonLength, this.buttonSlim), "RESET DEFAULT SETTINGS") || this.KeyboardSelection(this.optionsNames[10]))
 		{
 			PlayerPrefs.SetInt("shadows", 0);
 			PlayerPrefs.SetInt("vsync", 0);
@@ -420,7 +420,7 @@ public class TitleScreen : MonoBehaviour
 			GUI.SetNextControlName(this.optionsNames[0]);
 			// This toggle starts from Screen.fullScreen rather than from a pref, so it follows
 			// changes made elsewhere, such as leaving full screen to open a link.
-			this.fullScreen = GUI.Toggle(new Rect((float)this.whiteSpace, (float)(4 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.fullScreen, fullScreenText);
+			this.fullScreen = GUI.Toggle(new Rect(this.whiteSpace, 4 * this.whiteSpace, 30, this.whiteSpace), this.fullScreen, fullScreenText);
 			if (this.KeyboardSelection(this.optionsNames[0]))
 			{
 				this.fullScreen = !this.fullScreen;
@@ -445,7 +445,7 @@ public class TitleScreen : MonoBehaviour
 				vsyncText = "V-SYNC ENABLED";
 			}
 			GUI.SetNextControlName(this.optionsNames[1]);
-			this.useVsync = GUI.Toggle(new Rect((float)this.whiteSpace, (float)(6 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.useVsync, vsyncText);
+			this.useVsync = GUI.Toggle(new Rect(this.whiteSpace, 6 * this.whiteSpace, 30, this.whiteSpace), this.useVsync, vsyncText);
 			if (this.KeyboardSelection(this.optionsNames[1]))
 			{
 				this.useVsync = !this.useVsync;
@@ -473,19 +473,19 @@ public class TitleScreen : MonoBehaviour
 				shadowsText = "SHADOWS ENABLED";
 			}
 			GUI.SetNextControlName(this.optionsNames[2]);
-			this.useShadows = GUI.Toggle(new Rect((float)this.whiteSpace, (float)(8 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.useShadows, shadowsText);
+			this.useShadows = GUI.Toggle(new Rect(this.whiteSpace, 8 * this.whiteSpace, 30, this.whiteSpace), this.useShadows, shadowsText);
 			if (this.KeyboardSelection(this.optionsNames[2]))
 			{
 				this.useShadows = !this.useShadows;
 				this.index = 2;
 			}
 			if (this.useShadows) PlayerPrefs.SetInt("shadows", 1); else PlayerPrefs.SetInt("shadows", 0);
-			GUI.Label(new Rect((float)this.whiteSpace, (float)(10 * this.whiteSpace), (float)80, (float)this.buttonSlim), "CURSOR SENSITIVITY");
+			GUI.Label(new Rect(this.whiteSpace, 10 * this.whiteSpace, 80, this.buttonSlim), "CURSOR SENSITIVITY");
 			// Each pass reads the saved value, lets the slider change it, then writes it back, so
 			// PlayerPrefs stays the single source of truth through BACK and reset.
 			this.cursorSensitivity = PlayerPrefs.GetFloat("MouseSensitivity", 0.017f);
 			GUI.SetNextControlName(this.optionsNames[3]);
-			this.cursorSensitivity = GUI.HorizontalSlider(new Rect((float)this.whiteSpace, (float)(12 * this.whiteSpace), (float)80, (float)this.whiteSpace), this.cursorSensitivity, 0.005f, 0.035f);
+			this.cursorSensitivity = GUI.HorizontalSlider(new Rect(this.whiteSpace, 12 * this.whiteSpace, 80, this.whiteSpace), this.cursorSensitivity, 0.005f, 0.035f);
 			if (this.KeyboardSelection(this.optionsNames[3]))
 			{
 				this.cursorSensitivity += 0.005f;
@@ -500,10 +500,10 @@ public class TitleScreen : MonoBehaviour
 				this.cursorSensitivity = 0.005f;
 			}
 			PlayerPrefs.SetFloat("MouseSensitivity", this.cursorSensitivity);
-			GUI.Label(new Rect((float)(this.whiteSpace + 100), (float)(10 * this.whiteSpace), (float)80, (float)this.buttonSlim), "SOUND VOLUME");
+			GUI.Label(new Rect(this.whiteSpace + 100, 10 * this.whiteSpace, 80, this.buttonSlim), "SOUND VOLUME");
 			this.soundLevel = PlayerPrefs.GetFloat("soundLevel", 1f);
 			GUI.SetNextControlName(this.optionsNames[4]);
-			this.soundLevel = GUI.HorizontalSlider(new Rect((float)(this.whiteSpace + 100), (float)(12 * this.whiteSpace), (float)80, (float)this.whiteSpace), this.soundLevel, 0.01f, 1f);
+			this.soundLevel = GUI.HorizontalSlider(new Rect(this.whiteSpace + 100, 12 * this.whiteSpace, 80, this.whiteSpace), this.soundLevel, 0.01f, 1f);
 			if (this.KeyboardSelection(this.optionsNames[4]))
 			{
 				this.soundLevel += 0.2f;
@@ -524,10 +524,10 @@ public class TitleScreen : MonoBehaviour
 				this.soundLevel = 1f;
 			}
 			PlayerPrefs.SetFloat("soundLevel", this.soundLevel);
-			GUI.Label(new Rect((float)(this.whiteSpace + 200), (float)(10 * this.whiteSpace), (float)80, (float)this.buttonSlim), "MUSIC VOLUME");
+			GUI.Label(new Rect(this.whiteSpace + 200, 10 * this.whiteSpace, 80, this.buttonSlim), "MUSIC VOLUME");
 			this.musicLevel = PlayerPrefs.GetFloat("musicLevel", 1f);
 			GUI.SetNextControlName(this.optionsNames[5]);
-			this.musicLevel = GUI.HorizontalSlider(new Rect((float)(this.whiteSpace + 200), (float)(12 * this.whiteSpace), (float)80, (float)this.whiteSpace), this.musicLevel, 0.01f, 1f);
+			this.musicLevel = GUI.HorizontalSlider(new Rect(this.whiteSpace + 200, 12 * this.whiteSpace, 80, this.whiteSpace), this.musicLevel, 0.01f, 1f);
 			// Volume is applied before the keyboard step below, so a step reaches the AudioSource
 			// on the next pass after being read back from the pref. baseMusicVolume is the level
 			// that a musicLevel of 1 stands for.
@@ -554,16 +554,16 @@ public class TitleScreen : MonoBehaviour
 			if (this.deleting == 0)
 			{
 				GUI.SetNextControlName(this.optionsNames[6]);
-				if (GUI.Button(new Rect((float)this.whiteSpace, (float)(14 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "DELETE SAVED STATES") || this.KeyboardSelection(this.optionsNames[6]))
+				if (GUI.Button(new Rect(this.whiteSpace, 14 * this.whiteSpace, this.buttonLength, this.buttonSlim), "DELETE SAVED STATES") || this.KeyboardSelection(this.optionsNames[6]))
 				{
 					this.deleting = 1;
 				}
 			}
 			else if (this.deleting == 1)
 			{
-				GUI.Label(new Rect((float)this.whiteSpace, (float)(14 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "CONFIRM DELETION ?");
+				GUI.Label(new Rect(this.whiteSpace, 14 * this.whiteSpace, this.buttonLength, this.buttonSlim), "CONFIRM DELETION ?");
 				GUI.SetNextControlName(this.optionsNames[7]);
-				if (GUI.Button(new Rect((float)this.whiteSpace, (float)(17 * this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "DELETE") || this.KeyboardSelection(this.optionsNames[7]))
+				if (GUI.Button(new Rect(this.whiteSpace, 17 * this.whiteSpace, this.buttonHalfLength, this.buttonSlim), "DELETE") || this.KeyboardSelection(this.optionsNames[7]))
 				{
 					// DeleteAll removes every pref, settings included. SetPlayerPrefsSeasons then
 					// rewrites the season keys that the New Game screen reads as Season<n>. The
@@ -575,18 +575,18 @@ public class TitleScreen : MonoBehaviour
 					this.deleting = 2;
 				}
 				GUI.SetNextControlName(this.optionsNames[8]);
-				if (GUI.Button(new Rect((float)(2 * this.whiteSpace + this.buttonHalfLength), (float)(17 * this.whiteSpace), (float)(3 * this.whiteSpace + this.buttonHalfLength), (float)this.buttonSlim), "NO!") || this.KeyboardSelection(this.optionsNames[8]))
+				if (GUI.Button(new Rect(2 * this.whiteSpace + this.buttonHalfLength, 17 * this.whiteSpace, 3 * this.whiteSpace + this.buttonHalfLength, this.buttonSlim), "NO!") || this.KeyboardSelection(this.optionsNames[8]))
 				{
 					this.deleting = 0;
 				}
 			}
 			else if (this.deleting == 2)
 			{
-				GUI.Label(new Rect((float)this.whiteSpace, (float)(14 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "SAVE STATES DELETED");
+				GUI.Label(new Rect(this.whiteSpace, 14 * this.whiteSpace, this.buttonLength, this.buttonSlim), "SAVE STATES DELETED");
 			}
 		}
 		GUI.SetNextControlName(this.optionsNames[9]);
-		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "BACK") || this.KeyboardSelection(this.optionsNames[9]) || this.back)
+		if (GUI.Button(new Rect(this.whiteSpace, 400 + this.whiteSpace, this.buttonHalfLength, this.buttonSlim), "BACK") || this.KeyboardSelection(this.optionsNames[9]) || this.back)
 		{
 			this.menuState = MenuState.mainmenu;
 			if (this.keyboardControls)
@@ -605,9 +605,9 @@ public class TitleScreen : MonoBehaviour
 		{
 			this.startText = "During the game, Star Systems will be named by you and players from all over the World. " + "You will only be able to name stars while you are online.";
 		}
-		GUI.TextArea(new Rect((float)this.whiteSpace, (float)(this.logoSpace + this.whiteSpace), (float)this.buttonLength, (float)this.textThick), this.startText);
+		GUI.TextArea(new Rect(this.whiteSpace, this.logoSpace + this.whiteSpace, this.buttonLength, this.textThick), this.startText);
 		GUI.SetNextControlName(this.newGameNames[8]);
-		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "TERMS AND CONDITIONS OF USE") || this.KeyboardSelection(this.newGameNames[8]))
+		if (GUI.Button(new Rect(this.whiteSpace, 400 + this.whiteSpace, this.buttonLength, this.buttonSlim), "TERMS AND CONDITIONS OF USE") || this.KeyboardSelection(this.newGameNames[8]))
 		{
 			if (Screen.fullScreen)
 			{
@@ -626,7 +626,7 @@ public class TitleScreen : MonoBehaviour
 		{
 			string seasonText;
 			GUI.SetNextControlName(this.newGameNames[5]);
-			this.playWithFriends = GUI.Toggle(new Rect((float)this.whiteSpace, (float)(18 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.playWithFriends, "PRIVATE GAME");
+			this.playWithFriends = GUI.Toggle(new Rect(this.whiteSpace, 18 * this.whiteSpace, 30, this.whiteSpace), this.playWithFriends, "PRIVATE GAME");
 			// Switching to or from private by keyboard resets the season to 1, because private and
 			// public seasons have different ranges.
 			if (this.KeyboardSelection(this.newGameNames[5]))
@@ -641,7 +641,7 @@ public class TitleScreen : MonoBehaviour
 				// characters.
 				this.seedString = PlayerPrefs.GetString("CustomSeed", "TYPE GALAXY SEED");
 				GUI.SetNextControlName(this.newGameNames[6]);
-				this.seedString = GUI.TextField(new Rect((float)(10 * this.whiteSpace), (float)(18 * this.whiteSpace), (float)(5 * this.whiteSpace), (float)this.buttonSlim), this.seedString, 16);
+				this.seedString = GUI.TextField(new Rect(10 * this.whiteSpace, 18 * this.whiteSpace, 5 * this.whiteSpace, this.buttonSlim), this.seedString, 16);
 				PlayerPrefs.SetString("CustomSeed", this.seedString);
 				this.fromPlayWithFriends = true;
 			}
@@ -652,7 +652,7 @@ public class TitleScreen : MonoBehaviour
 			}
 			seasonText = "Season " + this.selectedSeason.ToString();
 			GUI.SetNextControlName(this.newGameNames[2]);
-			this.useOnlineGalaxies = GUI.Toggle(new Rect((float)this.whiteSpace, (float)(12 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.useOnlineGalaxies, "USE ONLINE GALAXY MAPS");
+			this.useOnlineGalaxies = GUI.Toggle(new Rect(this.whiteSpace, 12 * this.whiteSpace, 30, this.whiteSpace), this.useOnlineGalaxies, "USE ONLINE GALAXY MAPS");
 			if (this.KeyboardSelection(this.newGameNames[2]))
 			{
 				this.useOnlineGalaxies = !this.useOnlineGalaxies;
@@ -665,7 +665,7 @@ public class TitleScreen : MonoBehaviour
 				if (PlayerPrefs.GetString("Season" + (this.selectedSeason + 1).ToString()) != string.Empty)
 				{
 					GUI.SetNextControlName(this.newGameNames[4]);
-					if (GUI.Button(new Rect((float)(5 * this.whiteSpace + this.buttonHalfLength), (float)(14 * this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), ">") || this.KeyboardSelection(this.newGameNames[4]))
+					if (GUI.Button(new Rect(5 * this.whiteSpace + this.buttonHalfLength, 14 * this.whiteSpace, this.buttonHalfLength, this.buttonSlim), ">") || this.KeyboardSelection(this.newGameNames[4]))
 					{
 						this.selectedSeason++;
 					}
@@ -677,7 +677,7 @@ public class TitleScreen : MonoBehaviour
 				else
 				{
 					seasonText = "Latest*";
-					GUI.Label(new Rect((float)this.whiteSpace, (float)(12 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "* 'Latest' Season recommended for newcomers");
+					GUI.Label(new Rect(this.whiteSpace, 12 * this.whiteSpace + this.buttonThick, this.buttonLength, this.buttonSlim), "* 'Latest' Season recommended for newcomers");
 				}
 				// seasonCompletion is zero-based, so season n reads entry n-1. The entry's last
 				// character is replaced by "%".
@@ -692,12 +692,12 @@ public class TitleScreen : MonoBehaviour
 			{
 				seasonText = "Season " + this.selectedSeason.ToString() + "*";
 				this.startText = "If you choose to play with Online Galaxy Maps, the Star Systems will be named by you and your friends. " + "You will only be able to name stars while you are online. " + "Playing without Online Galaxy Maps will let you save names for Star Systems locally. " + "You can't switch to playing with or without Online Galaxy Maps once you start your game.";
-				GUI.Label(new Rect((float)this.whiteSpace, (float)(12 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "* Private seasons based on the custom galaxy seed");
+				GUI.Label(new Rect(this.whiteSpace, 12 * this.whiteSpace + this.buttonThick, this.buttonLength, this.buttonSlim), "* Private seasons based on the custom galaxy seed");
 				// Private seasons run from 1 to 10.
 				if (this.selectedSeason < 10)
 				{
 					GUI.SetNextControlName(this.newGameNames[4]);
-					if (GUI.Button(new Rect((float)(5 * this.whiteSpace + this.buttonHalfLength), (float)(14 * this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), ">") || this.KeyboardSelection(this.newGameNames[4]))
+					if (GUI.Button(new Rect(5 * this.whiteSpace + this.buttonHalfLength, 14 * this.whiteSpace, this.buttonHalfLength, this.buttonSlim), ">") || this.KeyboardSelection(this.newGameNames[4]))
 					{
 						this.selectedSeason++;
 					}
@@ -706,15 +706,15 @@ public class TitleScreen : MonoBehaviour
 			if (this.selectedSeason > 1)
 			{
 				GUI.SetNextControlName(this.newGameNames[3]);
-				if (GUI.Button(new Rect((float)this.whiteSpace, (float)(14 * this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "<") || this.KeyboardSelection(this.newGameNames[3]))
+				if (GUI.Button(new Rect(this.whiteSpace, 14 * this.whiteSpace, this.buttonHalfLength, this.buttonSlim), "<") || this.KeyboardSelection(this.newGameNames[3]))
 				{
 					this.selectedSeason--;
 				}
 			}
-			GUI.Label(new Rect((float)(this.whiteSpace + this.buttonHalfLength), (float)(14 * this.whiteSpace), (float)(4 * this.whiteSpace), (float)this.buttonSlim), seasonText);
+			GUI.Label(new Rect(this.whiteSpace + this.buttonHalfLength, 14 * this.whiteSpace, 4 * this.whiteSpace, this.buttonSlim), seasonText);
 		}
 		GUI.SetNextControlName(this.newGameNames[0]);
-		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(4 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonThick), "START NEW GAME") || this.KeyboardSelection(this.newGameNames[0]))
+		if (GUI.Button(new Rect(this.whiteSpace, 4 * this.whiteSpace, this.buttonLength, this.buttonThick), "START NEW GAME") || this.KeyboardSelection(this.newGameNames[0]))
 		{
 			// For public games the galaxy seed comes from the pref Season<n>, with "000022" as the
 			// fallback. Private games store the derived custom seed as six digits and save Season
@@ -770,17 +770,17 @@ public class TitleScreen : MonoBehaviour
 		GUI.SetNextControlName(this.newGameNames[1]);
 		if (!this.showNewGameSettings)
 		{
-			if (GUI.Button(new Rect((float)this.whiteSpace, (float)(5 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "NEW GAME SETTINGS") || this.KeyboardSelection(this.newGameNames[1]))
+			if (GUI.Button(new Rect(this.whiteSpace, 5 * this.whiteSpace + this.buttonThick, this.buttonLength, this.buttonSlim), "NEW GAME SETTINGS") || this.KeyboardSelection(this.newGameNames[1]))
 			{
 				this.showNewGameSettings = true;
 			}
 		}
 		else
 		{
-			GUI.Label(new Rect((float)this.whiteSpace, (float)(5 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "NEW GAME SETTINGS");
+			GUI.Label(new Rect(this.whiteSpace, 5 * this.whiteSpace + this.buttonThick, this.buttonLength, this.buttonSlim), "NEW GAME SETTINGS");
 		}
 		GUI.SetNextControlName(this.newGameNames[7]);
-		if (GUI.Button(new Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "BACK") || this.KeyboardSelection(this.newGameNames[7]) || this.back)
+		if (GUI.Button(new Rect(this.whiteSpace, 400 + this.whiteSpace, this.buttonHalfLength, this.buttonSlim), "BACK") || this.KeyboardSelection(this.newGameNames[7]) || this.back)
 		{
 			this.menuState = MenuState.mainmenu;
 			if (this.keyboardControls)
