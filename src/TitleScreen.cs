@@ -2,9 +2,7 @@ using UnityEngine;
 using System;
 using System.Runtime.CompilerServices;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityScript.Lang;
-using Array = System.Array;
 
 [Serializable]
 public class TitleScreen : MonoBehaviour
@@ -12,8 +10,8 @@ public class TitleScreen : MonoBehaviour
 	public string version;
 	private int sWidth;
 	private int sHeight;
-	private UnityEngine.Rect leftWindowRect;
-	private UnityEngine.Rect rightWindowRect;
+	private Rect leftWindowRect;
+	private Rect rightWindowRect;
 	private int logoSpace;
 	private int textThick;
 	private int buttonThick;
@@ -21,7 +19,7 @@ public class TitleScreen : MonoBehaviour
 	private int buttonLength;
 	private int whiteSpace;
 	private int buttonHalfLength;
-	public UnityEngine.GUISkin VHSGUISkin;
+	public GUISkin VHSGUISkin;
 	public MenuState menuState;
 	public string genericText;
 	public string startText;
@@ -31,7 +29,7 @@ public class TitleScreen : MonoBehaviour
 	public float cursorSensitivity;
 	public float soundLevel;
 	public float musicLevel;
-	public UnityEngine.AudioSource musicAS;
+	public AudioSource musicAS;
 	private float baseMusicVolume;
 	public bool fullScreen;
 	public bool useVsync;
@@ -44,14 +42,14 @@ public class TitleScreen : MonoBehaviour
 	private bool visitingLink;
 	private int deleting;
 	public bool useOnlineGalaxies;
-	public UnityEngine.Texture2D lineTexture;
-	public UnityEngine.Texture2D logo;
+	public Texture2D lineTexture;
+	public Texture2D logo;
 	private bool showNewGameSettings;
 	private string[] mainMenuNames;
 	private string[] newGameNames;
 	private string[] optionsNames;
 	private string[] creditsNames;
-	public UnityEngine.Vector2 scrollPosition;
+	public Vector2 scrollPosition;
 	public bool keyboardControls;
 	private float t;
 	public int index;
@@ -68,8 +66,8 @@ public class TitleScreen : MonoBehaviour
 	public TitleScreen()
 	{
 		this.version = "1.1";
-		this.leftWindowRect = new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 320), (float)(UnityEngine.Screen.height / 2 - 240), (float)320, (float)480);
-		this.rightWindowRect = new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2), (float)(UnityEngine.Screen.height / 2 - 240), (float)320, (float)480);
+		this.leftWindowRect = new Rect(Screen.width / 2 - 320, Screen.height / 2 - 240, 320, 480);
+		this.rightWindowRect = new Rect(Screen.width / 2, Screen.height / 2 - 240, 320, 480);
 		this.logoSpace = 200;
 		this.textThick = 180;
 		this.buttonThick = 80;
@@ -126,7 +124,7 @@ public class TitleScreen : MonoBehaviour
 			"3_0_back",
 			"3_1_website"
 		};
-		this.scrollPosition = UnityEngine.Vector2.zero;
+		this.scrollPosition = Vector2.zero;
 		this.indexString = string.Empty;
 	}
 	
@@ -171,20 +169,20 @@ public class TitleScreen : MonoBehaviour
 		this.menuState = MenuState.mainmenu;
 		this.index = 0;
 		this.indexString = this.mainMenuNames[0];
-		UnityEngine.GUI.FocusControl(this.mainMenuNames[0]);
+		GUI.FocusControl(this.mainMenuNames[0]);
 	}
 	
 	public virtual void OnGUI()
 	{
 		// These rects are recomputed every pass so the two 320x480 windows stay centred after a
 		// resolution change.
-		this.leftWindowRect = new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 320), (float)(UnityEngine.Screen.height / 2 - 240), (float)320, (float)480);
-		this.rightWindowRect = new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2), (float)(UnityEngine.Screen.height / 2 - 240), (float)320, (float)480);
-		UnityEngine.GUI.depth = 1;
-		UnityEngine.GUI.skin = this.VHSGUISkin;
-		UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 295 + this.whiteSpace), (float)(UnityEngine.Screen.height / 2 - 250), (float)260, (float)260), this.logo, UnityEngine.ScaleMode.ScaleToFit);
-		UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 + this.whiteSpace), (float)(UnityEngine.Screen.height / 2 - 200), (float)280, (float)20), this.lineTexture);
-		UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 300), (float)(UnityEngine.Screen.height / 2 + 140), (float)600, (float)20), this.lineTexture);
+		this.leftWindowRect = new Rect(Screen.width / 2 - 320, Screen.height / 2 - 240, 320, 480);
+		this.rightWindowRect = new Rect(Screen.width / 2, Screen.height / 2 - 240, 320, 480);
+		GUI.depth = 1;
+		GUI.skin = this.VHSGUISkin;
+		GUI.DrawTexture(new Rect(Screen.width / 2 - 295 + this.whiteSpace, Screen.height / 2 - 250, 260, 260), this.logo, ScaleMode.ScaleToFit);
+		GUI.DrawTexture(new Rect(Screen.width / 2 + this.whiteSpace, Screen.height / 2 - 200, 280, 20), this.lineTexture);
+		GUI.DrawTexture(new Rect(Screen.width / 2 - 300, Screen.height / 2 + 140, 600, 20), this.lineTexture);
 		switch (this.menuState)
 		{
 		case MenuState.mainmenu:
@@ -194,73 +192,72 @@ public class TitleScreen : MonoBehaviour
 			this.deleting = 0;
 			this.playWithFriends = false;
 			this.showNewGameSettings = false;
-			this.scrollPosition = UnityEngine.Vector2.zero;
+			this.scrollPosition = Vector2.zero;
 			// Every state reuses window IDs 0 and 1, and only one state is drawn per pass.
-			UnityEngine.Rect rect_1 = UnityEngine.GUI.Window(0, this.leftWindowRect, delegate
+			GUI.Window(0, this.leftWindowRect, delegate
 			{
 				this.MenuWindowLeft();
 			}, string.Empty);
-			UnityEngine.Rect rect_2 = UnityEngine.GUI.Window(1, this.rightWindowRect, delegate
+			GUI.Window(1, this.rightWindowRect, delegate
 			{
 				this.MenuWindowRight();
-			}, RuntimeServices.op_Addition("MAIN MENU", this.message));
+			}, "MAIN MENU" + this.message);
 			break;
 		case MenuState.credits:
-			UnityEngine.Rect rect_3 = UnityEngine.GUI.Window(0, this.leftWindowRect, delegate
+			GUI.Window(0, this.leftWindowRect, delegate
 			{
 				this.CreditsWindowLeft();
 			}, string.Empty);
-			UnityEngine.Rect rect_4 = UnityEngine.GUI.Window(1, this.rightWindowRect, delegate
+			GUI.Window(1, this.rightWindowRect, delegate
 			{
 				this.CreditsWindowRight();
 			}, "CREDITS");
 			break;
 		case MenuState.options:
-			UnityEngine.Rect rect_5 = UnityEngine.GUI.Window(0, this.leftWindowRect, delegate
+			GUI.Window(0, this.leftWindowRect, delegate
 			{
 				this.OptionsWindowLeft();
 			}, string.Empty);
-			UnityEngine.Rect rect_6 = UnityEngine.GUI.Window(1, this.rightWindowRect, delegate
+			GUI.Window(1, this.rightWindowRect, delegate
 			{
 				this.OptionsWindowRight();
 			}, "OPTIONS");
 			break;
 		case MenuState.start:
-			UnityEngine.Rect rect_7 = UnityEngine.GUI.Window(0, this.leftWindowRect, delegate
+			GUI.Window(0, this.leftWindowRect, delegate
 			{
 				this.NewGameWindowLeft();
 			}, string.Empty);
-			UnityEngine.Rect rect_8 = UnityEngine.GUI.Window(1, this.rightWindowRect, delegate
+			GUI.Window(1, this.rightWindowRect, delegate
 			{
 				this.NewGameWindowRight();
-			}, RuntimeServices.op_Addition("MIRRORMOON EP SEASON ", this.selectedSeason));
+			}, "MIRRORMOON EP SEASON " + this.selectedSeason);
 			break;
 		}
 		// Focus is set again after all controls have been named, so keyboard focus follows
 		// indexString.
 		if (this.keyboardControls)
 		{
-			UnityEngine.GUI.FocusControl(this.indexString);
+			GUI.FocusControl(this.indexString);
 		}
 	}
 	
 	public virtual void MenuWindowLeft()
 	{
-		bool bool_ = true;
-		UnityEngine.GUI.TextArea(new UnityEngine.Rect((float)this.whiteSpace, (float)(this.logoSpace + this.whiteSpace), (float)this.buttonLength, (float)this.textThick), this.genericText);
-		UnityEngine.GUI.SetNextControlName(this.mainMenuNames[5]);
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "SEE MORE NEWS IN YOUR BROWSER") || this.KeyboardSelection(this.mainMenuNames[5]))
+		GUI.TextArea(new Rect(this.whiteSpace, this.logoSpace + this.whiteSpace, this.buttonLength, this.textThick), this.genericText);
+		GUI.SetNextControlName(this.mainMenuNames[5]);
+		if (GUI.Button(new Rect(this.whiteSpace, 400 + this.whiteSpace, this.buttonLength, this.buttonSlim), "SEE MORE NEWS IN YOUR BROWSER") || this.KeyboardSelection(this.mainMenuNames[5]))
 		{
 			// Full screen is left before the browser opens so the browser can be seen. The
 			// resolution is kept so Update can restore it.
-			if (UnityEngine.Screen.fullScreen == bool_)
+			if (Screen.fullScreen)
 			{
 				this.visitingLink = true;
-				this.sWidth = UnityEngine.Screen.width;
-				this.sHeight = UnityEngine.Screen.height;
-				UnityEngine.Screen.fullScreen = false;
+				this.sWidth = Screen.width;
+				this.sHeight = Screen.height;
+				Screen.fullScreen = false;
 			}
-			UnityEngine.Application.OpenURL(this.getGlobalUrl.notificationLink);
+			Application.OpenURL(this.getGlobalUrl.notificationLink);
 		}
 	}
 	
@@ -269,25 +266,25 @@ public class TitleScreen : MonoBehaviour
 		// Continue appears only after a game has been started and its GalaxySeed saved.
 		if (PlayerPrefs.GetString("GalaxySeed") != string.Empty)
 		{
-			UnityEngine.GUI.SetNextControlName(this.mainMenuNames[0]);
-			string string_ = "–––  CONTINUE";
-			string string_1 = PlayerPrefs.GetString("Season", string.Empty);
-			if (string_1 != string.Empty)
+			GUI.SetNextControlName(this.mainMenuNames[0]);
+			string continueText = "–––  CONTINUE";
+			string season = PlayerPrefs.GetString("Season", string.Empty);
+			if (season != string.Empty)
 			{
-				string_ = RuntimeServices.op_Addition(string_, RuntimeServices.op_Addition(" SEASON ", string_1));
+				continueText = continueText + " SEASON " + season;
 			}
-			string_ = RuntimeServices.op_Addition(string_, "  –––");
-			if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(4 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonThick), string_) || this.KeyboardSelection(this.mainMenuNames[0]))
+			continueText = continueText + "  –––";
+			if (GUI.Button(new Rect(this.whiteSpace, 4 * this.whiteSpace, this.buttonLength, this.buttonThick), continueText) || this.KeyboardSelection(this.mainMenuNames[0]))
 			{
 				this.StartCoroutine(this.LoadLevel("NAVIGATION"));
 			}
 		}
 		else
 		{
-			UnityEngine.GUI.Label(new UnityEngine.Rect((float)this.whiteSpace, (float)(4 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonThick), "WELCOME TO MIRRORMOON EP");
+			GUI.Label(new Rect(this.whiteSpace, 4 * this.whiteSpace, this.buttonLength, this.buttonThick), "WELCOME TO MIRRORMOON EP");
 		}
-		UnityEngine.GUI.SetNextControlName(this.mainMenuNames[1]);
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(5 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonThick), "NEW GAME") || this.KeyboardSelection(this.mainMenuNames[1]))
+		GUI.SetNextControlName(this.mainMenuNames[1]);
+		if (GUI.Button(new Rect(this.whiteSpace, 5 * this.whiteSpace + this.buttonThick, this.buttonLength, this.buttonThick), "NEW GAME") || this.KeyboardSelection(this.mainMenuNames[1]))
 		{
 			// New Game refreshes the notification and the season list, then starts from
 			// availableSeasonsNumber, which begins at 1.
@@ -298,56 +295,55 @@ public class TitleScreen : MonoBehaviour
 			this.menuState = MenuState.start;
 			if (this.keyboardControls)
 			{
-				UnityEngine.GUI.FocusControl(this.newGameNames[0]);
+				GUI.FocusControl(this.newGameNames[0]);
 				this.index = 0;
 			}
 		}
-		UnityEngine.GUI.SetNextControlName(this.mainMenuNames[2]);
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(6 * this.whiteSpace + 2 * this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "OPTIONS") || this.KeyboardSelection(this.mainMenuNames[2]))
+		GUI.SetNextControlName(this.mainMenuNames[2]);
+		if (GUI.Button(new Rect(this.whiteSpace, 6 * this.whiteSpace + 2 * this.buttonThick, this.buttonLength, this.buttonSlim), "OPTIONS") || this.KeyboardSelection(this.mainMenuNames[2]))
 		{
 			// This text is set only on entering options; the left window then shows it for as long
 			// as options stay open.
-			this.genericText = RuntimeServices.op_Addition("If you are playing Offline, with Online Galaxy Maps deactivated, the game will only save Star Systems' names locally. ", "Local Star Systems names will be deleted if you delete saved states.");
+			this.genericText = "If you are playing Offline, with Online Galaxy Maps deactivated, the game will only save Star Systems' names locally. " + "Local Star Systems names will be deleted if you delete saved states.";
 			this.menuState = MenuState.options;
 			if (this.keyboardControls)
 			{
-				UnityEngine.GUI.FocusControl(this.optionsNames[0]);
+				GUI.FocusControl(this.optionsNames[0]);
 				this.index = 0;
 			}
 		}
-		UnityEngine.GUI.SetNextControlName(this.mainMenuNames[3]);
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(7 * this.whiteSpace + 2 * this.buttonThick + this.buttonSlim), (float)this.buttonLength, (float)this.buttonSlim), "CREDITS") || this.KeyboardSelection(this.mainMenuNames[3]))
+		GUI.SetNextControlName(this.mainMenuNames[3]);
+		if (GUI.Button(new Rect(this.whiteSpace, 7 * this.whiteSpace + 2 * this.buttonThick + this.buttonSlim, this.buttonLength, this.buttonSlim), "CREDITS") || this.KeyboardSelection(this.mainMenuNames[3]))
 		{
 			this.menuState = MenuState.credits;
 			if (this.keyboardControls)
 			{
-				UnityEngine.GUI.FocusControl(this.creditsNames[0]);
+				GUI.FocusControl(this.creditsNames[0]);
 				this.index = 0;
 			}
 		}
-		UnityEngine.GUI.SetNextControlName(this.mainMenuNames[4]);
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "QUIT") || this.KeyboardSelection(this.mainMenuNames[4]))
+		GUI.SetNextControlName(this.mainMenuNames[4]);
+		if (GUI.Button(new Rect(this.whiteSpace, 400 + this.whiteSpace, this.buttonHalfLength, this.buttonSlim), "QUIT") || this.KeyboardSelection(this.mainMenuNames[4]))
 		{
-			UnityEngine.Application.Quit();
+			Application.Quit();
 		}
 	}
 	
 	public virtual void CreditsWindowLeft()
 	{
-		bool bool_ = true;
-		string string_ = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("\n\na game by", "\nLUNA FORGE\n"), "\nLORENZO VALDI"), "\nMATTEO CORTI"), "\nGIANNI FERRO\n"), "\nV."), this.version);
-		UnityEngine.GUI.TextArea(new UnityEngine.Rect((float)10, (float)this.logoSpace, (float)this.buttonLength, (float)this.textThick), string_);
-		UnityEngine.GUI.SetNextControlName(this.creditsNames[1]);
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "VISIT LUNA FORGE WEBSITE") || this.KeyboardSelection(this.creditsNames[1]))
+		string creditsText = "\n\na game by" + "\nLUNA FORGE\n" + "\nLORENZO VALDI" + "\nMATTEO CORTI" + "\nGIANNI FERRO\n" + "\nV." + this.version;
+		GUI.TextArea(new Rect(10, this.logoSpace, this.buttonLength, this.textThick), creditsText);
+		GUI.SetNextControlName(this.creditsNames[1]);
+		if (GUI.Button(new Rect(this.whiteSpace, 400 + this.whiteSpace, this.buttonLength, this.buttonSlim), "VISIT LUNA FORGE WEBSITE") || this.KeyboardSelection(this.creditsNames[1]))
 		{
-			if (UnityEngine.Screen.fullScreen == bool_)
+			if (Screen.fullScreen)
 			{
 				this.visitingLink = true;
-				this.sWidth = UnityEngine.Screen.width;
-				this.sHeight = UnityEngine.Screen.height;
-				UnityEngine.Screen.fullScreen = false;
+				this.sWidth = Screen.width;
+				this.sHeight = Screen.height;
+				Screen.fullScreen = false;
 			}
-			UnityEngine.Application.OpenURL("http://www.studio-site.example/");
+			Application.OpenURL("http://www.studio-site.example/");
 		}
 	}
 	
@@ -371,17 +367,17 @@ public class TitleScreen : MonoBehaviour
 				+ "\n\nMOLENGO font by   " + "\n ÉMILE DURAND "
 				+ "\n\nExtra sounds by   " + "\n HOWARD J. MERRICK, QTX, RUUD VAN LEER, MISTRAL K  " + "\n SONORO, VELMORN, GARY PIKE, TOMRAKE  "
 				+ "\n\n © 2013 Luna Forge  " + "\n\nThank you for playing!   ";
-			this.scrollPosition = UnityEngine.GUI.BeginScrollView(new UnityEngine.Rect((float)20, (float)60, (float)280, (float)340), this.scrollPosition, new UnityEngine.Rect((float)0, (float)0, (float)260, (float)2300));
-			UnityEngine.GUI.Label(new UnityEngine.Rect((float)0, (float)0, (float)260, (float)2300), this.genericText);
-			UnityEngine.GUI.EndScrollView();
+			this.scrollPosition = GUI.BeginScrollView(new Rect(20, 60, 280, 340), this.scrollPosition, new Rect(0, 0, 260, 2300));
+			GUI.Label(new Rect(0, 0, 260, 2300), this.genericText);
+			GUI.EndScrollView();
 		}
-		UnityEngine.GUI.SetNextControlName(this.creditsNames[0]);
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "BACK") || this.KeyboardSelection(this.creditsNames[0]) || this.back)
+		GUI.SetNextControlName(this.creditsNames[0]);
+		if (GUI.Button(new Rect(this.whiteSpace, 400 + this.whiteSpace, this.buttonHalfLength, this.buttonSlim), "BACK") || this.KeyboardSelection(this.creditsNames[0]) || this.back)
 		{
 			this.menuState = MenuState.mainmenu;
 			if (this.keyboardControls)
 			{
-				UnityEngine.GUI.FocusControl(this.mainMenuNames[0]);
+				GUI.FocusControl(this.mainMenuNames[0]);
 				this.index = 0;
 			}
 		}
@@ -389,11 +385,11 @@ public class TitleScreen : MonoBehaviour
 	
 	public virtual void OptionsWindowLeft()
 	{
-		UnityEngine.GUI.TextArea(new UnityEngine.Rect((float)this.whiteSpace, (float)(this.logoSpace + this.whiteSpace), (float)this.buttonLength, (float)this.textThick), this.genericText);
-		UnityEngine.GUI.SetNextControlName(this.optionsNames[10]);
+		GUI.TextArea(new Rect(this.whiteSpace, this.logoSpace + this.whiteSpace, this.buttonLength, this.textThick), this.genericText);
+		GUI.SetNextControlName(this.optionsNames[10]);
 		// The controls pick up these defaults on the next pass because each one reads its pref
 		// first.
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "RESET DEFAULT SETTINGS") || this.KeyboardSelection(this.optionsNames[10]))
+		if (GUI.Button(new Rect(this.whiteSpace, 400 + this.whiteSpace, this.buttonLength, this.buttonSlim), "RESET DEFAULT SETTINGS") || this.KeyboardSelection(this.optionsNames[10]))
 		{
 			PlayerPrefs.SetInt("shadows", 0);
 			PlayerPrefs.SetInt("vsync", 0);
@@ -410,46 +406,46 @@ public class TitleScreen : MonoBehaviour
 	{
 		if (this.menuState == MenuState.options)
 		{
-			string string_ = string.Empty;
-			if (UnityEngine.Screen.fullScreen)
+			string fullScreenText = string.Empty;
+			if (Screen.fullScreen)
 			{
 				this.fullScreen = true;
-				string_ = "FULL SCREEN ENABLED";
+				fullScreenText = "FULL SCREEN ENABLED";
 			}
 			else
 			{
 				this.fullScreen = false;
-				string_ = "FULL SCREEN OFF";
+				fullScreenText = "FULL SCREEN OFF";
 			}
-			UnityEngine.GUI.SetNextControlName(this.optionsNames[0]);
+			GUI.SetNextControlName(this.optionsNames[0]);
 			// This toggle starts from Screen.fullScreen rather than from a pref, so it follows
 			// changes made elsewhere, such as leaving full screen to open a link.
-			this.fullScreen = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)this.whiteSpace, (float)(4 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.fullScreen, string_);
+			this.fullScreen = GUI.Toggle(new Rect(this.whiteSpace, 4 * this.whiteSpace, 30, this.whiteSpace), this.fullScreen, fullScreenText);
 			if (this.KeyboardSelection(this.optionsNames[0]))
 			{
 				this.fullScreen = !this.fullScreen;
 			}
 			if (this.fullScreen)
 			{
-				UnityEngine.Screen.fullScreen = true;
+				Screen.fullScreen = true;
 			}
 			else
 			{
-				UnityEngine.Screen.fullScreen = false;
+				Screen.fullScreen = false;
 			}
-			string string_1 = string.Empty;
+			string vsyncText = string.Empty;
 			if (PlayerPrefs.GetInt("vsync", 0) == 0)
 			{
 				this.useVsync = false;
-				string_1 = "V-SYNC OFF";
+				vsyncText = "V-SYNC OFF";
 			}
 			else
 			{
 				this.useVsync = true;
-				string_1 = "V-SYNC ENABLED";
+				vsyncText = "V-SYNC ENABLED";
 			}
-			UnityEngine.GUI.SetNextControlName(this.optionsNames[1]);
-			this.useVsync = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)this.whiteSpace, (float)(6 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.useVsync, string_1);
+			GUI.SetNextControlName(this.optionsNames[1]);
+			this.useVsync = GUI.Toggle(new Rect(this.whiteSpace, 6 * this.whiteSpace, 30, this.whiteSpace), this.useVsync, vsyncText);
 			if (this.KeyboardSelection(this.optionsNames[1]))
 			{
 				this.useVsync = !this.useVsync;
@@ -465,31 +461,31 @@ public class TitleScreen : MonoBehaviour
 				QualitySettings.vSyncCount = 0;
 				PlayerPrefs.SetInt("vsync", 0);
 			}
-			string string_2 = string.Empty;
+			string shadowsText = string.Empty;
 			if (PlayerPrefs.GetInt("shadows", 0) == 0)
 			{
 				this.useShadows = false;
-				string_2 = "SHADOWS OFF";
+				shadowsText = "SHADOWS OFF";
 			}
 			else
 			{
 				this.useShadows = true;
-				string_2 = "SHADOWS ENABLED";
+				shadowsText = "SHADOWS ENABLED";
 			}
-			UnityEngine.GUI.SetNextControlName(this.optionsNames[2]);
-			this.useShadows = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)this.whiteSpace, (float)(8 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.useShadows, string_2);
+			GUI.SetNextControlName(this.optionsNames[2]);
+			this.useShadows = GUI.Toggle(new Rect(this.whiteSpace, 8 * this.whiteSpace, 30, this.whiteSpace), this.useShadows, shadowsText);
 			if (this.KeyboardSelection(this.optionsNames[2]))
 			{
 				this.useShadows = !this.useShadows;
 				this.index = 2;
 			}
 			if (this.useShadows) PlayerPrefs.SetInt("shadows", 1); else PlayerPrefs.SetInt("shadows", 0);
-			UnityEngine.GUI.Label(new UnityEngine.Rect((float)this.whiteSpace, (float)(10 * this.whiteSpace), (float)80, (float)this.buttonSlim), "CURSOR SENSITIVITY");
+			GUI.Label(new Rect(this.whiteSpace, 10 * this.whiteSpace, 80, this.buttonSlim), "CURSOR SENSITIVITY");
 			// Each pass reads the saved value, lets the slider change it, then writes it back, so
 			// PlayerPrefs stays the single source of truth through BACK and reset.
 			this.cursorSensitivity = PlayerPrefs.GetFloat("MouseSensitivity", 0.017f);
-			UnityEngine.GUI.SetNextControlName(this.optionsNames[3]);
-			this.cursorSensitivity = UnityEngine.GUI.HorizontalSlider(new UnityEngine.Rect((float)this.whiteSpace, (float)(12 * this.whiteSpace), (float)80, (float)this.whiteSpace), this.cursorSensitivity, 0.005f, 0.035f);
+			GUI.SetNextControlName(this.optionsNames[3]);
+			this.cursorSensitivity = GUI.HorizontalSlider(new Rect(this.whiteSpace, 12 * this.whiteSpace, 80, this.whiteSpace), this.cursorSensitivity, 0.005f, 0.035f);
 			if (this.KeyboardSelection(this.optionsNames[3]))
 			{
 				this.cursorSensitivity += 0.005f;
@@ -504,10 +500,10 @@ public class TitleScreen : MonoBehaviour
 				this.cursorSensitivity = 0.005f;
 			}
 			PlayerPrefs.SetFloat("MouseSensitivity", this.cursorSensitivity);
-			UnityEngine.GUI.Label(new UnityEngine.Rect((float)(this.whiteSpace + 100), (float)(10 * this.whiteSpace), (float)80, (float)this.buttonSlim), "SOUND VOLUME");
+			GUI.Label(new Rect(this.whiteSpace + 100, 10 * this.whiteSpace, 80, this.buttonSlim), "SOUND VOLUME");
 			this.soundLevel = PlayerPrefs.GetFloat("soundLevel", 1f);
-			UnityEngine.GUI.SetNextControlName(this.optionsNames[4]);
-			this.soundLevel = UnityEngine.GUI.HorizontalSlider(new UnityEngine.Rect((float)(this.whiteSpace + 100), (float)(12 * this.whiteSpace), (float)80, (float)this.whiteSpace), this.soundLevel, 0.01f, 1f);
+			GUI.SetNextControlName(this.optionsNames[4]);
+			this.soundLevel = GUI.HorizontalSlider(new Rect(this.whiteSpace + 100, 12 * this.whiteSpace, 80, this.whiteSpace), this.soundLevel, 0.01f, 1f);
 			if (this.KeyboardSelection(this.optionsNames[4]))
 			{
 				this.soundLevel += 0.2f;
@@ -528,10 +524,10 @@ public class TitleScreen : MonoBehaviour
 				this.soundLevel = 1f;
 			}
 			PlayerPrefs.SetFloat("soundLevel", this.soundLevel);
-			UnityEngine.GUI.Label(new UnityEngine.Rect((float)(this.whiteSpace + 200), (float)(10 * this.whiteSpace), (float)80, (float)this.buttonSlim), "MUSIC VOLUME");
+			GUI.Label(new Rect(this.whiteSpace + 200, 10 * this.whiteSpace, 80, this.buttonSlim), "MUSIC VOLUME");
 			this.musicLevel = PlayerPrefs.GetFloat("musicLevel", 1f);
-			UnityEngine.GUI.SetNextControlName(this.optionsNames[5]);
-			this.musicLevel = UnityEngine.GUI.HorizontalSlider(new UnityEngine.Rect((float)(this.whiteSpace + 200), (float)(12 * this.whiteSpace), (float)80, (float)this.whiteSpace), this.musicLevel, 0.01f, 1f);
+			GUI.SetNextControlName(this.optionsNames[5]);
+			this.musicLevel = GUI.HorizontalSlider(new Rect(this.whiteSpace + 200, 12 * this.whiteSpace, 80, this.whiteSpace), this.musicLevel, 0.01f, 1f);
 			// Volume is applied before the keyboard step below, so a step reaches the AudioSource
 			// on the next pass after being read back from the pref. baseMusicVolume is the level
 			// that a musicLevel of 1 stands for.
@@ -557,17 +553,17 @@ public class TitleScreen : MonoBehaviour
 			// result. It returns to 0 whenever the main menu is drawn.
 			if (this.deleting == 0)
 			{
-				UnityEngine.GUI.SetNextControlName(this.optionsNames[6]);
-				if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(14 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "DELETE SAVED STATES") || this.KeyboardSelection(this.optionsNames[6]))
+				GUI.SetNextControlName(this.optionsNames[6]);
+				if (GUI.Button(new Rect(this.whiteSpace, 14 * this.whiteSpace, this.buttonLength, this.buttonSlim), "DELETE SAVED STATES") || this.KeyboardSelection(this.optionsNames[6]))
 				{
 					this.deleting = 1;
 				}
 			}
 			else if (this.deleting == 1)
 			{
-				UnityEngine.GUI.Label(new UnityEngine.Rect((float)this.whiteSpace, (float)(14 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "CONFIRM DELETION ?");
-				UnityEngine.GUI.SetNextControlName(this.optionsNames[7]);
-				if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(17 * this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "DELETE") || this.KeyboardSelection(this.optionsNames[7]))
+				GUI.Label(new Rect(this.whiteSpace, 14 * this.whiteSpace, this.buttonLength, this.buttonSlim), "CONFIRM DELETION ?");
+				GUI.SetNextControlName(this.optionsNames[7]);
+				if (GUI.Button(new Rect(this.whiteSpace, 17 * this.whiteSpace, this.buttonHalfLength, this.buttonSlim), "DELETE") || this.KeyboardSelection(this.optionsNames[7]))
 				{
 					// DeleteAll removes every pref, settings included. SetPlayerPrefsSeasons then
 					// rewrites the season keys that the New Game screen reads as Season<n>. The
@@ -578,24 +574,24 @@ public class TitleScreen : MonoBehaviour
 					this.useShadows = false;
 					this.deleting = 2;
 				}
-				UnityEngine.GUI.SetNextControlName(this.optionsNames[8]);
-				if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)(2 * this.whiteSpace + this.buttonHalfLength), (float)(17 * this.whiteSpace), (float)(3 * this.whiteSpace + this.buttonHalfLength), (float)this.buttonSlim), "NO!") || this.KeyboardSelection(this.optionsNames[8]))
+				GUI.SetNextControlName(this.optionsNames[8]);
+				if (GUI.Button(new Rect(2 * this.whiteSpace + this.buttonHalfLength, 17 * this.whiteSpace, 3 * this.whiteSpace + this.buttonHalfLength, this.buttonSlim), "NO!") || this.KeyboardSelection(this.optionsNames[8]))
 				{
 					this.deleting = 0;
 				}
 			}
 			else if (this.deleting == 2)
 			{
-				UnityEngine.GUI.Label(new UnityEngine.Rect((float)this.whiteSpace, (float)(14 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "SAVE STATES DELETED");
+				GUI.Label(new Rect(this.whiteSpace, 14 * this.whiteSpace, this.buttonLength, this.buttonSlim), "SAVE STATES DELETED");
 			}
 		}
-		UnityEngine.GUI.SetNextControlName(this.optionsNames[9]);
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "BACK") || this.KeyboardSelection(this.optionsNames[9]) || this.back)
+		GUI.SetNextControlName(this.optionsNames[9]);
+		if (GUI.Button(new Rect(this.whiteSpace, 400 + this.whiteSpace, this.buttonHalfLength, this.buttonSlim), "BACK") || this.KeyboardSelection(this.optionsNames[9]) || this.back)
 		{
 			this.menuState = MenuState.mainmenu;
 			if (this.keyboardControls)
 			{
-				UnityEngine.GUI.FocusControl(this.mainMenuNames[0]);
+				GUI.FocusControl(this.mainMenuNames[0]);
 				this.index = 0;
 			}
 		}
@@ -603,25 +599,24 @@ public class TitleScreen : MonoBehaviour
 	
 	public virtual void NewGameWindowLeft()
 	{
-		bool bool_ = true;
 		// The default text is restored while settings are closed. Once they open,
 		// NewGameWindowRight writes startText, and this window shows it on the next pass.
 		if (!this.showNewGameSettings)
 		{
-			this.startText = RuntimeServices.op_Addition("During the game, Star Systems will be named by you and players from all over the World. ", "You will only be able to name stars while you are online.");
+			this.startText = "During the game, Star Systems will be named by you and players from all over the World. " + "You will only be able to name stars while you are online.";
 		}
-		UnityEngine.GUI.TextArea(new UnityEngine.Rect((float)this.whiteSpace, (float)(this.logoSpace + this.whiteSpace), (float)this.buttonLength, (float)this.textThick), this.startText);
-		UnityEngine.GUI.SetNextControlName(this.newGameNames[8]);
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonLength, (float)this.buttonSlim), "TERMS AND CONDITIONS OF USE") || this.KeyboardSelection(this.newGameNames[8]))
+		GUI.TextArea(new Rect(this.whiteSpace, this.logoSpace + this.whiteSpace, this.buttonLength, this.textThick), this.startText);
+		GUI.SetNextControlName(this.newGameNames[8]);
+		if (GUI.Button(new Rect(this.whiteSpace, 400 + this.whiteSpace, this.buttonLength, this.buttonSlim), "TERMS AND CONDITIONS OF USE") || this.KeyboardSelection(this.newGameNames[8]))
 		{
-			if (UnityEngine.Screen.fullScreen == bool_)
+			if (Screen.fullScreen)
 			{
 				this.visitingLink = true;
-				this.sWidth = UnityEngine.Screen.width;
-				this.sHeight = UnityEngine.Screen.height;
-				UnityEngine.Screen.fullScreen = false;
+				this.sWidth = Screen.width;
+				this.sHeight = Screen.height;
+				Screen.fullScreen = false;
 			}
-			UnityEngine.Application.OpenURL("http://www.game-site.example/tacou_mmep.html");
+			Application.OpenURL("http://www.game-site.example/tacou_mmep.html");
 		}
 	}
 	
@@ -629,9 +624,9 @@ public class TitleScreen : MonoBehaviour
 	{
 		if (this.showNewGameSettings)
 		{
-			string string_;
-			UnityEngine.GUI.SetNextControlName(this.newGameNames[5]);
-			this.playWithFriends = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)this.whiteSpace, (float)(18 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.playWithFriends, "PRIVATE GAME");
+			string seasonText;
+			GUI.SetNextControlName(this.newGameNames[5]);
+			this.playWithFriends = GUI.Toggle(new Rect(this.whiteSpace, 18 * this.whiteSpace, 30, this.whiteSpace), this.playWithFriends, "PRIVATE GAME");
 			// Switching to or from private by keyboard resets the season to 1, because private and
 			// public seasons have different ranges.
 			if (this.KeyboardSelection(this.newGameNames[5]))
@@ -645,8 +640,8 @@ public class TitleScreen : MonoBehaviour
 				// default prompt is what Update hashes into the seed. Input is limited to 16
 				// characters.
 				this.seedString = PlayerPrefs.GetString("CustomSeed", "TYPE GALAXY SEED");
-				UnityEngine.GUI.SetNextControlName(this.newGameNames[6]);
-				this.seedString = UnityEngine.GUI.TextField(new UnityEngine.Rect((float)(10 * this.whiteSpace), (float)(18 * this.whiteSpace), (float)(5 * this.whiteSpace), (float)this.buttonSlim), this.seedString, 16);
+				GUI.SetNextControlName(this.newGameNames[6]);
+				this.seedString = GUI.TextField(new Rect(10 * this.whiteSpace, 18 * this.whiteSpace, 5 * this.whiteSpace, this.buttonSlim), this.seedString, 16);
 				PlayerPrefs.SetString("CustomSeed", this.seedString);
 				this.fromPlayWithFriends = true;
 			}
@@ -655,54 +650,54 @@ public class TitleScreen : MonoBehaviour
 				this.fromPlayWithFriends = false;
 				this.selectedSeason = 1;
 			}
-			string_ = RuntimeServices.op_Addition("Season ", this.selectedSeason.ToString());
-			UnityEngine.GUI.SetNextControlName(this.newGameNames[2]);
-			this.useOnlineGalaxies = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)this.whiteSpace, (float)(12 * this.whiteSpace), (float)30, (float)this.whiteSpace), this.useOnlineGalaxies, "USE ONLINE GALAXY MAPS");
+			seasonText = "Season " + this.selectedSeason.ToString();
+			GUI.SetNextControlName(this.newGameNames[2]);
+			this.useOnlineGalaxies = GUI.Toggle(new Rect(this.whiteSpace, 12 * this.whiteSpace, 30, this.whiteSpace), this.useOnlineGalaxies, "USE ONLINE GALAXY MAPS");
 			if (this.KeyboardSelection(this.newGameNames[2]))
 			{
 				this.useOnlineGalaxies = !this.useOnlineGalaxies;
 			}
 			if (!this.playWithFriends)
 			{
-				this.startText = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("If you choose to play with Online Galaxy Maps, the Star Systems will be named by you and players from all over the World. ", "You will only be able to name stars while you are online. "), "Playing without Online Galaxy Maps will let you save names for Star Systems locally. "), "You can't switch to playing with or without Online Galaxy Maps once you start your game.");
+				this.startText = "If you choose to play with Online Galaxy Maps, the Star Systems will be named by you and players from all over the World. " + "You will only be able to name stars while you are online. " + "Playing without Online Galaxy Maps will let you save names for Star Systems locally. " + "You can't switch to playing with or without Online Galaxy Maps once you start your game.";
 				// A next public season exists when the pref Season<n+1> holds a value. The last
 				// available season is labelled "Latest*", and season 1 alone is "First Season".
-				if (PlayerPrefs.GetString(RuntimeServices.op_Addition("Season", (this.selectedSeason + 1).ToString())) != string.Empty)
+				if (PlayerPrefs.GetString("Season" + (this.selectedSeason + 1).ToString()) != string.Empty)
 				{
-					UnityEngine.GUI.SetNextControlName(this.newGameNames[4]);
-					if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)(5 * this.whiteSpace + this.buttonHalfLength), (float)(14 * this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), ">") || this.KeyboardSelection(this.newGameNames[4]))
+					GUI.SetNextControlName(this.newGameNames[4]);
+					if (GUI.Button(new Rect(5 * this.whiteSpace + this.buttonHalfLength, 14 * this.whiteSpace, this.buttonHalfLength, this.buttonSlim), ">") || this.KeyboardSelection(this.newGameNames[4]))
 					{
 						this.selectedSeason++;
 					}
 				}
 				else if (this.selectedSeason == 1)
 				{
-					string_ = "First Season";
+					seasonText = "First Season";
 				}
 				else
 				{
-					string_ = "Latest*";
-					UnityEngine.GUI.Label(new UnityEngine.Rect((float)this.whiteSpace, (float)(12 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "* 'Latest' Season recommended for newcomers");
+					seasonText = "Latest*";
+					GUI.Label(new Rect(this.whiteSpace, 12 * this.whiteSpace + this.buttonThick, this.buttonLength, this.buttonSlim), "* 'Latest' Season recommended for newcomers");
 				}
 				// seasonCompletion is zero-based, so season n reads entry n-1. The entry's last
 				// character is replaced by "%".
 				if (this.useOnlineGalaxies && !object.ReferenceEquals(GetAvailableSeasons.seasonCompletion, null))
 				{
-					string string_1 = GetAvailableSeasons.seasonCompletion[this.selectedSeason - 1];
-					string string_2 = RuntimeServices.op_Addition(RuntimeServices.op_Addition("\n", string_1.Substring(0, string_1.Length - 1)), "%");
-					string_ = RuntimeServices.op_Addition(string_, string_2);
+					string completion = GetAvailableSeasons.seasonCompletion[this.selectedSeason - 1];
+					string completionText = "\n" + completion.Substring(0, completion.Length - 1) + "%";
+					seasonText = seasonText + completionText;
 				}
 			}
 			else
 			{
-				string_ = RuntimeServices.op_Addition(RuntimeServices.op_Addition("Season ", this.selectedSeason.ToString()), "*");
-				this.startText = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("If you choose to play with Online Galaxy Maps, the Star Systems will be named by you and your friends. ", "You will only be able to name stars while you are online. "), "Playing without Online Galaxy Maps will let you save names for Star Systems locally. "), "You can't switch to playing with or without Online Galaxy Maps once you start your game.");
-				UnityEngine.GUI.Label(new UnityEngine.Rect((float)this.whiteSpace, (float)(12 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "* Private seasons based on the custom galaxy seed");
+				seasonText = "Season " + this.selectedSeason.ToString() + "*";
+				this.startText = "If you choose to play with Online Galaxy Maps, the Star Systems will be named by you and your friends. " + "You will only be able to name stars while you are online. " + "Playing without Online Galaxy Maps will let you save names for Star Systems locally. " + "You can't switch to playing with or without Online Galaxy Maps once you start your game.";
+				GUI.Label(new Rect(this.whiteSpace, 12 * this.whiteSpace + this.buttonThick, this.buttonLength, this.buttonSlim), "* Private seasons based on the custom galaxy seed");
 				// Private seasons run from 1 to 10.
 				if (this.selectedSeason < 10)
 				{
-					UnityEngine.GUI.SetNextControlName(this.newGameNames[4]);
-					if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)(5 * this.whiteSpace + this.buttonHalfLength), (float)(14 * this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), ">") || this.KeyboardSelection(this.newGameNames[4]))
+					GUI.SetNextControlName(this.newGameNames[4]);
+					if (GUI.Button(new Rect(5 * this.whiteSpace + this.buttonHalfLength, 14 * this.whiteSpace, this.buttonHalfLength, this.buttonSlim), ">") || this.KeyboardSelection(this.newGameNames[4]))
 					{
 						this.selectedSeason++;
 					}
@@ -710,24 +705,24 @@ public class TitleScreen : MonoBehaviour
 			}
 			if (this.selectedSeason > 1)
 			{
-				UnityEngine.GUI.SetNextControlName(this.newGameNames[3]);
-				if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(14 * this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "<") || this.KeyboardSelection(this.newGameNames[3]))
+				GUI.SetNextControlName(this.newGameNames[3]);
+				if (GUI.Button(new Rect(this.whiteSpace, 14 * this.whiteSpace, this.buttonHalfLength, this.buttonSlim), "<") || this.KeyboardSelection(this.newGameNames[3]))
 				{
 					this.selectedSeason--;
 				}
 			}
-			UnityEngine.GUI.Label(new UnityEngine.Rect((float)(this.whiteSpace + this.buttonHalfLength), (float)(14 * this.whiteSpace), (float)(4 * this.whiteSpace), (float)this.buttonSlim), string_);
+			GUI.Label(new Rect(this.whiteSpace + this.buttonHalfLength, 14 * this.whiteSpace, 4 * this.whiteSpace, this.buttonSlim), seasonText);
 		}
-		UnityEngine.GUI.SetNextControlName(this.newGameNames[0]);
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(4 * this.whiteSpace), (float)this.buttonLength, (float)this.buttonThick), "START NEW GAME") || this.KeyboardSelection(this.newGameNames[0]))
+		GUI.SetNextControlName(this.newGameNames[0]);
+		if (GUI.Button(new Rect(this.whiteSpace, 4 * this.whiteSpace, this.buttonLength, this.buttonThick), "START NEW GAME") || this.KeyboardSelection(this.newGameNames[0]))
 		{
 			// For public games the galaxy seed comes from the pref Season<n>, with "000022" as the
 			// fallback. Private games store the derived custom seed as six digits and save Season
 			// as "0".
-			string string_3 = PlayerPrefs.GetString(RuntimeServices.op_Addition("Season", this.selectedSeason.ToString()), "000022");
+			string galaxySeed = PlayerPrefs.GetString("Season" + this.selectedSeason.ToString(), "000022");
 			if (!this.playWithFriends)
 			{
-				PlayerPrefs.SetString("GalaxySeed", string_3);
+				PlayerPrefs.SetString("GalaxySeed", galaxySeed);
 				PlayerPrefs.SetString("Season", this.selectedSeason.ToString());
 			}
 			else
@@ -772,25 +767,25 @@ public class TitleScreen : MonoBehaviour
 		}
 		// The name is set before the branch so it applies to whichever of the button or the label
 		// is drawn.
-		UnityEngine.GUI.SetNextControlName(this.newGameNames[1]);
+		GUI.SetNextControlName(this.newGameNames[1]);
 		if (!this.showNewGameSettings)
 		{
-			if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(5 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "NEW GAME SETTINGS") || this.KeyboardSelection(this.newGameNames[1]))
+			if (GUI.Button(new Rect(this.whiteSpace, 5 * this.whiteSpace + this.buttonThick, this.buttonLength, this.buttonSlim), "NEW GAME SETTINGS") || this.KeyboardSelection(this.newGameNames[1]))
 			{
 				this.showNewGameSettings = true;
 			}
 		}
 		else
 		{
-			UnityEngine.GUI.Label(new UnityEngine.Rect((float)this.whiteSpace, (float)(5 * this.whiteSpace + this.buttonThick), (float)this.buttonLength, (float)this.buttonSlim), "NEW GAME SETTINGS");
+			GUI.Label(new Rect(this.whiteSpace, 5 * this.whiteSpace + this.buttonThick, this.buttonLength, this.buttonSlim), "NEW GAME SETTINGS");
 		}
-		UnityEngine.GUI.SetNextControlName(this.newGameNames[7]);
-		if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)this.whiteSpace, (float)(400 + this.whiteSpace), (float)this.buttonHalfLength, (float)this.buttonSlim), "BACK") || this.KeyboardSelection(this.newGameNames[7]) || this.back)
+		GUI.SetNextControlName(this.newGameNames[7]);
+		if (GUI.Button(new Rect(this.whiteSpace, 400 + this.whiteSpace, this.buttonHalfLength, this.buttonSlim), "BACK") || this.KeyboardSelection(this.newGameNames[7]) || this.back)
 		{
 			this.menuState = MenuState.mainmenu;
 			if (this.keyboardControls)
 			{
-				UnityEngine.GUI.FocusControl(this.mainMenuNames[0]);
+				GUI.FocusControl(this.mainMenuNames[0]);
 				this.index = 0;
 			}
 		}
@@ -800,21 +795,21 @@ public class TitleScreen : MonoBehaviour
 	{
 		// Full screen comes back, at the saved resolution, on the first left click once the window
 		// is no longer full screen.
-		if (InputManager.IsMouseButtonLeftDown() && this.visitingLink && !UnityEngine.Screen.fullScreen)
+		if (InputManager.IsMouseButtonLeftDown() && this.visitingLink && !Screen.fullScreen)
 		{
 			this.visitingLink = false;
-			UnityEngine.Screen.SetResolution(this.sWidth, this.sHeight, true);
+			Screen.SetResolution(this.sWidth, this.sHeight, true);
 		}
 		if (this.playWithFriends)
 		{
-			string string_ = this.selectedSeason.ToString("0");
+			string season = this.selectedSeason.ToString("0");
 			// The private seed is built as "9", then four digits taken from the hash of the typed
 			// seed text, then the last digit of the season. For example, a hash whose absolute
 			// value formats as "1234567" gives Substring(2,4) = "3456", and season 3 then makes
 			// "934563". The "000000" format pads short hashes so Substring(2,4) always has six
 			// characters to read. The seed is rebuilt every frame while private is on, so it
 			// always matches the current text and season.
-			this.customSeed = UnityBuiltins.parseInt(RuntimeServices.op_Addition(RuntimeServices.op_Addition("9", Mathf.Abs(this.seedString.GetHashCode()).ToString("000000").Substring(2, 4)), string_.Substring(string_.Length - 1, 1)));
+			this.customSeed = UnityBuiltins.parseInt("9" + Mathf.Abs(this.seedString.GetHashCode()).ToString("000000").Substring(2, 4) + season.Substring(season.Length - 1, 1));
 		}
 		if (this.menuState == MenuState.credits)
 		{
@@ -827,7 +822,7 @@ public class TitleScreen : MonoBehaviour
 		if (InputManager.IsMenuAction())
 		{
 			this.action = true;
-			UnityEngine.Debug.Log("Action!");
+			Debug.Log("Action!");
 		}
 		else
 		{
@@ -841,11 +836,11 @@ public class TitleScreen : MonoBehaviour
 		{
 			this.back = false;
 		}
-		bool bool_ = InputManager.IsUp();
-		bool bool_1 = InputManager.IsDown();
-		bool bool_2 = InputManager.IsRight();
-		bool bool_3 = InputManager.IsLeft();
-		bool bool_4 = false;
+		bool up = InputManager.IsUp();
+		bool down = InputManager.IsDown();
+		bool right = InputManager.IsRight();
+		bool left = InputManager.IsLeft();
+		bool step = false;
 		if (InputManager.IsMovingDirection())
 		{
 			Screen.showCursor = false;
@@ -862,7 +857,7 @@ public class TitleScreen : MonoBehaviour
 			this.t -= Time.deltaTime;
 			if (this.t < 0)
 			{
-				bool_4 = true;
+				step = true;
 				this.t = 0.3f;
 			}
 		}
@@ -870,36 +865,34 @@ public class TitleScreen : MonoBehaviour
 		{
 			this.t = 0;
 		}
-		int int_ = 0;
-		// Only up and down change index here. Left and right just leave bool_4 set; each menu's
+		// Only up and down change index here. Left and right just leave step set; each menu's
 		// map below uses it for sideways jumps and clears it once used, so one step makes at most
 		// one jump.
-		if (bool_4)
+		if (step)
 		{
 			this.season1 = false;
-			bool_4 = false;
-			if (bool_)
+			step = false;
+			if (up)
 			{
 				this.index--;
 			}
-			if (bool_1)
+			if (down)
 			{
 				this.index++;
 			}
-			if (bool_3)
+			if (left)
 			{
-				bool_4 = true;
+				step = true;
 			}
-			if (bool_2)
+			if (right)
 			{
-				bool_4 = true;
+				step = true;
 			}
 		}
 		// Each state below clamps index to its own name array, then skips controls that are not
 		// drawn in the current sub-state and applies sideways links. indexString is what OnGUI
 		// focuses and what KeyboardSelection matches.
-		MenuState menuState_ = this.menuState;
-		if (menuState_ == MenuState.mainmenu)
+		if (this.menuState == MenuState.mainmenu)
 		{
 			if (this.index < 0)
 			{
@@ -907,7 +900,7 @@ public class TitleScreen : MonoBehaviour
 			}
 			if (this.index > this.mainMenuNames.Length - 1)
 			{
-				this.index = ((Array)this.mainMenuNames).Length - 1;
+				this.index = this.mainMenuNames.Length - 1;
 			}
 			// Continue is drawn only when a GalaxySeed is saved, so focus moves on to New Game.
 			if (PlayerPrefs.GetString("GalaxySeed") == string.Empty && this.index == 0)
@@ -918,29 +911,29 @@ public class TitleScreen : MonoBehaviour
 			// them.
 			if (this.index == 4)
 			{
-				if (bool_3)
+				if (left)
 				{
-					if (bool_4)
+					if (step)
 					{
 						this.index = 5;
-						bool_4 = false;
+						step = false;
 					}
 				}
 			}
 			if (this.index == 5)
 			{
-				if (bool_2)
+				if (right)
 				{
-					if (bool_4)
+					if (step)
 					{
 						this.index = 4;
-						bool_4 = false;
+						step = false;
 					}
 				}
 			}
 			this.indexString = this.mainMenuNames[this.index];
 		}
-		else if (menuState_ == MenuState.credits)
+		else if (this.menuState == MenuState.credits)
 		{
 			if (this.index < 0)
 			{
@@ -948,33 +941,33 @@ public class TitleScreen : MonoBehaviour
 			}
 			if (this.index > this.creditsNames.Length - 1)
 			{
-				this.index = ((Array)this.creditsNames).Length - 1;
+				this.index = this.creditsNames.Length - 1;
 			}
 			if (this.index == 0)
 			{
-				if (bool_3)
+				if (left)
 				{
-					if (bool_4)
+					if (step)
 					{
 						this.index = 1;
-						bool_4 = false;
+						step = false;
 					}
 				}
 			}
 			if (this.index == 1)
 			{
-				if (bool_2)
+				if (right)
 				{
-					if (bool_4)
+					if (step)
 					{
 						this.index = 0;
-						bool_4 = false;
+						step = false;
 					}
 				}
 			}
 			this.indexString = this.creditsNames[this.index];
 		}
-		else if (menuState_ == MenuState.options)
+		else if (this.menuState == MenuState.options)
 		{
 			if (this.index < 0)
 			{
@@ -982,7 +975,7 @@ public class TitleScreen : MonoBehaviour
 			}
 			if (this.index > this.optionsNames.Length - 1)
 			{
-				this.index = ((Array)this.optionsNames).Length - 1;
+				this.index = this.optionsNames.Length - 1;
 			}
 			// While deletion is being confirmed, the delete button (6) is replaced by DELETE (7)
 			// and NO! (8). Focus on 6 is sent to 7, or to the sensitivity slider (3) when moving
@@ -992,37 +985,37 @@ public class TitleScreen : MonoBehaviour
 				if (this.index == 6)
 				{
 					this.index = 7;
-					if (bool_)
+					if (up)
 					{
 						this.index = 3;
 					}
 				}
 				else if (this.index == 7)
 				{
-					if (bool_2)
+					if (right)
 					{
-						if (bool_4)
+						if (step)
 						{
 							this.index = 8;
-							bool_4 = false;
+							step = false;
 						}
 					}
 				}
 				else if (this.index == 8)
 				{
-					if (bool_3)
+					if (left)
 					{
-						if (bool_4)
+						if (step)
 						{
 							this.index = 7;
-							bool_4 = false;
+							step = false;
 						}
 					}
-					if (bool_1)
+					if (down)
 					{
 						this.index = 9;
 					}
-					if (bool_)
+					if (up)
 					{
 						this.index = 7;
 					}
@@ -1034,7 +1027,7 @@ public class TitleScreen : MonoBehaviour
 				if (this.index == 6 || this.index == 7 || this.index == 8)
 				{
 					this.index = 9;
-					if (bool_)
+					if (up)
 					{
 						this.index = 3;
 					}
@@ -1046,7 +1039,7 @@ public class TitleScreen : MonoBehaviour
 				if (this.index == 7 || this.index == 8)
 				{
 					this.index = 9;
-					if (bool_)
+					if (up)
 					{
 						this.index = 6;
 					}
@@ -1055,79 +1048,79 @@ public class TitleScreen : MonoBehaviour
 			// The three sliders (3, 4, 5) sit in one row, and left and right step between them.
 			if (this.index == 3)
 			{
-				if (bool_2)
+				if (right)
 				{
-					if (bool_4)
+					if (step)
 					{
 						this.index = 4;
-						bool_4 = false;
+						step = false;
 					}
 				}
 			}
 			else if (this.index == 4)
 			{
-				if (bool_1)
+				if (down)
 				{
 					this.index = 6;
 				}
-				if (bool_3)
+				if (left)
 				{
-					if (bool_4)
+					if (step)
 					{
 						this.index = 3;
-						bool_4 = false;
+						step = false;
 					}
 				}
-				if (bool_2)
+				if (right)
 				{
-					if (bool_4)
+					if (step)
 					{
 						this.index = 5;
-						bool_4 = false;
+						step = false;
 					}
 				}
 			}
 			else if (this.index == 5)
 			{
-				if (bool_)
+				if (up)
 				{
 					this.index = 3;
 				}
-				if (bool_3)
+				if (left)
 				{
-					if (bool_4)
+					if (step)
 					{
 						this.index = 4;
-						bool_4 = false;
+						step = false;
 					}
 				}
 			}
 			// RESET (10) and BACK (9) share the bottom row.
 			if (this.index == 10)
 			{
-				if (bool_2)
+				if (right)
 				{
-					if (bool_4)
+					if (step)
 					{
 						this.index = 9;
-						bool_4 = false;
+						step = false;
 					}
 				}
 			}
 			else if (this.index == 9)
 			{
-				if (bool_3)
+				if (left)
 				{
-					if (bool_4)
+					if (step)
 					{
 						this.index = 10;
-						bool_4 = false;
+						step = false;
 					}
 				}
 			}
 			this.indexString = this.optionsNames[this.index];
 		}
-		else if (menuState_ == MenuState.start)
+		else if (this.menuState == MenuState.start)
 		{
 			if (this.index < 0)
 			{
@@ -1135,7 +1128,7 @@ public class TitleScreen : MonoBehaviour
 			}
 			if (this.index > this.newGameNames.Length - 1)
 			{
-				this.index = ((Array)this.newGameNames).Length - 1;
+				this.index = this.newGameNames.Length - 1;
 			}
 			// With settings shown, NEW GAME SETTINGS (1) is only a label, so focus skips it.
 			if (this.showNewGameSettings)
@@ -1143,7 +1136,7 @@ public class TitleScreen : MonoBehaviour
 				if (this.index == 1)
 				{
 					this.index = 2;
-					if (bool_)
+					if (up)
 					{
 						this.index = 0;
 					}
@@ -1158,7 +1151,7 @@ public class TitleScreen : MonoBehaviour
 					if (this.index < 7)
 					{
 						this.index = 7;
-						if (bool_)
+						if (up)
 						{
 							this.index = 1;
 						}
@@ -1171,7 +1164,7 @@ public class TitleScreen : MonoBehaviour
 				if (this.index == 6)
 				{
 					this.index = 7;
-					if (bool_)
+					if (up)
 					{
 						this.index = 5;
 					}
@@ -1180,12 +1173,12 @@ public class TitleScreen : MonoBehaviour
 			// A public ">" (4) is drawn only when a pref for the next season is set.
 			if (!this.playWithFriends)
 			{
-				if (PlayerPrefs.GetString(RuntimeServices.op_Addition("Season", (this.selectedSeason + 1).ToString())) == string.Empty)
+				if (PlayerPrefs.GetString("Season" + (this.selectedSeason + 1).ToString()) == string.Empty)
 				{
 					if (this.index == 4)
 					{
 						this.index = 3;
-						if (bool_1)
+						if (down)
 						{
 							this.index = 5;
 						}
@@ -1200,7 +1193,7 @@ public class TitleScreen : MonoBehaviour
 					if (this.index == 4)
 					{
 						this.index = 3;
-						if (bool_1)
+						if (down)
 						{
 							this.index = 5;
 						}
@@ -1213,11 +1206,11 @@ public class TitleScreen : MonoBehaviour
 				if (this.index == 3)
 				{
 					this.index = 4;
-					if (bool_)
+					if (up)
 					{
 						this.index = 2;
 					}
-					if (bool_1)
+					if (down)
 					{
 						// season1 records that this down press already moved focus from the hidden
 						// "<" (3) to ">" (4). Without it, the index 4 handler below would carry
@@ -1233,15 +1226,15 @@ public class TitleScreen : MonoBehaviour
 			{
 				if (this.selectedSeason < 2)
 				{
-					if (PlayerPrefs.GetString(RuntimeServices.op_Addition("Season", (this.selectedSeason + 1).ToString())) == string.Empty)
+					if (PlayerPrefs.GetString("Season" + (this.selectedSeason + 1).ToString()) == string.Empty)
 					{
 						if (this.index == 3 || this.index == 4)
 						{
-							if (bool_)
+							if (up)
 							{
 								this.index = 2;
 							}
-							if (bool_1)
+							if (down)
 							{
 								this.index = 5;
 							}
@@ -1251,47 +1244,47 @@ public class TitleScreen : MonoBehaviour
 			}
 			if (this.index == 6)
 			{
-				if (bool_1)
+				if (down)
 				{
 					this.index = 7;
 				}
-				if (bool_)
+				if (up)
 				{
 					this.index = 5;
 				}
-				if (bool_3)
+				if (left)
 				{
 					this.index = 5;
 				}
 			}
 			else if (this.index == 5)
 			{
-				if (bool_2)
+				if (right)
 				{
 					this.index = 6;
 				}
 			}
 			else if (this.index == 3)
 			{
-				if (bool_2)
+				if (right)
 				{
 					this.index = 4;
 				}
 			}
 			else if (this.index == 4)
 			{
-				if (bool_3)
+				if (left)
 				{
 					this.index = 3;
 				}
-				if (bool_)
+				if (up)
 				{
 					if (this.selectedSeason > 1)
 					{
 						this.index = 3;
 					}
 				}
-				if (bool_1)
+				if (down)
 				{
 					if (!this.season1)
 					{
@@ -1301,14 +1294,14 @@ public class TitleScreen : MonoBehaviour
 			}
 			else if (this.index == 7)
 			{
-				if (bool_3)
+				if (left)
 				{
 					this.index = 8;
 				}
 			}
 			else if (this.index == 8)
 			{
-				if (bool_2)
+				if (right)
 				{
 					this.index = 7;
 				}
@@ -1316,7 +1309,7 @@ public class TitleScreen : MonoBehaviour
 			this.indexString = this.newGameNames[this.index];
 		}
 		// Any mouse movement hands control back to the mouse and shows the cursor again.
-		if (UnityEngine.Input.GetAxis("MouseX") != 0 || UnityEngine.Input.GetAxis("MouseY") != 0)
+		if (Input.GetAxis("MouseX") != 0 || Input.GetAxis("MouseY") != 0)
 		{
 			this.keyboardControls = false;
 			Screen.showCursor = true;
@@ -1331,9 +1324,9 @@ public class TitleScreen : MonoBehaviour
 	public virtual IEnumerator LoadLevel(string level)
 	{
 		this.fade.fadeOut();
-		UnityEngine.AudioListener.pause = true;
-		yield return new UnityEngine.WaitForSeconds(1f);
-		UnityEngine.Application.LoadLevelAsync(level);
+		AudioListener.pause = true;
+		yield return new WaitForSeconds(1f);
+		Application.LoadLevelAsync(level);
 	}
 	
 	/// <summary>
@@ -1343,24 +1336,24 @@ public class TitleScreen : MonoBehaviour
 	/// </summary>
 	public virtual bool KeyboardSelection(string mName)
 	{
-		int int_;
+		int selected;
 		if (this.indexString == mName)
 		{
 			if (this.action)
 			{
 				this.action = false;
-				int_ = 1;
+				selected = 1;
 			}
 			else
 			{
-				int_ = 0;
+				selected = 0;
 			}
 		}
 		else
 		{
-			int_ = 0;
+			selected = 0;
 		}
-		return int_ != 0;
+		return selected != 0;
 	}
 	
 	public virtual void Main()
