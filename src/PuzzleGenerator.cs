@@ -343,76 +343,74 @@ public class PuzzleGenerator : MonoBehaviour{
         noArtefact = 0;
         // Index of the current planet type, advanced by hand in step with the foreach. It is used
         // to pick the matching availableCombo row.
-        int i1 = 0;
-        float f1;
-        float f2;
-        f1 = 0;
-        f2 = 0;
+        int typeIndex = 0;
+        float kindCarry = 0;
+        float layoutCarry = 0;
         foreach (PlanetGenerationPercentage pgp in planetGenerationPercentage)
         {
             // The kind-level carry restarts for each planet type, so fractions never move from one
             // planet type to another. Rounding is kept within each type's own planet count.
-            f1 = 0;
+            kindCarry = 0;
             // The number of puzzle kinds is taken from puzzles. Every availableCombo row must have
             // at least that many columns, and column n must mean puzzle kind n.
-            for (int i2 = 0; i2 < puzzles.GetLength(0); i2++)
+            for (int kind = 0; kind < puzzles.GetLength(0); kind++)
             {
                 // Planet-type shares in planetGenerationPercentage add up to 100, so percent * 10
                 // is this type's planet count out of 1000. Multiplying by the puzzle kind's weight
                 // / 100 gives its expected planet count. For example, pgArray[0] has share 10, so
                 // it gets 100 planets, split 75 / 25 by availableCombo[0]. This is a fraction in
                 // general.
-                float f3 = (float)((float)(pgp.percent * 10) * (float)PuzzleGenerator.availableCombo[i1][i2] / 100.0f);
+                float kindShare = pgp.percent * 10 * PuzzleGenerator.availableCombo[typeIndex][kind] / 100.0f;
                 // On the last puzzle kind the carry gets an extra 0.01. A leftover that should add
                 // up to a whole planet can land just below it in float arithmetic, and flooring
                 // would then drop it. Without this nudge, a type's kind counts could total one
                 // fewer than its planet count.
-                if (i2 == puzzles.GetLength(0) - 1) f1 += 0.01f;
+                if (kind == puzzles.GetLength(0) - 1) kindCarry += 0.01f;
                 // Flooring the expected count plus the carry turns the running fractions into
                 // whole planets. Across a row the floors add up to the row total, up to float
                 // error.
-                int i3 = Mathf.FloorToInt(f3 + f1);
-                if (i3 < 0) i3 = 0;
-                // Both branches work out to the same value, f3 + f1 - i3. That is the fraction
+                int kindCount = Mathf.FloorToInt(kindShare + kindCarry);
+                if (kindCount < 0) kindCount = 0;
+                // Both branches give kindShare + kindCarry - kindCount. That is the fraction
                 // left after taking a whole count, carried on to the next puzzle kind so that
                 // fractions are not lost. Example: 30 planets with a 12% weight gives 3.6. It
                 // counts 3 and carries 0.6, which is added to the next kind's share.
-                if (i3 > f3) f1 = f3 + f1 - i3; else f1 += f3 - i3;
-                // The layout-level carry restarts for each puzzle kind. It spreads that kind's i3
+                if (kindCount > kindShare) kindCarry = kindShare + kindCarry - kindCount; else kindCarry += kindShare - kindCount;
+                // The layout-level carry restarts for each puzzle kind. It spreads the kindCount
                 // planets over its layouts in the same floor-and-carry way used for kinds.
-                f2 = 0;
-                PuzzlePercentage[] pp = PuzzleGenerator.puzzles[i2];
-                for (int i4 = 0; i4 < pp.Length; i4++)
+                layoutCarry = 0;
+                PuzzlePercentage[] layouts = PuzzleGenerator.puzzles[kind];
+                for (int layout = 0; layout < layouts.Length; layout++)
                 {
                     // Finds the artefact slot in the layout. -1 means the layout has no artefact.
                     // In the tables above that is only the third layout of puzzle kind 0.
-                    int i5 = ArrayUtil.IndexOf(pp[i4].puzzle, Palace.Artefact);
+                    int artefactSlot = ArrayUtil.IndexOf(layouts[layout].puzzle, Palace.Artefact);
                     // Each layout's weight is a percentage of the kind's planet count. A layout
                     // with weight 0, as in kind 10, always gets 0 planets here.
-                    float f4 = (float)((float)(i3) * (float)pp[i4].percent / 100.0f);
+                    float layoutShare = kindCount * layouts[layout].percent / 100.0f;
                     // Same last-entry nudge as for kinds, so that the layout counts of a puzzle
-                    // kind add up to i3 rather than falling one short.
-                    if (i4 == pp.Length - 1) f2 += 0.01f;
-                    int i6 = Mathf.FloorToInt(f4 + f2);
-                    if (i6 < 0) i6 = 0;
-                    if (i6 > f4) f2 = f4 + f2 - i6; else f2 += f4 - i6;
-                    if (i5 != -1)
+                    // kind add up to kindCount rather than falling one short.
+                    if (layout == layouts.Length - 1) layoutCarry += 0.01f;
+                    int layoutCount = Mathf.FloorToInt(layoutShare + layoutCarry);
+                    if (layoutCount < 0) layoutCount = 0;
+                    if (layoutCount > layoutShare) layoutCarry = layoutShare + layoutCarry - layoutCount; else layoutCarry += layoutShare - layoutCount;
+                    if (artefactSlot != -1)
                     {
                         // Slots 0 to 3 count as inside the puzzle. Slots 4 and above count as
                         // extra. Every layout shown keeps Fuel at slot 4, so an artefact in the
                         // extra range sits in slot 5 or 6. Moving Fuel or changing the layout
                         // length would change this split.
-                        if (i5 < 4) PuzzleGenerator.puzzleArtefact += i6;
-                        else PuzzleGenerator.extraArtefact += i6;
+                        if (artefactSlot < 4) PuzzleGenerator.puzzleArtefact += layoutCount;
+                        else PuzzleGenerator.extraArtefact += layoutCount;
                     }
-                    else PuzzleGenerator.noArtefact += i6;
+                    else PuzzleGenerator.noArtefact += layoutCount;
                 }
             }
             // The row of availableCombo is chosen by the position in planetGenerationPercentage,
             // not by which pgArray entry it points to. The two orders match only because entry n
             // uses pgArray[n]. Reordering one table without the others would pair the wrong
             // weights.
-            i1++;
+            typeIndex++;
         }
     }
 }
