@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -18,13 +17,13 @@ public class PushStarName : MonoBehaviour
 
   public virtual System.Collections.IEnumerator Push(string StarID)
   {
-    string text = Md5.Md5Sum(RuntimeServices.op_Addition(StarID, secretKey));
-    string text2 = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(PlayerPrefs.GetString("GlobalUrl"), PushSessionUrl), "StarID="), StarID), "&hash="), text);
-    WWW hs_post = new WWW(text2);
-    yield return (object) hs_post;
+    string hash = Md5.Md5Sum(StarID + secretKey);
+    string url = PlayerPrefs.GetString("GlobalUrl") + PushSessionUrl + "StarID=" + StarID + "&hash=" + hash;
+    WWW hs_post = new WWW(url);
+    yield return hs_post;
     if (!string.IsNullOrEmpty(hs_post.error))
     {
-      print((object) RuntimeServices.op_Addition("There was an error pushing the star: ", hs_post.error));
+      print("There was an error pushing the star: " + hs_post.error);
     }
   }
 }
