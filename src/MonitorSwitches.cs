@@ -28,7 +28,7 @@ public class MonitorSwitches : MonoBehaviour
 
   public virtual void Start()
   {
-    for (int i = 0; i < ((Array) monitors).Length; i++)
+    for (int i = 0; i < monitors.Length; i++)
     {
       if (!activeMonitors[i])
       {
@@ -44,8 +44,7 @@ public class MonitorSwitches : MonoBehaviour
 
   public virtual void Update()
   {
-    bool flag = true;
-    for (int i = 0; i < ((Array) switches).Length; i++)
+    for (int i = 0; i < switches.Length; i++)
     {
       if (switches[i].output == 1)
       {
@@ -55,7 +54,7 @@ public class MonitorSwitches : MonoBehaviour
           StartCoroutine_Auto(ActivateMonitor(monitors[i]));
         }
       }
-      else if (activeMonitors[i] == flag)
+      else if (activeMonitors[i])
       {
         activeMonitors[i] = false;
         monitors[i].material = unactiveMonitorMat;
