@@ -100,13 +100,12 @@ public class SelectorsActivationManager : MonoBehaviour
 	/// </summary>
 	public virtual void ActivateSelectorsBasedOnStage(int val)
 	{
-		bool trueVar = true;
 		for (int j = 0; j < (val+1); j++) 
 		{
 			for (int i = 0; i < activeStageSelectors[j].inputs.Length; i++) 
 			{
 				// Stage 3 selectors stay untouched while the disc is locked during a level load.
-				if (j == 3 && PlanetData.lockDisk == trueVar)
+				if (j == 3 && PlanetData.lockDisk)
 					continue;
 				
 				if(!activeStageSelectors[j].inputs[i].selector.selectorActive)
