@@ -34,7 +34,6 @@ public class SystemOn : MonoBehaviour
 	}
 	public virtual void Update()
 	{
-		bool trueVal = true;
 		int flickerSpeed = 5;
 		
 		// Intensity moves toward the target at 5 units per second, smoothing flicker steps.
@@ -47,7 +46,7 @@ public class SystemOn : MonoBehaviour
 			systemIsOn = true;
 			StartCoroutine(ActivateMonitor());
 		}
-		if(systemOn.output == 0 && systemIsOn == trueVal)
+		if(systemOn.output == 0 && systemIsOn)
 		{
 			systemIsOn = false;
 			targetLight = 0;
