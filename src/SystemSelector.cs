@@ -8,8 +8,6 @@ public class SystemSelector : MonoBehaviour
 	
 	public virtual void Update()
 	{
-		bool trueVal = true;
-		
 		// Mouse picking runs only without keyboard or joypad control and while the action button
 		// is not held.
 		if(!InputManager.IsActionButtonDown() && !CursorManager.keyboardControls && !CursorManager.joypadControls)
@@ -32,7 +30,7 @@ public class SystemSelector : MonoBehaviour
 		}
 		
 		// Text editing clears any selection, applied after the raycast.
-		if(editTextMesh.inhibitInterface == trueVal)
+		if(editTextMesh.inhibitInterface)
 			CursorManager.currentSelection = null;
 	}
 }
