@@ -79,8 +79,6 @@ public class ShootBeacon : MonoBehaviour
 
     public virtual void Update()
     {
-        bool on = true;
-
         var myTransform = transform;
         bool setParent = false;
 
@@ -111,7 +109,7 @@ public class ShootBeacon : MonoBehaviour
 
         // Fire rate is a minimum gap in seconds: 0.3 allows about three shots a second, Flux at
         // 0.07 about fourteen.
-        if (Time.time - lastShot > fireRate && InputManager.GetShootButton() && shootingActive == on)
+        if (Time.time - lastShot > fireRate && InputManager.GetShootButton() && shootingActive)
         {
             lastShot = Time.time;
 
