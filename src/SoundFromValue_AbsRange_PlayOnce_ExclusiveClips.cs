@@ -32,7 +32,6 @@ public class SoundFromValue : MonoBehaviour {
 	}
 	
 	public virtual void Update () {
-		bool doLoop = true;
 		bool inRange = false;
 		
 		// Every input writes the same AudioSource, so when several are in range the last one in
@@ -46,7 +45,7 @@ public class SoundFromValue : MonoBehaviour {
 					
 					if ((overThreshold.audioWrapMode == audioWrapMode.once) && audio.loop)
 						audio.loop = false;
-					else if ((overThreshold.audioWrapMode == audioWrapMode.loop) && (audio.loop != doLoop))
+					else if ((overThreshold.audioWrapMode == audioWrapMode.loop) && !audio.loop)
 						audio.loop = true;
 					
 					if (underPlay != 1){
@@ -62,7 +61,7 @@ public class SoundFromValue : MonoBehaviour {
 					
 					if ((underThreshold.audioWrapMode == audioWrapMode.once) && audio.loop)
 						audio.loop = false;
-					else if ((underThreshold.audioWrapMode == audioWrapMode.loop) && (audio.loop != doLoop))
+					else if ((underThreshold.audioWrapMode == audioWrapMode.loop) && !audio.loop)
 						audio.loop = true;
 					
 					if (underPlay != 2){
