@@ -129,10 +129,10 @@ public class ShootBeacon : MonoBehaviour
                 // degrees, about the gun's right axis.
                 newBeacon.transform.RotateAround(planet.transform.position, myTransform.right, localBeaconDistance);
 
-                Vector3 temp2 = newBeacon.transform.position - planet.transform.position;
+                Vector3 planetToBeacon = newBeacon.transform.position - planet.transform.position;
                 // Puts the beacon back on the surface, 0.3 inside the radius given by the planet's
                 // x scale.
-                newBeacon.transform.position = planet.transform.position + temp2.normalized*(planet.transform.localScale.x - 0.3f);
+                newBeacon.transform.position = planet.transform.position + planetToBeacon.normalized*(planet.transform.localScale.x - 0.3f);
 
                 newBeacon.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
                 LocalBeaconBehavior script = (LocalBeaconBehavior) newBeacon.GetComponent(typeof (LocalBeaconBehavior));
@@ -183,8 +183,7 @@ public class ShootBeacon : MonoBehaviour
 
     public virtual void ShootProjetile(bool setParent, Vector3 playerMirror)
     {
-        GameObject spawnedProjectile = null;
-        spawnedProjectile = (GameObject) Instantiate(projectile, transform.position, transform.rotation);
+        GameObject spawnedProjectile = (GameObject) Instantiate(projectile, transform.position, transform.rotation);
         var spawnerScript = (BeaconSpawner) spawnedProjectile.GetComponent(typeof (BeaconSpawner));
         spawnerScript.mirror = mirror;
         spawnerScript.planet = planet;
