@@ -53,22 +53,22 @@ public class Selector : MonoBehaviour {
 		}
 	}
 
-	public IEnumerator LerpMaterial (Color b){
+	public IEnumerator LerpMaterial (Color targetColor){
 		float t = 0;
 		while (t < 1){
 			// Dividing by two makes t reach 1 after about two seconds of frame time.
 			t += Time.deltaTime/2;
-			int a = 0;
-			Renderer[] g = rendering.selectorRenderers;
-			for (int p = g.Length; a < p; a++)  {
+			int r = 0;
+			Renderer[] renderers = rendering.selectorRenderers;
+			for (int count = renderers.Length; r < count; r++)  {
 				for (int i = 0; i < rendering.materialIndex.Length; i++) {
 					// Material slots past a renderer's material count are skipped instead of
 					// throwing.
-					if (g[a].materials.Length > rendering.materialIndex[i]) {
+					if (renderers[r].materials.Length > rendering.materialIndex[i]) {
 						// Lerping from the current colour rather than a fixed start eases in, and
 						// the last pass with t at or above 1 lands exactly on the target.
-						Color newColor = Color.Lerp (g[a].materials[rendering.materialIndex[i]].GetColor("_Color"), b, t);
-						g[a].materials[rendering.materialIndex[i]].SetColor("_Color", newColor);
+						Color newColor = Color.Lerp (renderers[r].materials[rendering.materialIndex[i]].GetColor("_Color"), targetColor, t);
+						renderers[r].materials[rendering.materialIndex[i]].SetColor("_Color", newColor);
 					}
 				}
 			}
