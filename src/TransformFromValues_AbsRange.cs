@@ -159,8 +159,7 @@ public class TransformFromValues : MonoBehaviour {
 	/// at 60 fps turns about 1.5 degrees.
 	/// </summary>
 	public virtual float UpdateTransformAxisRotation(float currentAxisOutput, float lastAxisValue, float currentAxisFactor, float transformAxis){
-		float axisOffset = 0.0F;
-		axisOffset = currentAxisOutput - lastAxisValue;
+		float axisOffset = currentAxisOutput - lastAxisValue;
 		if (!relative)
 			return axisOffset * currentAxisFactor;
 		else
