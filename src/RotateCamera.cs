@@ -59,9 +59,7 @@ public class RotateCamera : MonoBehaviour
 	{
 		rotatingBack = true;
 		
-		Quaternion modifiedRotation = new Quaternion();
-		
-		modifiedRotation = transform.rotation;
+		Quaternion modifiedRotation = transform.rotation;
 		
 		while(rotateBackTime > 0)
 		{
