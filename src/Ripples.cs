@@ -55,7 +55,7 @@ public class Ripples : MonoBehaviour
 			ripples.renderer[i].SetVertexCount(ripples.segments);
 		}
 		// The configured alpha is kept as the peak that the fade in and fade out scale against.
-		alpha = (float)ripples.color.a;
+		alpha = ripples.color.a;
 	}
 	
 	public virtual void  OnEnable ()
