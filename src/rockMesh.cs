@@ -8,7 +8,7 @@ public class rockMesh : MonoBehaviour
 	
 	public virtual void  Start (){
 	
-		(gameObject.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh = rockMeshes[Random.Range(0, rockMeshes.Length)] as Mesh;
+		(gameObject.GetComponent(typeof(MeshFilter)) as MeshFilter).mesh = rockMeshes[Random.Range(0, rockMeshes.Length)];
 	}
 	
 	public virtual void  Main (){
