@@ -90,7 +90,7 @@ public class Rocks : MonoBehaviour {
 			
 			//RayCast!!	
 			RaycastHit hit = new RaycastHit(); 
-       		Vector3 hitDown = (Vector3)(thisTransform.position - tmpRock.transform.position);
+       		Vector3 hitDown = thisTransform.position - tmpRock.transform.position;
 			
 			// Casts toward the planet centre and only hits collisionLayer, so the rock snaps to
 			// the ground surface rather than to other rocks.
@@ -175,7 +175,7 @@ public class Rocks : MonoBehaviour {
 			
 				tmpRock.localScale = new Vector3(scale,scale,scale);
 				
-				Animation anim = (Animation)rockAnim[i];
+				Animation anim = rockAnim[i];
 				
 				float checkAngle = Vector3.Dot (ntmpRockPos,ntmpUPdown);
 				float zPositionFinal = 0;
