@@ -110,10 +110,10 @@ public class Rocks : MonoBehaviour {
 			// this.
 			rockDistanceArray[i] = (tmpRock.position - thisTransform.position).magnitude;
 			
-			Component destroy = tmpRock.gameObject.GetComponentInChildren(typeof(Collider));
+			Component rockCollider = tmpRock.gameObject.GetComponentInChildren(typeof(Collider));
 			// Rock colliders are removed and the planet collider is dropped after the loop, so
 			// raycasts only work during Start.
-			UnityEngine.Object.Destroy(destroy);
+			UnityEngine.Object.Destroy(rockCollider);
 		}
 		UnityEngine.Object.Destroy(planetCollider);
 	}
@@ -157,14 +157,14 @@ public class Rocks : MonoBehaviour {
 		}
 		
 		Transform thisTransform = transform;
-		Vector3 ntmpUPdown = (otherPlanet.position - thisTransform.position).normalized;
+		Vector3 planetToOtherPlanet = (otherPlanet.position - thisTransform.position).normalized;
 		Vector3 planetToPlayer = (player.position - thisTransform.position).normalized;
 		
 		for (int i=0;i<this.rockNum;i++) {
 			Transform tmpRock = rockArray[i];
-			Vector3 ntmpRockPos = (tmpRock.position - thisTransform.position).normalized;
+			Vector3 planetToRock = (tmpRock.position - thisTransform.position).normalized;
 
-			float angleToPlayer = Vector3.Dot (ntmpRockPos,planetToPlayer);
+			float angleToPlayer = Vector3.Dot (planetToRock,planetToPlayer);
 
 			// Only rocks on the hemisphere facing the player are updated; the rest keep their last
 			// position and scale.
@@ -177,7 +177,7 @@ public class Rocks : MonoBehaviour {
 				
 				Animation anim = rockAnim[i];
 				
-				float checkAngle = Vector3.Dot (ntmpRockPos,ntmpUPdown);
+				float checkAngle = Vector3.Dot (planetToRock,planetToOtherPlanet);
 				float zPositionFinal = 0;
 				float alpha = 55.0f;
 				
@@ -230,7 +230,7 @@ public class Rocks : MonoBehaviour {
 				
 				
 				
-				tmpRock.position = thisTransform.position + ntmpRockPos*(rockDistanceToPlanetCenter + gravityPercent*zPositionFinal);
+				tmpRock.position = thisTransform.position + planetToRock*(rockDistanceToPlanetCenter + gravityPercent*zPositionFinal);
 			}
 		}
 	}
