@@ -56,19 +56,19 @@ public class MoonDetachMove : MonoBehaviour
 		automatic = auto;
 		autoSpeed = speed;
 	
-		// OrthoNormalize makes ref2 perpendicular to the planet-to-moon direction and fills dump
+		// OrthoNormalize makes ref2 perpendicular to the planet-to-moon direction and fills orbitAxis
 		// with the third axis, which becomes the orbit axis.
 		Vector3 ref1 = (transform.position - planetMain.position).normalized;
 		Vector3 ref2 = new Vector3(Mathf.Cos(angle) , Mathf.Sin(angle) , 0);
-		Vector3 dump = Vector3.zero;
-		Vector3.OrthoNormalize(ref ref1 , ref ref2, ref dump );
+		Vector3 orbitAxis = Vector3.zero;
+		Vector3.OrthoNormalize(ref ref1 , ref ref2, ref orbitAxis );
 		
 		if(axis==null )
 		createAxis();
 		
 		// The axis object's position is used as a direction vector by Update, not as a point in
 		// space.
-		axis.transform.position = dump ;
+		axis.transform.position = orbitAxis ;
 		
 	}  
 
@@ -79,13 +79,13 @@ public class MoonDetachMove : MonoBehaviour
 
 		Vector3 ref1 = (transform.position - planetMain.position).normalized;
 		Vector3 ref2 =  orthoTo;
-		Vector3 dump = Vector3.zero;
-		Vector3.OrthoNormalize(ref ref1 , ref ref2, ref dump );
+		Vector3 orbitAxis = Vector3.zero;
+		Vector3.OrthoNormalize(ref ref1 , ref ref2, ref orbitAxis );
 		
 		if(axis==null )
 		createAxis();
 		
-		axis.transform.position = dump ;
+		axis.transform.position = orbitAxis ;
 	}
 
 	public virtual void  SetTargetPosition (Vector3 targetPosition , float speed  )
