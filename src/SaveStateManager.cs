@@ -52,14 +52,14 @@ public class SaveStateManager : MonoBehaviour
     {
         // Casting 0.010 to int gives a swap duration of 0, so each weapon swap finishes without a
         // visible animation.
-        float i = 0.010f;
+        float swapDuration = 0.010f;
         int save = PlayerPrefs.GetInt("SIDEA", 0);
         // At 7 or above, or when side A is being replayed, nothing is restored.
         if (save < 7 && !PlanetData.sideAReprisal)
         {
             if (save > 0)
             {
-                rotationArtifact.weaponSwap.swapDuration = (int) i;
+                rotationArtifact.weaponSwap.swapDuration = (int) swapDuration;
                 StartCoroutine_Auto(rotationArtifact.weaponSwap.AnimateSwap());
 
                 StartCoroutine_Auto(rotationArtifact.ActivateRotation());
@@ -68,7 +68,7 @@ public class SaveStateManager : MonoBehaviour
             
             if (save > 1)
             {
-                beaconArtifact.weaponSwap.swapDuration = (int) i;
+                beaconArtifact.weaponSwap.swapDuration = (int) swapDuration;
                 StartCoroutine_Auto(beaconArtifact.weaponSwap.AnimateSwap());
 
                 StartCoroutine_Auto(beaconArtifact.ActivateBeacon());
@@ -78,7 +78,7 @@ public class SaveStateManager : MonoBehaviour
             if (save > 2)
             {
                 houseOfMove.ActivateHouse();
-                moveArtifact.weaponSwap.swapDuration = (int) i;
+                moveArtifact.weaponSwap.swapDuration = (int) swapDuration;
                 StartCoroutine_Auto(moveArtifact.weaponSwap.AnimateSwap());
 
                 StartCoroutine_Auto(moveArtifact.ActivateMove());
@@ -110,7 +110,7 @@ public class SaveStateManager : MonoBehaviour
 
                 leaveBeaconParent.gameObject.SetActive(true);
                 
-                leaveBeacon.weaponSwap.swapDuration = (int) i;
+                leaveBeacon.weaponSwap.swapDuration = (int) swapDuration;
                 StartCoroutine_Auto(leaveBeacon.weaponSwap.AnimateSwap());
 
                 // Waits for the beacon removal and then the alignment to finish, so the next stage
@@ -122,10 +122,10 @@ public class SaveStateManager : MonoBehaviour
 
             if (save > 5)
             {
-                leaveRotate.weaponSwap.swapDuration = (int) i;
+                leaveRotate.weaponSwap.swapDuration = (int) swapDuration;
                 StartCoroutine_Auto(leaveRotate.weaponSwap.AnimateSwap());
 
-                leaveMove.weaponSwap.swapDuration = (int)i;
+                leaveMove.weaponSwap.swapDuration = (int)swapDuration;
                 StartCoroutine_Auto(leaveMove.weaponSwap.AnimateSwap());
 
                 StartCoroutine_Auto(leaveRotate.RemoveRotate());
