@@ -53,11 +53,11 @@ public class MoveArtifact : MonoBehaviour
 			mirror.localScale = new Vector3(mirrorGlobalScale , mirrorGlobalScale , mirrorGlobalScale );
 			// randv is at most 0.2, divided by the world scale so the pulse has the same world
 			// size.
-			float value = 1+ ( randv/ mirrorGlobalScale);
-			mirrorTransform.localScale = new Vector3 ( value , value , value );
+			float pulseScale = 1+ ( randv/ mirrorGlobalScale);
+			mirrorTransform.localScale = new Vector3 ( pulseScale , pulseScale , pulseScale );
 			
-			float value1 = ( randv/ mirrorAtmGlobalScale);
-			mirrorAtm.localScale = new Vector3 ( mirrorAtmGlobalScale + value1 , mirrorAtmGlobalScale + value1 , mirrorAtmGlobalScale + value1 );
+			float atmPulse = ( randv/ mirrorAtmGlobalScale);
+			mirrorAtm.localScale = new Vector3 ( mirrorAtmGlobalScale + atmPulse , mirrorAtmGlobalScale + atmPulse , mirrorAtmGlobalScale + atmPulse );
 			
 			if(!audio1.isPlaying)
 				audio1.Play ();
