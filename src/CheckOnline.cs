@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -129,7 +128,7 @@ public class CheckOnline : MonoBehaviour
   public virtual System.Collections.IEnumerator TestOnlineServer()
   {
     string ipToCheck = string.Empty;
-    if (!RuntimeServices.EqualityOperator(GetGlobalUrl.IPs, null))
+    if (GetGlobalUrl.IPs != null)
     {
       ipToCheck = GetGlobalUrl.IPs[IPToCheck];
     }

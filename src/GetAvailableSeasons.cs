@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -86,7 +85,7 @@ public class GetAvailableSeasons : MonoBehaviour
 
   public virtual void SetPlayerPrefsSeasons()
   {
-    if (!RuntimeServices.EqualityOperator(seasonsSeeds, null))
+    if (seasonsSeeds != null)
     {
       for (int i = 0; i < seasonsSeeds.Length; i++)
       {

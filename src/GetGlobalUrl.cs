@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -46,7 +45,7 @@ public class GetGlobalUrl : MonoBehaviour
       notification = "Welcome to MirrorMoon";
       PlayerPrefs.SetString("GlobalUrl", "http://www.studio.example/mmphp/");
       GlobalUrlVolatile = PlayerPrefs.GetString("GlobalUrl");
-      if (RuntimeServices.EqualityOperator(IPs, null))
+      if (IPs == null)
       {
         IPs = new string[3];
       }
@@ -63,7 +62,7 @@ public class GetGlobalUrl : MonoBehaviour
       notificationLink = values[1];
       PlayerPrefs.SetString("GlobalUrl", values[2]);
       GlobalUrlVolatile = PlayerPrefs.GetString("GlobalUrl");
-      if (RuntimeServices.EqualityOperator(IPs, null))
+      if (IPs == null)
       {
         IPs = new string[3];
       }
