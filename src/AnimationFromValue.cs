@@ -15,7 +15,7 @@ public class AnimationFromValue : MonoBehaviour
 	public MyAnimationClips overThreshold;
 	public MyAnimationClips underThreshold;
 	
-	private int underPlay = 0;
+	private int lastSidePlayed = 0;
 		
 	// Use this for initialization
 	public virtual void Awake ()
@@ -45,11 +45,11 @@ public class AnimationFromValue : MonoBehaviour
 		{
 			if(externalInputObject.output > threshold)
 			{			
-				// underPlay stores the last side played (1 over, 2 under), so each cross-fade
+				// lastSidePlayed is 1 for over and 2 for under, so each cross-fade
 				// fires only once per crossing.
-				if(underPlay != 1)
+				if(lastSidePlayed != 1)
 				{
-					underPlay = 1;
+					lastSidePlayed = 1;
 					
 					// With playOnStart off, the first transition is only recorded without playing,
 					// and later transitions play normally.
@@ -61,9 +61,9 @@ public class AnimationFromValue : MonoBehaviour
 			}
 			else if(externalInputObject.output <= threshold)
 			{
-				if(underPlay != 2)
+				if(lastSidePlayed != 2)
 				{
-					underPlay = 2;
+					lastSidePlayed = 2;
 					
 					if(playOnStart == true)
 						animation.CrossFade(underThreshold.myClip.name, blendingTime);

@@ -25,7 +25,7 @@ public class SoundFromValue : MonoBehaviour {
 	/// 0 means out of range, 1 over threshold, 2 at or under; Play is called only when this
 	/// changes.
 	/// </summary>
-	private int underPlay;
+	private int lastSidePlayed;
 	
 	public virtual void Start () {
 		audio.playOnAwake = false;	
@@ -48,8 +48,8 @@ public class SoundFromValue : MonoBehaviour {
 					else if ((overThreshold.audioWrapMode == audioWrapMode.loop) && !audio.loop)
 						audio.loop = true;
 					
-					if (underPlay != 1){
-						underPlay = 1;
+					if (lastSidePlayed != 1){
+						lastSidePlayed = 1;
 						if (playOnStart)
 							audio.Play();
 						else
@@ -64,8 +64,8 @@ public class SoundFromValue : MonoBehaviour {
 					else if ((underThreshold.audioWrapMode == audioWrapMode.loop) && !audio.loop)
 						audio.loop = true;
 					
-					if (underPlay != 2){
-						underPlay = 2;
+					if (lastSidePlayed != 2){
+						lastSidePlayed = 2;
 						if (playOnStart)
 							audio.Play();
 						else
@@ -75,6 +75,6 @@ public class SoundFromValue : MonoBehaviour {
 			}
 		}
 		if (!inRange)
-			underPlay = 0;
+			lastSidePlayed = 0;
 	}
 }
