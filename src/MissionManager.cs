@@ -1124,7 +1124,7 @@ public class MissionManager : MonoBehaviour{
 	/// Fuel is charged once at departure, whether or not the ship arrives. The loop also ends, with
 	/// no arrival, when travelling is cleared elsewhere.
 	/// </summary>
-	public virtual IEnumerator Travel(GameObject tD){
+	public virtual IEnumerator Travel(GameObject destination){
 
 		travelStopped = false;
 		
@@ -1153,18 +1153,18 @@ public class MissionManager : MonoBehaviour{
 			reachedStarPointer = null;
 		}
 		
-		Vector3 newPos = tD.transform.position;
+		Vector3 newPos = destination.transform.position;
 		bool destinationReached = false;
-		float startDistance = Vector3.Distance(playerTransform.position, tD.transform.position);
+		float startDistance = Vector3.Distance(playerTransform.position, destination.transform.position);
 		while ( spaceship.travelling ) {
 			
 			float step = spaceship.engine.travelSpeed * Time.deltaTime;
-			newPos = Vector3.MoveTowards( playerTransform.position, tD.transform.position, step);
+			newPos = Vector3.MoveTowards( playerTransform.position, destination.transform.position, step);
 			
 			
 			// Arrival is tested before the move, so the ship lands one frame after it gets within
 			// tolerance.
-			if (IsApproximatelyEqual(playerTransform.position, tD.transform.position)) {
+			if (IsApproximatelyEqual(playerTransform.position, destination.transform.position)) {
 				destinationReached = true;
 				break;
 			}
@@ -1173,7 +1173,7 @@ public class MissionManager : MonoBehaviour{
 			playerTransform.position = newPos;
 			
 			
-			float currentDistance = Vector3.Distance(playerTransform.position, tD.transform.position);
+			float currentDistance = Vector3.Distance(playerTransform.position, destination.transform.position);
 			// The fraction of the trip covered, from 0 to 1, drives the charge bar up to a width
 			// of 10.
 			float currentDistancePercentage = (startDistance - currentDistance)/startDistance;
@@ -1199,7 +1199,7 @@ public class MissionManager : MonoBehaviour{
 			
 			// Fuel and position are saved only on arrival.
 			PlayerPrefs.SetString("FuelUnits", spaceship.fuel.units.ToString());
-			reachedStar = tD;
+			reachedStar = destination;
 			reachedStarPointer = travelDestinationPointer;
 			EditableTextMesh.currentState = CurrentState.textLoad;
 			planetData.cartStatus = CartridgeStatus.landed;
@@ -1313,12 +1313,12 @@ public class MissionManager : MonoBehaviour{
 		spaceship.engine.speed = spaceship.fuel.units/4 * spaceship.engine.power.output * spaceship.speedPerFuelUnit;
 	}
 
-	public virtual IEnumerator  FindPlayer ( Vector3 pP ){
+	public virtual IEnumerator  FindPlayer ( Vector3 playerPosition ){
 		// The step is fixed when the coroutine starts, so the pan speed depends on the frame time
 		// of that first frame.
 		float step = 1 * Time.deltaTime;
-		while ( Vector3.Distance(monitorFocus, pP) > 0 ) {
-			monitorFocus = Vector3.MoveTowards(monitorFocus, pP, step);
+		while ( Vector3.Distance(monitorFocus, playerPosition) > 0 ) {
+			monitorFocus = Vector3.MoveTowards(monitorFocus, playerPosition, step);
 			monitorControls.findSpaceship.startValueX = 1;
 			yield return null;
 		}

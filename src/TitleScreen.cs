@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using System.Runtime.CompilerServices;
 using System.Collections;
 using UnityScript.Lang;
 
