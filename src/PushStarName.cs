@@ -19,11 +19,11 @@ public class PushStarName : MonoBehaviour
   {
     string hash = Md5.Md5Sum(StarID + secretKey);
     string url = PlayerPrefs.GetString("GlobalUrl") + PushSessionUrl + "StarID=" + StarID + "&hash=" + hash;
-    WWW hs_post = new WWW(url);
-    yield return hs_post;
-    if (!string.IsNullOrEmpty(hs_post.error))
+    WWW request = new WWW(url);
+    yield return request;
+    if (!string.IsNullOrEmpty(request.error))
     {
-      print("There was an error pushing the star: " + hs_post.error);
+      print("There was an error pushing the star: " + request.error);
     }
   }
 }
